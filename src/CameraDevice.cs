@@ -1,0 +1,419 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Runtime.InteropServices;
+
+namespace Calrevia.CalreviaCamAPI.NET
+{
+    /// <summary>
+    /// CameraDevice object that represents a camera.
+    /// </summary>
+    public partial class CameraDevice : IDisposable
+    {
+        int _camIndex = 0;									// Index to access the corresponding camera
+        unsafe void*	_removedEvent = (void*)0;			// Windows event to indicate the removal of camera
+        unsafe void*	_threadTerminateEvent = (void*)0;	// Windows event to terminate the event monitoring thread
+        CameraSystem    _parent = null;						// Device object that CameraSystem belongs to
+        bool	_isOpen = false;							// True:Now open, False:Closed
+        Thread	_eventMonitoringThread = null;				// Event monitoring thread
+        bool	_bMonitoringThreadTerminated = false;		// True:Event monitoring thread terminated
+        AutoResetEvent	_closeResetEvent = new AutoResetEvent(true);	// Reset event used on CameraDevice.Close method
+        internal UInt64 _camHandle;							// Camera device handle
+
+        internal CamApiStatus	_lastStatus;				// Last status name of API
+        internal bool			_isStartedStrm = false;		// True:Now stream in progress
+        internal bool			_isRemoved = false;			// True:Camera Remove event occurred
+        internal CameraType		_camType = CameraType.Unknown;  // Camera type ( U3V or GEV )
+        internal CameraAccessMode   _accessMode;            // Camera access mode
+        internal bool				_useGenICam;            // True:GenICam is enabled
+        internal bool				_isSupportIIDC2 = false;	// True:Camera supports IIDC2
+
+        /// <summary>
+        /// CameraDevice.CameraStream operates the camera device for acquisition.
+        /// </summary>
+        public CameraStream camStream = null;
+
+        /// <summary>
+        /// CameraDevice.CameraEvent operates the event of the camera device.
+        /// </summary>
+        public CameraEvent camEvent = null;
+
+        /// <summary>
+        /// CameraDevice.CameraControl operates the control of the camera device.
+        /// </summary>
+        public CameraControl camControl = null;
+
+        /// <summary>
+        /// CameraDevice.genApi operates the GenApi control of the camera device.
+        /// </summary>
+        public GenApiWrapper genApi = null;
+
+        /// <summary>
+        /// Constructor of CameraDevice class.
+        /// </summary>
+        /// <param name="parent">Parent object</param>
+        /// <param name="index">Index of corresponding camera</param>
+        internal unsafe CameraDevice(CameraSystem parent, int index)
+        {
+            _parent = parent;
+            _camIndex = index;
+            _removedEvent = (void*)0;
+            _eventMonitoringThread = null;
+            _isOpen = false;
+            _isStartedStrm = false;
+            _camType = CameraType.Unknown;
+            _isRemoved = false;
+
+            _closeResetEvent = new AutoResetEvent(true);
+            camStream = new CameraStream(this);
+            camEvent = new CameraEvent(this);
+            camControl = new CameraControl(this);
+            genApi = new GenApiWrapper(this);
+        }
+
+        /// <summary>
+        /// The Removed event handler
+        /// </summary>
+        private RemovedEventHandler _removedHandler = null;
+
+        /// <summary>
+        /// For accepting the Removed event.
+        /// </summary>
+        public event RemovedEventHandler Removed
+        {
+            // Synchronized locks this instance, so concurrent add and remove calls cannot lose a
+            // handler while the delegate chain is rebuilt.
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                // Delegate.Combine returns a new chain and accepts null on either side, so the
+                // first subscriber needs no special case.
+                _removedHandler = (RemovedEventHandler)System.Delegate.Combine(_removedHandler, value);
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                // Removing a handler that was never added leaves the chain unchanged; removing the
+                // last one makes the field null.
+                _removedHandler = (RemovedEventHandler)System.Delegate.Remove(_removedHandler, value);
+            }
+        }
+        /// <summary>
+        /// The Removed event handle (for inheritance)
+        /// </summary>
+        protected void raise_Removed(CameraDevice value0, System.EventArgs value1)
+        {
+            // Copy the field to a local first, so a handler removed on another thread between the
+            // null check and the call cannot cause a NullReferenceException.
+            RemovedEventHandler e = this._removedHandler;
+            if ((null != e))
+            {
+                e(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// CameraType type of corresponding camera
+        /// </summary>
+        public CameraType CamType			{ get { return _camType; } }
+
+        /// <summary>
+        /// Index to access the corresponding camera
+        /// </summary>
+        public Int32 CamIndex				{ get { return _camIndex; } }
+        
+        /// <summary>
+        /// True:Open
+        /// </summary>
+        public bool IsOpen					{ get { return _isOpen; } }
+
+        /// <summary>
+        /// Camera handle
+        /// </summary>
+        public UInt64 CamHandle				{ get { return _camHandle; } }
+
+        /// <summary>
+        /// True:IIDC2 spec
+        /// </summary>
+        public bool IsSupportIIDC2			{ get { return _isSupportIIDC2; } }
+
+
+        /// <summary>
+        /// Opens the corresponding camera.
+        /// </summary>
+        /// <param name="useGenICam">TRUE is recommended</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus Open(bool useGenICam)
+        {
+            // Uses the Control access mode and no third argument, the same as the parameterless
+            // overload except that GenICam can be turned off.
+            return Open(useGenICam, null, CameraAccessMode.Control);
+        }
+
+        /// <summary>
+        /// Opens the corresponding camera.
+        /// </summary>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus Open()
+        {
+            // GenICam is on by default; call Open(false) to open without it.
+            return Open(/*useGenICam*/true, null, CameraAccessMode.Control);
+        }
+
+        /// <summary>
+        /// Enables or disables heartbeat for the remote camera control.
+        /// </summary>
+        /// <param name="enable">True is recommended</param>
+        /// <param name="hbTimeout">The maximum length of time without an incoming control message</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus SetHeartbeat(bool enable, Int32 hbTimeout)
+        {
+            CamApiStatus status;
+            // Logging is skipped entirely until the log is initialised. The handle is printed as
+            // 16 hex digits, e.g. handle 42 prints as 0x000000000000002A.
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetHeartbeat, camHandle=0x{0}, enable={1}, hbTimeout={2}", _camHandle.ToString("X16"), enable, hbTimeout)); }
+            // The timeout is reinterpreted as unsigned, so a negative value reaches the native
+            // call as a large number, e.g. -1 becomes 4294967295.
+            status = (CamApiStatus)Module1._Cam_SetHeartbeat(_camHandle, enable, (uint)hbTimeout);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SetHeartbeat"); }
+            // Every wrapper records its result in _lastStatus, so the status of the most recent
+            // call stays available after it returns.
+            _lastStatus = status;
+
+            return status;
+        }
+
+        /// <summary>
+        /// Saves all the current camera parameters in the designated file.
+        /// The saved camera parameters includes Camera settings (Gain, etc.)
+        /// and I/F settings (Payload Size, etc.), but excludes User ID, User Memory.
+        /// </summary>
+        /// <param name="fileName">Camera parameter file name</param>
+        /// <returns>Success or ErrorCode</returns>
+        public unsafe CamApiStatus SaveParameter(string fileName)
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SaveParameter, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            status = CamApiStatus.Success;
+            IntPtr fileName_ptr;
+            // The native call takes an 8-bit ANSI string, so characters outside the current code
+            // page cannot reach it unchanged. The copy lives in unmanaged memory and must be freed
+            // by hand.
+            fileName_ptr = Marshal.StringToHGlobalAnsi(fileName);
+            sbyte* fileName_ptr_ptr = (sbyte*)fileName_ptr.ToPointer();
+            try
+            {
+                status = (CamApiStatus)Module1._Cam_SaveParameter(_camHandle, fileName_ptr_ptr);
+            }
+            finally
+            {
+                // Rebuilds the IntPtr from the same address, so the buffer from
+                // StringToHGlobalAnsi is freed even when the native call throws.
+                IntPtr use_link = new IntPtr(fileName_ptr_ptr);
+                Marshal.FreeHGlobal(use_link);
+            }
+            // The exit log runs only after the buffer is freed, so a log failure cannot leak it.
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SaveParameter"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Loads all of the camera parameters from the designated file.
+        /// </summary>
+        /// <param name="fileName">Camera parameter file name</param>
+        /// <param name="enableParameterDPC">True:Parameter correction without disturbing the stream</param>
+        /// <returns>Success or ErrorCode</returns>
+        public unsafe CamApiStatus LoadParameter(string fileName, bool enableParameterDPC)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.LoadParameter, camHandle=0x{0}, enableParameterDPC={1}", _camHandle.ToString("X16"), enableParameterDPC)); }
+            status = CamApiStatus.Success;
+            IntPtr fileName_ptr;
+            // Same ANSI marshalling and manual free as in SaveParameter.
+            fileName_ptr = Marshal.StringToHGlobalAnsi(fileName);
+            sbyte* fileName_ptr_ptr = (sbyte*)fileName_ptr.ToPointer();
+            try
+            {
+                status = (CamApiStatus)Module1._Cam_LoadParameter(_camHandle, fileName_ptr_ptr, enableParameterDPC);
+            }
+            finally
+            {
+                IntPtr use_link = new IntPtr(fileName_ptr_ptr);
+                Marshal.FreeHGlobal(use_link);
+            }
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.LoadParameter"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Loads all of the camera parameters from the designated file.
+        /// </summary>
+        /// <param name="fileName">Camera parameter file name</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus LoadParameter(string fileName)
+        {
+            // Loads without parameter correction during streaming.
+            return LoadParameter(fileName, /*enableParameterDPC*/false);
+        }
+
+        /// <summary>
+        /// Resets all pipes of the I/F connected to the camera.
+        /// </summary>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus ResetPort()
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPort, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            status = (CamApiStatus)Module1._Cam_ResetPort(_camHandle);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.ResetPort"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Stops transfer of all traffic associated with the specified pipe alike CameraDevice::ResetPort but targets each pipe.
+        /// </summary>
+        /// <param name="pipe">U3vCameraPipe</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus AbortPipe(U3vCameraPipe pipe)
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.AbortPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
+            // The pipe value is cast straight to the native flag type, so a combined value such as
+            // AllAsynchronousPipes (7) goes through as one request.
+            status = (CamApiStatus)Module1._Cam_AbortPipe(_camHandle, (_CAM_IF_FLG)pipe);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.AbortPipe"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Resets the specified pipe of the I/F connected to the camera.
+        /// </summary>
+        /// <param name="pipe">U3vCameraPipe</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus ResetPipe(U3vCameraPipe pipe)
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
+            // As in AbortPipe, the enum value is passed unchanged to the native flag type.
+            status = (CamApiStatus)Module1._Cam_ResetPipe(_camHandle, (_CAM_IF_FLG)pipe);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.ResetPipe"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Acquires whether the multicast to the camera is enabled, 
+        /// and destination IP Address.
+        /// </summary>
+        /// <param name="enable">[OUT]True:Enable</param>
+        /// <param name="multicastIPAddress">[OUT]IP Address in the dotted-decimal notation</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus GetMulticast(out bool enable, out string multicastIPAddress)
+        {
+            // These two overloads discard the port numbers and report only the enable flag and the
+            // address.
+            ushort tmp_scp = 0;
+            ushort tmp_mcp = 0;
+            return GetMulticast(out enable, out multicastIPAddress, out tmp_scp, out tmp_mcp);
+        }
+
+        /// <summary>
+        /// Acquires whether the multicast to the camera is enabled, 
+        /// and destination IP Address.
+        /// </summary>
+        /// <param name="enable">[OUT]True:Enable</param>
+        /// <param name="multicastIP">[OUT]IP Address in the 32bit value notation</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus GetMulticast(out bool enable, out uint multicastIP)
+        {
+            ushort tmp_scp = 0;
+            ushort tmp_mcp = 0;
+            return GetMulticast(out enable, out multicastIP, out tmp_scp, out tmp_mcp);
+        }
+
+        /// <summary>
+        /// Sets whether the multicast to the camera is enabled, 
+        /// and destination IP Address.
+        /// </summary>
+        /// <param name="enable">True:Enable</param>
+        /// <param name="multicastIPAddress">IP Address in the dotted-decimal notation</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus SetMulticast(bool enable, string multicastIPAddress)
+        {
+            // Zero is passed for both the stream channel port and the multicast control port.
+            return SetMulticast(enable, multicastIPAddress, 0, 0);
+        }
+
+        /// <summary>
+        /// Sets whether the multicast to the camera is enabled, 
+        /// and destination IP Address.
+        /// </summary>
+        /// <param name="enable">True:Enable</param>
+        /// <param name="multicastIP">IP Address in the 32bit value notation</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus SetMulticast(bool enable, uint multicastIP)
+        {
+            return SetMulticast(enable, multicastIP, 0, 0);
+        }
+
+        /// <summary>
+        /// Sets whether the multicast to the camera is enabled, 
+        /// and destination IP Address.
+        /// </summary>
+        /// <param name="enable">True:Enable</param>
+        /// <param name="multicastIP">IP Address in the 32bit value notation</param>
+        /// <param name="scp">Stream Channel Port</param>
+        /// <param name="mcp">Multicast Control Port</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus SetMulticast(bool enable, uint multicastIP, ushort scp, ushort mcp)
+        {
+            CamApiStatus status;
+            // The address is logged as a plain decimal 32-bit number, not in dotted form.
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetMulticast, camHandle=0x{0}, enable={1}, multicastIP={2}, scp={3}, mcp={4}", _camHandle.ToString("X16"), enable, multicastIP, scp, mcp)); }
+            status = (CamApiStatus)Module1._Cam_SetMulticast(_camHandle, enable, multicastIP, scp, mcp);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SetMulticast"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        #region IDisposable メンバ
+
+        /// <summary>
+        /// This attribute lets the method catch corrupted-state exceptions thrown by native code,
+        /// which .NET Framework 4.0 otherwise never delivers to managed handlers.
+        /// </summary>
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposing)
+        {
+            // Both branches call Close, so a finalizer-driven dispose and an explicit dispose
+            // release the camera the same way.
+            if (disposing)
+            {
+                /* Release managed resources */
+                Close();
+            }
+            else
+            {
+                /* Release native resources */
+                Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // Once Close has run, finalization is suppressed so the object is not closed a second
+            // time by the finalizer.
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+
+    }
+}
