@@ -5,6 +5,7 @@ namespace Calrevia.CalreviaCamAPI.NET
     /// </summary>
     public enum CameraAccessMode : int
     {
+        None = 0,
         Open = 0,
         Control = 1,
         Exclusive = 3,

@@ -28,6 +28,13 @@ namespace Calrevia.CalreviaCamAPI.NET
         internal CameraAccessMode   _accessMode;            // Camera access mode
         internal bool				_useGenICam;            // True:GenICam is enabled
         internal bool				_isSupportIIDC2 = false;	// True:Camera supports IIDC2
+        AutoResetEvent	_removedAutoResetEvent = null;		// Event set when the camera is removed
+        CallbackRemovedEventHandler	_fpRemoved = null;	// Native removal callback (kept alive while registered)
+
+        /// <summary>
+        /// Native callback of the camera removal.
+        /// </summary>
+        internal unsafe delegate void CallbackRemovedEventHandler(UInt64 hCam, void* pContext);
 
         /// <summary>
         /// CameraDevice.CameraStream operates the camera device for acquisition.
@@ -162,6 +169,86 @@ namespace Calrevia.CalreviaCamAPI.NET
         }
 
         /// <summary>
+        /// Opens the corresponding camera.
+        /// </summary>
+        /// <param name="useGenICam">TRUE is recommended</param>
+        /// <param name="removedEvent">Event set when the camera is removed (null: none)</param>
+        /// <param name="accessMode">Access mode</param>
+        /// <returns>Success or ErrorCode</returns>
+        public unsafe CamApiStatus Open(bool useGenICam, AutoResetEvent removedEvent, CameraAccessMode accessMode)
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Open, camIndex={0}, useGenICam={1}, accessMode={2}", _camIndex, useGenICam, accessMode)); }
+            UInt64 camHandle;
+            CAM_TYPE camType;
+            bool isSupportIIDC2;
+            status = (CamApiStatus)Module1._Cam_Open((uint)_camIndex, useGenICam, (int)accessMode, out camHandle, out camType, out isSupportIIDC2);
+            if (status == CamApiStatus.Success)
+            {
+                _camHandle = camHandle;
+                _camType = (CameraType)camType;
+                _accessMode = accessMode;
+                _useGenICam = useGenICam;
+                _isSupportIIDC2 = isSupportIIDC2;
+                _isRemoved = false;
+                _removedAutoResetEvent = removedEvent;
+                _fpRemoved = new CallbackRemovedEventHandler(OnCameraRemoved);
+                Module1._Cam_SetCallbackRemoved(_camHandle, 0, (UInt64)Marshal.GetFunctionPointerForDelegate(_fpRemoved));
+                _isOpen = true;
+                _parent.AnnounceOpenCamera(this);
+            }
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, string.Format("EXIT:CameraDevice.Open, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Closes the corresponding camera with its stream and events.
+        /// </summary>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus Close()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Close, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            _closeResetEvent.WaitOne();
+            try
+            {
+                if (_isOpen)
+                {
+                    camStream.ReleaseStream();
+                    camEvent.ara();
+                    status = (CamApiStatus)Module1._Cam_Close(_camHandle);
+                    _parent.AnnounceCloseCamera(this);
+                    _isOpen = false;
+                    _camHandle = 0;
+                    _camType = CameraType.Unknown;
+                    _accessMode = CameraAccessMode.None;
+                    _useGenICam = false;
+                    _isSupportIIDC2 = false;
+                    _removedAutoResetEvent = null;
+                }
+            }
+            finally
+            {
+                _closeResetEvent.Set();
+            }
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.Close"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Called by the native side once the camera is removed.
+        /// </summary>
+        private unsafe void OnCameraRemoved(UInt64 hCam, void* pContext)
+        {
+            _isRemoved = true;
+            raise_Removed(this, EventArgs.Empty);
+            AutoResetEvent removedEvent = _removedAutoResetEvent;
+            if (removedEvent != null) { removedEvent.Set(); }
+        }
+
+        /// <summary>
         /// Enables or disables heartbeat for the remote camera control.
         /// </summary>
         /// <param name="enable">True is recommended</param>
@@ -283,8 +370,8 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
             if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.AbortPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
-            // The pipe value is cast straight to the native flag type, so a combined value such as
-            // AllAsynchronousPipes (7) goes through as one request.
+            // The pipe value is cast straight to the native flag type, so each pipe, e.g.
+            // DeviceEventInterface (2), goes through as one request.
             status = (CamApiStatus)Module1._Cam_AbortPipe(_camHandle, (_CAM_IF_FLG)pipe);
             if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.AbortPipe"); }
             _lastStatus = status;
@@ -335,6 +422,65 @@ namespace Calrevia.CalreviaCamAPI.NET
             ushort tmp_scp = 0;
             ushort tmp_mcp = 0;
             return GetMulticast(out enable, out multicastIP, out tmp_scp, out tmp_mcp);
+        }
+
+        /// <summary>
+        /// Acquires whether the multicast to the camera is enabled, 
+        /// destination IP Address and ports.
+        /// </summary>
+        /// <param name="enable">[OUT]True:Enable</param>
+        /// <param name="multicastIPAddress">[OUT]IP Address in the dotted-decimal notation</param>
+        /// <param name="scp">[OUT]Stream Channel Port</param>
+        /// <param name="mcp">[OUT]Multicast Control Port</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus GetMulticast(out bool enable, out string multicastIPAddress, out ushort scp, out ushort mcp)
+        {
+            uint multicastIP;
+            CamApiStatus status = GetMulticast(out enable, out multicastIP, out scp, out mcp);
+            // The 32-bit value holds the first octet in its highest byte.
+            multicastIPAddress = string.Format("{0}.{1}.{2}.{3}", multicastIP >> 24, (multicastIP >> 16) & 0xFF, (multicastIP >> 8) & 0xFF, multicastIP & 0xFF);
+            return status;
+        }
+
+        /// <summary>
+        /// Acquires whether the multicast to the camera is enabled, 
+        /// destination IP Address and ports.
+        /// </summary>
+        /// <param name="enable">[OUT]True:Enable</param>
+        /// <param name="multicastIP">[OUT]IP Address in the 32bit value notation</param>
+        /// <param name="scp">[OUT]Stream Channel Port</param>
+        /// <param name="mcp">[OUT]Multicast Control Port</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus GetMulticast(out bool enable, out uint multicastIP, out ushort scp, out ushort mcp)
+        {
+            CamApiStatus status;
+            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.GetMulticast, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            status = (CamApiStatus)Module1._Cam_GetMulticast(_camHandle, out enable, out multicastIP, out scp, out mcp);
+            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.GetMulticast"); }
+            _lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// Sets whether the multicast to the camera is enabled, 
+        /// destination IP Address and ports.
+        /// </summary>
+        /// <param name="enable">True:Enable</param>
+        /// <param name="multicastIPAddress">IP Address in the dotted-decimal notation</param>
+        /// <param name="scp">Stream Channel Port</param>
+        /// <param name="mcp">Multicast Control Port</param>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus SetMulticast(bool enable, string multicastIPAddress, ushort scp, ushort mcp)
+        {
+            System.Net.IPAddress address;
+            if (multicastIPAddress == null || multicastIPAddress.Split('.').Length != 4
+                || !System.Net.IPAddress.TryParse(multicastIPAddress, out address))
+            {
+                _lastStatus = CamApiStatus.InvalidParameter;
+                return CamApiStatus.InvalidParameter;
+            }
+            byte[] octets = address.GetAddressBytes();
+            return SetMulticast(enable, ((uint)octets[0] << 24) | ((uint)octets[1] << 16) | ((uint)octets[2] << 8) | octets[3], scp, mcp);
         }
 
         /// <summary>

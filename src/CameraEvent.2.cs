@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Windows.Forms;
 using Calrevia.CalreviaCamAPI.NET;
 
 namespace Calrevia.CalreviaCamAPI.NET

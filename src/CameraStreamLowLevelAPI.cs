@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Runtime.InteropServices;
 
+using Api = Calrevia.CalreviaCamAPI.NET.Module1;
+
 namespace Calrevia.CalreviaCamAPI.NET
 {
 	/// <summary>
@@ -228,6 +230,34 @@ namespace Calrevia.CalreviaCamAPI.NET
 			// The two-argument form forwards to the three-argument overload, passing 0 for the
 			// last parameter.
 			return Open(completeEvent, ref maxPayloadSize, 0) ;
+		}
+
+		/// <summary>
+		/// Create Stream Handle for low-level use, with the maximum packet size.
+		/// </summary>
+		/// <param name="completeEvent">Stream Complete Event (null: none)</param>
+		/// <param name="maxPayloadSize">Maximum Size of Payload(if error occurred, Zero returned)</param>
+		/// <param name="maxPacketSize">Maximum packet size (0: camera setting)</param>
+		/// <returns>Success or ErrorCode</returns>
+		public CamApiStatus Open(AutoResetEvent completeEvent, ref int maxPayloadSize, int maxPacketSize)
+		{
+			if (Api.g_bLogInit)
+			{
+				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.Open, maxPacketSize={0}", maxPacketSize)) ;
+			}
+
+			// Zero API buffers: the stream uses its internal ring buffers.
+			CamApiStatus retVal = _parent.Open(completeEvent, 0, maxPacketSize, out maxPayloadSize) ;
+			_parent._openedLowLevel = (retVal == CamApiStatus.Success) ;
+
+			if (Api.g_bLogInit)
+			{
+				Api.WriteApiLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.Open, maxPayloadSize={0}", maxPayloadSize)) ;
+			}
+
+			_camDevice._lastStatus = retVal ;
+
+			return retVal ;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text;
 using Calrevia.CalreviaCamAPI.NET.Debug;
 
 namespace Calrevia.CalreviaCamAPI.NET
@@ -112,10 +113,10 @@ namespace Calrevia.CalreviaCamAPI.NET
 		// <param name="cameraType">
 		//	Camera type　You can choose from "CameraType" enumeration below.
 		//	CameraType.TypeAll  : No type specified
-		//	CameraType.U3V      : Specify cameras which compliant with the U3V standard
-		//  CameraType.GEV      : Camera of the Gigabit Ethernet Vision type
+		//	CameraType.TypeU3v  : Specify cameras which compliant with the U3V standard
+		//  CameraType.TypeGev  : Camera of the Gigabit Ethernet Vision type
 		//	You can also use the "OR" operator to build your own specification.
-		//	Exp. To search the U3V and GEV camera, set the "CameraType.U3V | CameraType.GEV".
+		//	Exp. To search the U3V and GEV camera, set the "CameraType.TypeU3v | CameraType.TypeGev".
 		// </param>
 		//
 		// <returns>
@@ -128,10 +129,10 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// <param name="cameraType">
 		/// Camera type You can select from the "CameraType" enumeration below.
 		/// 'CameraType.TypeAll'	: No type specified
-		/// 'CameraType.U3V'		: Camera of the U3V type
-		/// 'CameraType.GEV'	    : Camera of the GEV type
+		/// 'CameraType.TypeU3v'	: Camera of the U3V type
+		/// 'CameraType.TypeGev'	: Camera of the GEV type
 		/// Alternatively, You can make the setting by OR combination.
-		/// e.g., 'CameraType.U3V | CameraType.GEV' → It is possible to search only for U3V and GEV.
+		/// e.g., 'CameraType.TypeU3v | CameraType.TypeGev' → It is possible to search only for U3V and GEV.
 		/// </param>
 		/// <returns>
 		/// API method execution was successful : 'CamApiStatus.Success' (= 0)
@@ -148,7 +149,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			// native call is attempted.
 			if (Module1.CalreviaCamApiDLL_Load() == 0)
 			{
-				// The enum value is passed unchanged, so an ORed mask such as 0x0300 reaches the
+				// The enum value is passed unchanged, so an ORed mask such as TypeU3v | TypeGev (3) reaches the
 				// native side as it stands.
 				res = (CamApiStatus)Module1._Sys_Initialize((CAM_TYPE)cameraType);
 			}
@@ -185,7 +186,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// </returns>
         public CamApiStatus Initialize()
 		{
-			// TypeAll (0) means every camera type is searched.
+			// TypeAll (65535) means every camera type is searched.
 			return Initialize(CameraType.TypeAll);
 		}
 
@@ -302,6 +303,85 @@ namespace Calrevia.CalreviaCamAPI.NET
             return CamApiStatus.InvalidParameter;
         }
 
+
+		/// <summary>
+		/// Gets the number of cameras found by Initialize.
+		/// </summary>
+		/// <param name="count">[OUT]Number of cameras</param>
+		/// <returns>Success or ErrorCode</returns>
+		public CamApiStatus GetNumOfCameras(out int count)
+		{
+			Module1.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.GetNumOfCameras");
+			UInt32 num;
+			CamApiStatus res = (CamApiStatus)Module1._Sys_GetNumOfCameras(out num);
+			count = (res == CamApiStatus.Success) ? (int)num : 0;
+			_cameraCount = count;
+			Module1.WriteLog(res, string.Format("EXIT:CameraSystem.GetNumOfCameras, count={0}", count));
+			_lastStatus = res;
+			return res;
+		}
+
+		/// <summary>
+		/// Gets the information of the camera at the index; a null camInfo gets a new object.
+		/// </summary>
+		/// <param name="camIndex">Index of the camera</param>
+		/// <param name="camInfo">[IN/OUT]Camera information</param>
+		/// <returns>Success or ErrorCode</returns>
+		public CamApiStatus GetCameraInformation(int camIndex, ref CameraInfo camInfo)
+		{
+			Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.GetCameraInformation, camIndex={0}", camIndex));
+			CAM_TYPE camType;
+			StringBuilder manufacturer = new StringBuilder(256), modelName = new StringBuilder(256);
+			StringBuilder serialNumber = new StringBuilder(256), userDefinedName = new StringBuilder(256);
+			CamApiStatus res = (CamApiStatus)Module1._Sys_GetCameraInfo((uint)camIndex, out camType, manufacturer, modelName, serialNumber, userDefinedName, (UIntPtr)256);
+			if (res == CamApiStatus.Success)
+			{
+				if (camInfo == null) { camInfo = new CameraInfo(); }
+				camInfo.camType			= (CameraType)camType;
+				camInfo.manufacturer	= manufacturer.ToString();
+				camInfo.modelName		= modelName.ToString();
+				camInfo.serialNumber	= serialNumber.ToString();
+				camInfo.userDefinedName	= userDefinedName.ToString();
+			}
+			Module1.WriteLog(res, "EXIT:CameraSystem.GetCameraInformation");
+			_lastStatus = res;
+			return res;
+		}
+
+		/// <summary>
+		/// Creates the device object of the camera at the index.
+		/// </summary>
+		/// <param name="camIndex">Index of the camera</param>
+		/// <param name="camera">[OUT]Object for operating the camera</param>
+		/// <returns>Success or ErrorCode</returns>
+		public CamApiStatus CreateDeviceObject(int camIndex, ref CameraDevice camera)
+		{
+			Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.CreateDeviceObject, camIndex={0}", camIndex));
+			CameraInfo camInfo = null;
+			CamApiStatus res = GetCameraInformation(camIndex, ref camInfo);
+			if (res == CamApiStatus.Success)
+			{
+				camera = new CameraDevice(this, camIndex);
+			}
+			Module1.WriteLog(res, "EXIT:CameraSystem.CreateDeviceObject");
+			_lastStatus = res;
+			return res;
+		}
+
+		/// <summary>
+		/// Closes the devices still open through this system and ends the native system.
+		/// </summary>
+		private void Terminate()
+		{
+			Module1.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.Terminate");
+			foreach (CameraDevice device in _createCamList.ToArray())
+			{
+				device.Close();
+			}
+			CamApiStatus res = (CamApiStatus)Module1._Sys_Terminate();
+			Module1.WriteLog(res, "EXIT:CameraSystem.Terminate");
+			_lastStatus = res;
+		}
 
 		//-----------------------------------------------------------------
 		//

@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
+using Api = Calrevia.CalreviaCamAPI.NET.Module1;
+
 namespace Calrevia.CalreviaCamAPI.NET.Debug
 {
 	/// <summary>
@@ -9,6 +11,22 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
 
 	public class CalreviaLog
 	{
+		/// <summary>
+		/// Starts the API trace: the ENTER/EXIT lines of the API calls go to the API log.
+		/// </summary>
+		internal static void OpenDebugLog()
+		{
+			Api.g_bLogInit = true ;
+		}
+
+		/// <summary>
+		/// Ends the API trace.
+		/// </summary>
+		internal static void CloseDebugLog()
+		{
+			Api.g_bLogInit = false ;
+		}
+
 		/// <summary>
 		/// Write a message to the API log.
 		/// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
-using Calrevia.CalreviaCamAPI.NET.CsLib.Log;
 
 namespace Calrevia.CalreviaCamAPI.NET.Debug
 {
