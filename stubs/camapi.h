@@ -77,7 +77,10 @@ typedef struct Camera {
     uint64_t handle;
     Feature *features;           /* the feature store */
     int featureCount;
-    int64_t *userSets[16];       /* snapshots of the store; [0] the factory defaults */
+    double *values;              /* the store's numeric values, all features after another */
+    int valueCount;
+    char userId[64];             /* DeviceUserID */
+    double *userSets[16];        /* snapshots of the values; [0] the factory defaults */
     int userSetDefault;
     bool heartbeat;
     uint32_t heartbeatTimeout;
@@ -86,27 +89,31 @@ typedef struct Camera {
     uint16_t scp, mcp;
     uint64_t timestampBase;      /* stream timestamps count from here (ns) */
     RemovedCallback removedCb;
+    void *removedCtx;
     Stream *stream;
     EventChannel *events;
 } Camera;
 
-extern pthread_mutex_t g_lock;   /* guards every camera, stream and event channel */
+extern pthread_mutex_t g_lock;   /* guards every camera, stream and event channel (recursive) */
+
+#define CAM_COUNT 2
+Camera *cam_at(int i);
 
 Camera *cam_from_handle(uint64_t hCam);      /* NULL unless open */
 uint64_t now_ns(void);
 
 /* Feature store (features.c) */
-int feat_get_int(Camera *c, const char *name, int64_t *v);
-int feat_set_int(Camera *c, const char *name, int64_t v);
-double feat_float(Camera *c, const char *name);
-int feat_set_float(Camera *c, const char *name, double v);
+double feat(Camera *c, const char *name);            /* value of a numeric feature (selected entry) */
+double feat_at(Camera *c, const char *name, int slot); /* value of one entry of a selected feature */
+int feat_set(Camera *c, const char *name, double v); /* validated write */
 void feat_init(Camera *c);
-void feat_snapshot(Camera *c, int64_t *out);
-void feat_restore(Camera *c, const int64_t *in);
-int feat_value_count(Camera *c);
+void feat_load_default(Camera *c);                   /* loads the default user set (Open) */
+int chunk_fill(Camera *c, uint64_t blockId, uint8_t *buf, uint32_t size);
+void chunk_update(Camera *c, const uint8_t *buf);
 
 /* Stream and events (stream.c) */
 int strm_command(Camera *c, const char *name);   /* AcquisitionStart, TriggerSoftware, ImageBufferRead */
+void strm_abort(Camera *c);                      /* ends the running acquisition */
 void strm_close_all(Camera *c);
 void evt_fire(Camera *c, int type, uint64_t blockId);
 void evt_close_all(Camera *c);
