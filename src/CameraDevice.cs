@@ -145,6 +145,12 @@ namespace Calrevia.CalreviaCamAPI.NET
         /// </summary>
         public bool IsSupportIIDC2			{ get { return _isSupportIIDC2; } }
 
+        /// <summary>
+        /// Status of the last API method called on this camera, e.g. after GenApiWrapper.GetIntValue.
+        /// </summary>
+        /// <returns>Success or ErrorCode</returns>
+        public CamApiStatus GetLastStatus() { return _lastStatus; }
+
 
         /// <summary>
         /// Opens the corresponding camera.
