@@ -45,6 +45,31 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
         }
 
         [Fact]
+        public void ApiTraceOfCameraCallsReachesTheFileLog()
+        {
+            string path = TempFile();
+            var log = new CalreviaLogEx(CameraType.TypeAll);
+            try
+            {
+                Assert.Equal(CamApiStatus.Success, log.InitializeFileEx(path, false, CamLogLevel.Info));
+                using (CameraSystem system = new CameraSystem())
+                {
+                    system.Initialize();
+                    CameraDevice camera = null;
+                    system.CreateDeviceObject(0, ref camera);
+                    camera.Open();
+                    camera.camControl.SetGain(100);
+                }
+                string text = Read(path);
+                Assert.Contains("[INFO] ENTER:CameraSystem.Initialize, cameraType=TypeAll", text);
+                Assert.Contains("[INFO] EXIT:CameraDevice.Open, camHandle=0x", text);
+                Assert.Contains("[ERROR] EXIT:SetGain, status=InvalidParameter", text);
+                Assert.True(text.IndexOf("CameraSystem.Initialize") < text.IndexOf("CameraDevice.Open"));
+            }
+            finally { log.TerminateEx(); Delete(path); }
+        }
+
+        [Fact]
         public void FileLog_AppendKeepsEarlierContent_OverwriteTruncates()
         {
             string path = TempFile();
