@@ -651,7 +651,9 @@ int chunk_fill(Camera *c, uint64_t blockId, uint8_t *buf, uint32_t size)
 /* Reads chunk records into the Chunk* features. */
 void chunk_update(Camera *c, const uint8_t *buf)
 {
-    uint32_t rec[2];
-    for (const uint8_t *p = buf; memcpy(rec, p, 8), rec[0] >= 1 && rec[0] <= 10; p += 8 + rec[1])
-        memcpy(&c->values[c->features[CHUNK_FIRST + rec[0] - 1].offset], p + 8, sizeof(double));
+    uint32_t id, len;
+    for (const uint8_t *p = buf; memcpy(&id, p, 4), id >= 1 && id <= 10; p += 8 + len) {
+        memcpy(&len, p + 4, 4);
+        memcpy(&c->values[c->features[CHUNK_FIRST + id - 1].offset], p + 8, sizeof(double));
+    }
 }
