@@ -1574,17 +1574,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 			_busyAutoResetEvent = new AutoResetEvent(true) ;
 
 			_fpAcquiredImage = new CallbackImageAcquiredEventHandler(OnImageAcquired) ;
-			_gchAcquiredImage = GCHandle.Alloc(_fpAcquiredImage) ;
 			_ipAcquiredImage = Marshal.GetFunctionPointerForDelegate(_fpAcquiredImage) ;
 			_funcAcquiredImage = (UInt64)_ipAcquiredImage ;
 
 			_fpErrorImage = new CallbackImageErrorEventHandler(OnImageError) ;
-			_gchErrorImage = GCHandle.Alloc(_fpErrorImage) ;
 			_ipErrorImage = Marshal.GetFunctionPointerForDelegate(_fpErrorImage) ;
 			_funcErrorImage = (UInt64)_ipErrorImage ;
 
 			_fpBusyBuffer = new CallbackBufferBusyEventHandler(OnBufferBusy) ;
-			_gchBusyBuffer = GCHandle.Alloc(_fpBusyBuffer) ;
 			_ipBusyBuffer = Marshal.GetFunctionPointerForDelegate(_fpBusyBuffer) ;
 			_funcBusyBuffer = (UInt64)_ipBusyBuffer ;
 
@@ -1621,6 +1618,10 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				_streamHandle = streamHandle ;
 				_compEvent = compEvent ;
+				// The delegates are kept from collection while the native stream may call them.
+				_gchAcquiredImage = GCHandle.Alloc(_fpAcquiredImage) ;
+				_gchErrorImage = GCHandle.Alloc(_fpErrorImage) ;
+				_gchBusyBuffer = GCHandle.Alloc(_fpBusyBuffer) ;
 				maxPayloadSize = (int)payloadSize ;
 				status = SetCallbackImageAcquired() ;
 				if (status == CamApiStatus.Success) { status = SetCallbackErrorImage() ; }
@@ -1659,10 +1660,6 @@ namespace Calrevia.CalreviaCamAPI.NET
 				_compEvent = null ;
 				_openedLowLevel = false ;
 				_parent._isStartedStrm = false ;
-			}
-			// The delegates stay registered for a later Open until the stream is disposed.
-			if (_disposing && _gchAcquiredImage.IsAllocated)
-			{
 				_gchAcquiredImage.Free() ;
 				_gchErrorImage.Free() ;
 				_gchBusyBuffer.Free() ;
