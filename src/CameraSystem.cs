@@ -299,7 +299,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			}
 			// Running through to all of the cameras, target is not found. 
             Module1.WriteLog(CamApiStatus.InvalidParameter, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo(NotFound)"));
-            // A failed search returns InvalidParameter rather than CameraNotFound.
+            // A failed search returns InvalidParameter rather than NotFound.
             return CamApiStatus.InvalidParameter;
         }
 
