@@ -200,15 +200,11 @@ void feat_init(Camera *c)
     c->features = calloc(NDEFS, sizeof(Feature));
     c->featureCount = NDEFS;
     for (int i = 0; i < NDEFS; i++) {
-        Feature *f = &c->features[i];
-        f->def = &defs[i];
-        f->entries = defs[i].entries;
-        f->offset = n;
-        f->count = 1;
-        n++;
+        c->features[i].def = &defs[i];
+        c->features[i].entries = defs[i].entries;
+        c->features[i].count = 1;
     }
     /* A selected feature keeps one value per entry of its selector. */
-    n = 0;
     for (int i = 0; i < NDEFS; i++) {
         Feature *f = &c->features[i];
         if (f->def->selector) {

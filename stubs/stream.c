@@ -43,6 +43,7 @@ typedef struct {
 
 struct EventChannel {
     uint64_t handle;
+    Camera *cam;
     bool expert;
     uint32_t count, next;
     int32_t requestId;
@@ -452,13 +453,6 @@ static EventChannel *evt_from_handle(uint64_t h)
     return NULL;
 }
 
-static Camera *evt_camera(EventChannel *e)
-{
-    for (int i = 0; i < CAM_COUNT; i++)
-        if (cam_at(i)->events == e) return cam_at(i);
-    return NULL;
-}
-
 EXPORT int _Evt_Open(uint64_t hCam, uint64_t *hEvt, uint32_t count, bool expert, uint32_t *maxPayloadSize)
 {
     int st = ST_Success;
@@ -470,6 +464,7 @@ EXPORT int _Evt_Open(uint64_t hCam, uint64_t *hEvt, uint32_t count, bool expert,
     else {
         EventChannel *e = calloc(1, sizeof(EventChannel));
         e->handle = g_nextHandle++;
+        e->cam = c;
         e->expert = expert;
         e->count = count;
         e->req = calloc(count, sizeof(EventRequest));
@@ -494,7 +489,7 @@ EXPORT int _Evt_Close(uint64_t hEvt)
 {
     pthread_mutex_lock(&g_lock);
     EventChannel *e = evt_from_handle(hEvt);
-    Camera *c = e ? evt_camera(e) : NULL;
+    Camera *c = e ? e->cam : NULL;
     pthread_mutex_unlock(&g_lock);
     if (!c) return ST_InvalidEventHandle;
     evt_close_all(c);
@@ -502,7 +497,7 @@ EXPORT int _Evt_Close(uint64_t hEvt)
 }
 
 #define WITH_EVENT(body) { int st = ST_Success; pthread_mutex_lock(&g_lock); EventChannel *e = evt_from_handle(hEvt); \
-    int t = e ? event_type(evt_camera(e), id) : -1; \
+    int t = e ? event_type(e->cam, id) : -1; \
     if (!e) st = ST_InvalidEventHandle; else if (t < 0) st = ST_InvalidParameter; else { body; } \
     pthread_mutex_unlock(&g_lock); return st; }
 

@@ -11,11 +11,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
         {
             using (CameraSystem system = new CameraSystem())
             {
-                Assert.Equal(CamApiStatus.Success, system.Initialize());
-                CameraDevice camera = null;
-                system.CreateDeviceObject(index, ref camera);
-                Assert.Equal(CamApiStatus.Success, camera.Open(useGenICam));
-                body(camera);
+                body(StreamTests.OpenCamera(system, index, useGenICam));
             }
         }
 

@@ -11,12 +11,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
     public class StreamTests
     {
         // Initialises the system and opens the camera at the index (0: U3V 640x480 BayerRG8, 1: GEV 320x240 Mono8).
-        internal static CameraDevice OpenCamera(CameraSystem system, int index)
+        internal static CameraDevice OpenCamera(CameraSystem system, int index, bool useGenICam = true)
         {
             Assert.Equal(CamApiStatus.Success, system.Initialize());
             CameraDevice camera = null;
             Assert.Equal(CamApiStatus.Success, system.CreateDeviceObject(index, ref camera));
-            Assert.Equal(CamApiStatus.Success, camera.Open());
+            Assert.Equal(CamApiStatus.Success, camera.Open(useGenICam));
             return camera;
         }
 
