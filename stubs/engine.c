@@ -245,12 +245,12 @@ EXPORT int ConvImage(uint32_t dstFmt, uint32_t srcFmt, bool bayerConversion, voi
     return conv_fmt(dstFmt == 0 ? 4 : 3, srcFmt, bayerConversion, dst, src, w, h);
 }
 
-/* ---- mirror and rotation, by whole pixels ---- */
+/* ---- mirror and rotation, by whole pixels; YUV411 and YUV422 share chroma between pixels and are refused ---- */
 
 static int pixel_bytes(uint32_t pf)
 {
     int bits = BitPerPixel(pf);
-    return bits && bits % 8 == 0 ? bits / 8 : 0;
+    return bits && bits % 8 == 0 && pf != PF_YUV422_8 ? bits / 8 : 0;
 }
 
 /* Works from a copy when dst and src are the same buffer. */

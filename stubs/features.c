@@ -594,14 +594,15 @@ EXPORT int _Cam_SaveParameter(uint64_t h, const char *file)
     END
 }
 
-/* Restores the values of a parameter file; the Dpc* entries only when enableParameterDPC. */
+/* Restores the values of a parameter file; the Dpc* entries only when enableParameterDPC. Each value is checked
+ * as a write of it would be, against the values the file sets; on a refused value nothing is applied. */
 EXPORT int _Cam_LoadParameter(uint64_t h, const char *file, bool dpc)
 {
     BEGIN {
         FILE *fp = file ? fopen(file, "r") : NULL;
-        char line[256], name[128];
+        char line[256], name[128], *set = calloc(c->valueCount, 1);
         int k;
-        double v;
+        double v, *old = c->values;
         st = fp ? ST_Success : ST_FileNotFound;
         double *values = malloc(c->valueCount * sizeof(double));
         memcpy(values, c->values, c->valueCount * sizeof(double));
@@ -611,10 +612,15 @@ EXPORT int _Cam_LoadParameter(uint64_t h, const char *file, bool dpc)
                 || (f->def->flags & (F_RO | F_NOSAVE)))
                 st = ST_FileReadError;
             else if (dpc || strncmp(name, "Dpc", 3) != 0)
-                values[f->offset + k] = v;
+                values[f->offset + k] = v, set[f->offset + k] = 1;
         }
-        if (st == ST_Success) memcpy(c->values, values, c->valueCount * sizeof(double));
-        free(values);
+        c->values = values;
+        for (int i = 0; st == ST_Success && i < c->featureCount; i++)
+            for (k = 0; st == ST_Success && k < c->features[i].count; k++)
+                if (set[c->features[i].offset + k]) st = check(c, &c->features[i], values[c->features[i].offset + k]);
+        if (st != ST_Success) c->values = old, old = values;
+        free(old);
+        free(set);
         if (fp) fclose(fp);
     }
     END

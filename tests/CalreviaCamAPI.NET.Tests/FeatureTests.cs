@@ -272,6 +272,8 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                     Assert.Equal(5, camera.genApi.GetIntValue("DpcEntryX"));
                     Assert.Equal(CamApiStatus.Success, camera.LoadParameter(file, true));
                     Assert.Equal(30, camera.genApi.GetIntValue("DpcEntryX"));
+                    File.AppendAllText(file, "Gain[0]=1000\n");   // refused as a write would be, and nothing applied
+                    Assert.Equal((CamApiStatus.InvalidParameter, 7.0), (camera.LoadParameter(file), camera.genApi.GetFloatValue("Gain")));
                     Assert.Equal(CamApiStatus.FileNotFound, camera.LoadParameter(file + ".missing"));
                 }
                 finally

@@ -426,6 +426,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                 Assert.Equal(CamApiStatus.InvalidParameter, U.ConvertMono8ToBGR(ip, ip, -1, 2));
                 Assert.Equal(CamApiStatus.InvalidParameter, U.ConvertMono8ToBGR(IntPtr.Zero, ip, 2, 2));
                 Assert.Equal(CamApiStatus.InvalidParameter, U.ConvertYUV411PToBGR(ip, ip, 3, 1));   // not whole 4-pixel groups
+                Assert.Equal(CamApiStatus.InvalidParameter, U.ReverseImage(ip, ip, CameraPixelFormat.YUV422_8, 4, 1, true, false));   // U and V shared by two pixels
             }
         }
     }
