@@ -138,9 +138,9 @@ namespace Calrevia.CalreviaCamAPI.NET
             // The stopping flag is cleared whatever the result, including when the start failed or
             // was refused.
             _strmStopping = false;
-            // Every public operation records its result in the parent's last status, so that value
-            // always reflects the most recent call on any stream of that device.
-            _parent._lastStatus = status;
+            // Every public operation records its result in the parent's last status, when there is a
+            // parent, so that value always reflects the most recent call on any stream of that device.
+            if (cam != null) { cam._lastStatus = status; }
             return (CamApiStatus)status;
         }
 
@@ -200,7 +200,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 Module1.LogCamApiResult(status, "EXIT:CameraStream.Stop");
             }
 
-            _parent._lastStatus = status;
+            if (cam != null) { cam._lastStatus = status; }
             return (CamApiStatus)status;
         }
 
@@ -247,7 +247,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 Module1.LogCamApiResult(status, "EXIT:CameraStream.Abort");
             }
 
-            _parent._lastStatus = status;
+            if (cam != null) { cam._lastStatus = status; }
             return (CamApiStatus)status;
         }
 

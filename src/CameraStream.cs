@@ -610,9 +610,6 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// It should not be Garbage collected.</remarks>
 		public unsafe GenApiNode GetNode(String featureName)
 		{
-			// A node object is created up front and returned even when the lookup fails, so
-			// callers get a non-null node and must check the last status rather than compare with
-			// null.
 			GenApiNode node = new GenApiNode();
 
 			CamApiStatus retVal = CamApiStatus.Success ;
@@ -654,7 +651,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			_parent._lastStatus = retVal ;
 			
-			return node ;
+			return (retVal == CamApiStatus.Success) ? node : null ;
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 	{
 		CamApiStatus			_lastStatus;				// 最後に呼ばれたAPIメソッドのステータス
 		Int32					_cameraCount = 0;			// 接続されているカメラの数
+		bool					_disposed = false;			// 解放済みならtrue
 
         /// <summary>
         /// Holds the devices opened through this system. ArrayList compares with reference equality
@@ -405,8 +406,10 @@ namespace Calrevia.CalreviaCamAPI.NET
 		protected virtual void Dispose(bool disposing)
 		{
 
-			// Both paths lower the shared instance count. Dispose suppresses finalization, so one
-			// instance is not counted down twice through these two paths.
+			// Both paths lower the shared instance count, once per instance: a repeated Dispose
+			// does nothing, and Dispose suppresses finalization.
+			if (_disposed) { return; }
+			_disposed = true;
 			if (disposing)
 			{
 				/* Release managed resources */

@@ -172,7 +172,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                 Assert.Equal(CamApiStatus.NotFound, g.GetValue("NoSuchFeature", out long _));
                 GenApiNode missing = g.GetNode("NoSuchFeature");
                 Assert.Equal(CamApiStatus.NotFound, camera.GetLastStatus());
-                Assert.Equal(CamApiStatus.InvalidNodeHandle, g.SetIntValue(missing, 1));
+                Assert.Null(missing);
                 Assert.Equal(CamApiStatus.InvalidParameter, g.SetIntValue((GenApiNode)null, 1));
                 Assert.Equal(CamApiStatus.InvalidParameter, g.SetEnumStrValue("TriggerSource", "Line9"));
                 Assert.Equal(CamApiStatus.InvalidParameter, g.SetFloatValue("TriggerSource", 1));

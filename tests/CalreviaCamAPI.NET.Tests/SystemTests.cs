@@ -61,6 +61,8 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
             Assert.Equal(CamApiStatus.Success, camera.Open());
 
             first.Dispose();
+            // A repeated Dispose does not count the instance down again.
+            first.Dispose();
             Assert.True(camera.IsOpen);
             Assert.Equal(CamApiStatus.AlreadyInitialized, second.Initialize());
             second.Dispose();
