@@ -38,16 +38,8 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
 
                 CameraStream stream = camera.camStream;
                 Assert.Equal(CamApiStatus.Success, stream.Open(completed, 4, 0, out int _));
-                Assert.Equal(CamApiStatus.Success, stream.Start(CameraAcquisitionMode.SingleFrame));
-                try
-                {
-                    // A frame's events come before the frame itself.
-                    Assert.True(completed.WaitOne(2000));
-                }
-                finally
-                {
-                    stream.Stop();
-                }
+                // A frame's events come before the frame itself.
+                StreamTests.AcquireSingleFrame(stream, completed);
                 Assert.True(exposureStarted.WaitOne(0));
                 Assert.Equal((1, 1, 0), (exposureStarts, transferEnds, exposureEnds));
                 Assert.Equal(new[] { CameraEventType.ExposureStart, CameraEventType.FrameTransferEnd },
@@ -85,15 +77,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                 Assert.Equal(CamApiStatus.Success, events.OpenEx());
                 Assert.Equal(CamApiStatus.Success, events.Activate(CameraEventType.ExposureEnd));
                 Assert.Equal(CamApiStatus.Success, stream.Open(completed, 4, 0, out int _));
-                Assert.Equal(CamApiStatus.Success, stream.Start(CameraAcquisitionMode.SingleFrame));
-                try
-                {
-                    Assert.True(completed.WaitOne(2000));
-                }
-                finally
-                {
-                    stream.Stop();
-                }
+                StreamTests.AcquireSingleFrame(stream, completed);
                 Assert.NotEqual(0UL, frameBlock);
                 Assert.Equal(frameBlock, payloadBlock);
                 Assert.Equal(requestId, payloadRequestId);

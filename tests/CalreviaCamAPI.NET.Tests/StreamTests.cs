@@ -20,6 +20,20 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
             return camera;
         }
 
+        // Starts a single-frame acquisition on the open stream, waits for the frame and stops.
+        internal static void AcquireSingleFrame(CameraStream stream, WaitHandle completed)
+        {
+            Assert.Equal(CamApiStatus.Success, stream.Start(CameraAcquisitionMode.SingleFrame));
+            try
+            {
+                Assert.True(completed.WaitOne(2000));
+            }
+            finally
+            {
+                stream.Stop();
+            }
+        }
+
         internal static bool WaitUntil(Func<bool> condition, int timeoutMs = 2000)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -285,15 +299,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                 try
                 {
                     Assert.Equal(CamApiStatus.Success, stream.ChunkAttachBuffer(chunk, 256));
-                    Assert.Equal(CamApiStatus.Success, stream.Start(CameraAcquisitionMode.SingleFrame));
-                    try
-                    {
-                        Assert.True(completed.WaitOne(2000));
-                    }
-                    finally
-                    {
-                        stream.Stop();
-                    }
+                    AcquireSingleFrame(stream, completed);
                     Assert.Equal(CamApiStatus.Success, stream.ChunkUpdateBuffer(chunk));
                     Assert.True(frames.TryPeek(out CameraImageInfo frame));
                     Assert.Equal((long)frame.BlockID, camera.genApi.GetIntValue("ChunkBlockID"));
@@ -329,15 +335,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Tests
                     Assert.Equal(CamApiStatus.InvalidRequestHandle, lowLevel.EnqueueRequest(0x12345UL));
                     Assert.Equal(CamApiStatus.InvalidRequestHandle, lowLevel.ReleaseRequest(0x12345UL));
 
-                    Assert.Equal(CamApiStatus.Success, camera.camStream.Start(CameraAcquisitionMode.SingleFrame));
-                    try
-                    {
-                        Assert.True(completed.WaitOne(2000));
-                    }
-                    finally
-                    {
-                        camera.camStream.Stop();
-                    }
+                    AcquireSingleFrame(camera.camStream, completed);
                 }
             }
             finally
