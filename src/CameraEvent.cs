@@ -1,193 +1,297 @@
 using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Calrevia.CalreviaCamAPI.NET;
 
 namespace Calrevia.CalreviaCamAPI.NET
 {
-	/// <summary>
-	/// CameraDevice.CameraEvent operates the event of the camera device.
-	/// </summary>
-	public unsafe partial class CameraEvent : IDisposable
+	public partial class CameraEvent : IDisposable
 	{
-		#region つくる
 		/// <summary>
-		/// Constructor of CameraEvent class used in the CameraDevice object  .<br/>
-		/// Set the refered DeviceObject.
+		/// Native callback signature; the pointer parameters make it unsafe, so instances must stay
+		/// reachable while native code can still call them.
 		/// </summary>
-		internal CameraEvent(CameraDevice device)
-		{
-			_parent = device;
-		}
-		#endregion
+		private unsafe delegate void CallbackCameraEventReceivedEventHandler(ulong hCam, ulong hEvt, void* pContext);
+
+		private bool _disposing = false;
+
+		private int _eventNum;
+
+		private bool _expertMode = false;
+
+		private int _apiBufferCount = 0;
+
+		private int _eventMaxPayloadSize = 0;
+
+		private unsafe void* _receivedEvent;
+
+		private Thread _camEventMonitoringThread;
+
+		private unsafe void* _camEventThreadTerminateEvent;
+
+		private bool _bCamEventMonitoringThreadTerminated;
+
+		private IntPtr[] _pEventPayloadBuffer;
+
+		private ulong[] _hEvtRequest;
+
+		internal CameraDevice _parent;
+
+		internal ulong _eventHandle;
 
 		/// <summary>
-		/// Opens the event channel of the camera.
+		/// Kept alongside the GC handles and raw pointers so the delegates are not collected while
+		/// registered natively.
 		/// </summary>
-		/// <param name="apiBufferCount">Number of event buffers managed by the API</param>
-		/// <returns>Success or ErrorCode</returns>
-		public CamApiStatus Open(int apiBufferCount)
+		private CallbackCameraEventReceivedEventHandler[] _arrayFp;
+
+		private GCHandle[] _arrayGch;
+
+		private IntPtr[] _arrayIp;
+
+		/// <summary>
+		/// One activation flag per event slot, tracking which events are currently switched on.
+		/// </summary>
+		private bool[] _arrayActivatedFlg;
+
+		private AutoResetEvent _frameTriggerAutoResetEvent = null;
+
+		private AutoResetEvent _frameTriggerErrorAutoResetEvent = null;
+
+		private AutoResetEvent _frameTriggerWaitAutoResetEvent = null;
+
+		private AutoResetEvent _frameTransferStartAutoResetEvent = null;
+
+		private AutoResetEvent _frameTransferEndAutoResetEvent = null;
+
+		private AutoResetEvent _exposureStartAutoResetEvent = null;
+
+		private AutoResetEvent _exposureEndAutoResetEvent = null;
+
+		private AutoResetEvent _timer0StartAutoResetEvent = null;
+
+		private AutoResetEvent _timer0EndAutoResetEvent = null;
+
+		private AutoResetEvent _alcLatestInformationAutoResetEvent = null;
+
+		private AutoResetEvent _alcConvergedAutoResetEvent = null;
+
+		public CameraDevice Parent => _parent;
+
+		private CamApiStatus SetEventRegister(CameraEventType eventType, AutoResetEvent receivedEvent, [MarshalAs(UnmanagedType.U1)] bool bSet)
 		{
-			return OpenEvent(apiBufferCount, false);
+			CameraDevice cameraDevice = _parent;
+			// GigE cameras without IIDC2 support take the non-IIDC register path; every other
+			// camera, including a GigE camera that supports IIDC2, takes the IIDC path.
+			if (cameraDevice._camType == CameraType.TypeGev && cameraDevice._isSupportIIDC2 != true)
+			{
+				return SetEventRegisterNonIIDCCam(eventType, receivedEvent, bSet);
+			}
+			return SetEventRegisterIIDCCam(eventType, receivedEvent, bSet);
+		}
+
+		public event CameraEventReceivedEventHandler FrameTriggerReceived;
+
+		public event CameraEventReceivedEventHandler FrameTriggerErrorReceived;
+
+		public event CameraEventReceivedEventHandler FrameTriggerWaitReceived;
+
+		public event CameraEventReceivedEventHandler FrameTransferStartReceived;
+
+		public event CameraEventReceivedEventHandler FrameTransferEndReceived;
+
+		public event CameraEventReceivedEventHandler ExposureStartReceived;
+
+		public event CameraEventReceivedEventHandler ExposureEndReceived;
+
+		public event CameraEventReceivedEventHandler Timer0StartReceived;
+
+		public event CameraEventReceivedEventHandler Timer0EndReceived;
+
+		public event CameraEventReceivedEventHandler ALCLatestInformationReceived;
+
+		public event CameraEventReceivedEventHandler ALCConvergedReceived;
+
+		public event CameraEventReceivedExEventHandler CameraEventReceived;
+
+		/// <summary>
+		/// Runs only when Dispose() was never called, and releases resources through the same ara()
+		/// path as Dispose(true).
+		/// </summary>
+		~CameraEvent()
+		{
+			Dispose(false);
+		}
+
+		private void ReleaseResources()
+		{
+			ara();
 		}
 
 		/// <summary>
-		/// Opens the event channel of the camera; CameraEventReceived then carries the event's payload.
+		/// Opens with a default of 8, the same default OpenEx uses.
 		/// </summary>
-		/// <param name="apiBufferCount">Number of event buffers managed by the API</param>
-		/// <returns>Success or ErrorCode</returns>
-		public CamApiStatus OpenEx(int apiBufferCount)
+		public CamApiStatus Open()
 		{
-			return OpenEvent(apiBufferCount, true);
+			return Open(8);
 		}
 
-		private CamApiStatus OpenEvent(int apiBufferCount, bool expertMode)
+		public CamApiStatus OpenEx()
 		{
+			return OpenEx(8);
+		}
+
+		/// <summary>
+		/// When receivedEvent is not null, the wait handle is meant to be signalled when the event
+		/// arrives; passing null relies on the .NET events instead.
+		/// </summary>
+		public CamApiStatus Activate(CameraEventType eventType, AutoResetEvent receivedEvent)
+		{
+			// Logging happens only once the log has been initialised; the handle is written as 16
+			// hex digits so entry and exit lines can be matched per instance.
 			if (Module1.g_bLogInit)
 			{
-				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Open, camHandle=0x{_parent._camHandle.ToString("X16")}, apiBufferCount={apiBufferCount}, expertMode={expertMode}");
+				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Activate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
-			uint maxPayloadSize;
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_Open(_parent._camHandle, out _eventHandle, (uint)apiBufferCount, expertMode, out maxPayloadSize);
-			if (camApiStatus == CamApiStatus.Success)
-			{
-				_expertMode = expertMode;
-				_apiBufferCount = apiBufferCount;
-				_eventMaxPayloadSize = (int)maxPayloadSize;
-				_eventNum = (int)CameraEventType.ALCConverged + 1;
-				_arrayFp = new CallbackCameraEventReceivedEventHandler[_eventNum];
-				_arrayGch = new GCHandle[_eventNum];
-				_arrayIp = new IntPtr[_eventNum];
-				_arrayActivatedFlg = new bool[_eventNum];
-			}
+			CamApiStatus camApiStatus = ActivateEvent(eventType, receivedEvent);
 			if (Module1.g_bLogInit)
 			{
-				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Open, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Activate");
 			}
+			// The result is also stored on the parent device, so a later status query on the
+			// device reports the outcome of this call.
 			_parent._lastStatus = camApiStatus;
 			return camApiStatus;
 		}
 
-		private CamApiStatus ActivateEvent(CameraEventType eventType, AutoResetEvent receivedEvent)
-		{
-			return SetEventRegister(eventType, receivedEvent, true);
-		}
-
-		private CamApiStatus DeactivateEvent(CameraEventType eventType)
-		{
-			return SetEventRegister(eventType, null, false);
-		}
-
 		/// <summary>
-		/// Cameras with IIDC2 support number their events as CameraEventType does.
+		/// Activates with no wait handle, so notification comes only through the .NET events.
 		/// </summary>
-		private CamApiStatus SetEventRegisterIIDCCam(CameraEventType eventType, AutoResetEvent receivedEvent, bool bSet)
+		public CamApiStatus Activate(CameraEventType eventType)
 		{
-			return SetEventRegisterById(eventType, (uint)eventType, receivedEvent, bSet);
+			return Activate(eventType, null);
 		}
 
-		/// <summary>
-		/// GEV cameras without IIDC2 support number their events from the device-specific GEV event ID 0x9000.
-		/// </summary>
-		private CamApiStatus SetEventRegisterNonIIDCCam(CameraEventType eventType, AutoResetEvent receivedEvent, bool bSet)
+		public CamApiStatus Deactivate(CameraEventType eventType)
 		{
-			return SetEventRegisterById(eventType, 0x9000u + (uint)eventType, receivedEvent, bSet);
-		}
-
-		/// <summary>
-		/// Switches the camera's notification of the event and registers (or clears) the callback of its slot.
-		/// </summary>
-		private CamApiStatus SetEventRegisterById(CameraEventType eventType, uint eventId, AutoResetEvent receivedEvent, bool bSet)
-		{
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_SetNotification(_eventHandle, eventId, bSet);
-			if (camApiStatus != CamApiStatus.Success)
+			if (Module1.g_bLogInit)
 			{
-				return camApiStatus;
+				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Deactivate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
-			int i = (int)eventType;
-			if (bSet)
+			CamApiStatus camApiStatus = DeactivateEvent(eventType);
+			if (Module1.g_bLogInit)
 			{
-				_arrayFp[i] = delegate (ulong hCam, ulong hEvt, void* pContext) { OnCameraEvent(eventType, hEvt); };
-				_arrayGch[i] = GCHandle.Alloc(_arrayFp[i]);
-				_arrayIp[i] = Marshal.GetFunctionPointerForDelegate(_arrayFp[i]);
-				camApiStatus = (CamApiStatus)Module1._Evt_SetCallback(_eventHandle, eventId, 0, (ulong)_arrayIp[i]);
-				EventSlot(eventType) = receivedEvent;
+				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Deactivate");
 			}
-			else
-			{
-				camApiStatus = (CamApiStatus)Module1._Evt_SetCallback(_eventHandle, eventId, 0, 0);
-				if (_arrayGch[i].IsAllocated) { _arrayGch[i].Free(); }
-				_arrayFp[i] = null;
-				_arrayIp[i] = IntPtr.Zero;
-			}
-			_arrayActivatedFlg[i] = bSet;
+			// Deactivate records its status on the parent the same way Activate does, overwriting
+			// any earlier status.
+			_parent._lastStatus = camApiStatus;
 			return camApiStatus;
 		}
 
-		private ref AutoResetEvent EventSlot(CameraEventType eventType)
+		/// <summary>
+		/// Both branches call ara() alike, so a finalizer run and an explicit Dispose release the
+		/// same resources; the flag only decides whether the finalizer is suppressed afterwards.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			switch (eventType)
+			if (disposing)
 			{
-				case CameraEventType.FrameTrigger: return ref _frameTriggerAutoResetEvent;
-				case CameraEventType.FrameTriggerError: return ref _frameTriggerErrorAutoResetEvent;
-				case CameraEventType.FrameTriggerWait: return ref _frameTriggerWaitAutoResetEvent;
-				case CameraEventType.FrameTransferStart: return ref _frameTransferStartAutoResetEvent;
-				case CameraEventType.FrameTransferEnd: return ref _frameTransferEndAutoResetEvent;
-				case CameraEventType.ExposureStart: return ref _exposureStartAutoResetEvent;
-				case CameraEventType.ExposureEnd: return ref _exposureEndAutoResetEvent;
-				case CameraEventType.Timer0Start: return ref _timer0StartAutoResetEvent;
-				case CameraEventType.Timer0End: return ref _timer0EndAutoResetEvent;
-				case CameraEventType.ALCLatestInformation: return ref _alcLatestInformationAutoResetEvent;
-				default: return ref _alcConvergedAutoResetEvent;
+				ara();
+				return;
 			}
+			ara();
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			// Suppressing finalization after the explicit release keeps the finalizer from calling
+			// ara() a second time for the same instance.
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
-		/// Called by the native side for each occurrence of an activated event.
+		/// Copying the handler before invoking, via ?., means a subscriber removed concurrently
+		/// does not cause a null reference.
 		/// </summary>
-		private void OnCameraEvent(CameraEventType eventType, ulong hEvtRequest)
+		[SpecialName]
+		protected void raise_FrameTriggerReceived(CameraEvent value0, EventArgs value1)
 		{
-			CameraEventAcquiredEventArgs e = new CameraEventAcquiredEventArgs();
-			e.eventType = eventType;
-			Module1._Evt_GetRequestData(_eventHandle, hEvtRequest, out e.requestId, out e.eventId, out e.timestamp, out e.bufferPtr);
-			switch (eventType)
-			{
-				case CameraEventType.FrameTrigger: raise_FrameTriggerReceived(this, EventArgs.Empty); break;
-				case CameraEventType.FrameTriggerError: raise_FrameTriggerErrorReceived(this, EventArgs.Empty); break;
-				case CameraEventType.FrameTriggerWait: raise_FrameTriggerWaitReceived(this, EventArgs.Empty); break;
-				case CameraEventType.FrameTransferStart: raise_FrameTransferStartReceived(this, EventArgs.Empty); break;
-				case CameraEventType.FrameTransferEnd: raise_FrameTransferEndReceived(this, EventArgs.Empty); break;
-				case CameraEventType.ExposureStart: raise_ExposureStartReceived(this, EventArgs.Empty); break;
-				case CameraEventType.ExposureEnd: raise_ExposureEndReceived(this, EventArgs.Empty); break;
-				case CameraEventType.Timer0Start: raise_Timer0StartReceived(this, EventArgs.Empty); break;
-				case CameraEventType.Timer0End: raise_Timer0EndReceived(this, EventArgs.Empty); break;
-				case CameraEventType.ALCLatestInformation: raise_ALCLatestInformationReceived(this, EventArgs.Empty); break;
-				case CameraEventType.ALCConverged: raise_ALCConvergedReceived(this, EventArgs.Empty); break;
-			}
-			raise_CameraEventReceived(this, e);
-			AutoResetEvent receivedEvent = EventSlot(eventType);
-			if (receivedEvent != null) { receivedEvent.Set(); }
+			FrameTriggerReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_FrameTriggerErrorReceived(CameraEvent value0, EventArgs value1)
+		{
+			FrameTriggerErrorReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_FrameTriggerWaitReceived(CameraEvent value0, EventArgs value1)
+		{
+			FrameTriggerWaitReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_FrameTransferStartReceived(CameraEvent value0, EventArgs value1)
+		{
+			FrameTransferStartReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_FrameTransferEndReceived(CameraEvent value0, EventArgs value1)
+		{
+			FrameTransferEndReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_ExposureStartReceived(CameraEvent value0, EventArgs value1)
+		{
+			ExposureStartReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_ExposureEndReceived(CameraEvent value0, EventArgs value1)
+		{
+			ExposureEndReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_Timer0StartReceived(CameraEvent value0, EventArgs value1)
+		{
+			Timer0StartReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_Timer0EndReceived(CameraEvent value0, EventArgs value1)
+		{
+			Timer0EndReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_ALCLatestInformationReceived(CameraEvent value0, EventArgs value1)
+		{
+			ALCLatestInformationReceived?.Invoke(value0, value1);
+		}
+
+		[SpecialName]
+		protected void raise_ALCConvergedReceived(CameraEvent value0, EventArgs value1)
+		{
+			ALCConvergedReceived?.Invoke(value0, value1);
 		}
 
 		/// <summary>
-		/// Closes the event channel, which ends every activation, and releases the callbacks.
+		/// Raised with the event-specific args type, unlike the per-event raisers, which pass plain
+		/// EventArgs.
 		/// </summary>
-		internal CamApiStatus ara()
+		[SpecialName]
+		protected void raise_CameraEventReceived(CameraEvent value0, CameraEventAcquiredEventArgs value1)
 		{
-			if (_eventHandle == 0)
-			{
-				return CamApiStatus.Success;
-			}
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_Close(_eventHandle);
-			_eventHandle = 0;
-			for (int i = 0; i < _eventNum; i++)
-			{
-				if (_arrayGch[i].IsAllocated) { _arrayGch[i].Free(); }
-			}
-			_arrayFp = null;
-			_arrayGch = null;
-			_arrayIp = null;
-			_arrayActivatedFlg = null;
-			return camApiStatus;
+			CameraEventReceived?.Invoke(value0, value1);
 		}
 	}
 }

@@ -1,1717 +1,710 @@
 using System;
-using System.Text;
 using System.Runtime.InteropServices;
+using System.Runtime;
 using System.Threading;
-
-using Api = Calrevia.CalreviaCamAPI.NET.Module1;
 
 namespace Calrevia.CalreviaCamAPI.NET
 {
-	/// <summary>
-	/// Node Map information.
-	/// </summary>
-	public class GenApiNode
-	{
-		internal UInt64 nodeHandle;
-		
-		internal GenApiNode(){}
-
-	}
-
-	/// <summary>
-	/// GenApiWrapper Finalizer Class. 
-	/// </summary>
-	public class GenApiWrapper : IDisposable
-	{
-		internal CameraDevice _parent ;
-
-		/// <summary>
-		/// [Read Only] CameraDevice instance
-		/// </summary>
-		public CameraDevice Parent
-		{
-			get { return _parent; }
-		}
-
-
-		internal GenApiWrapper(CameraDevice sender)
-		{
-			_parent = sender ;
-		}
-
-
-		~GenApiWrapper()
-		{
-			Dispose(false) ;
-		}
-
-		/// <summary>
-		/// Get [Bool]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">Pointer of [Bool] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus GetValue(String featureName, [MarshalAs(UnmanagedType.I1)] out Boolean value)
-		{
-			// The out value is set before any check so that every early or failing path still
-			// hands the caller false.
-			value = false ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			// Only the empty string is rejected here; a null name passes this test and goes on to
-			// the marshalling step.
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				// The native entry point takes a null-terminated ANSI name, so the HGlobal block
-				// is viewed as a signed byte pointer for the call.
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				// The try/finally frees the unmanaged copy of the name even if the native call
-				// throws, so no HGlobal block is leaked per call.
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						// This wraps the same address that StringToHGlobalAnsi returned, so
-						// FreeHGlobal releases exactly the block allocated above.
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			// Every path stores its status on the parent, so CameraDevice's last-status accessor
-			// reports the outcome of the most recent call.
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-		/// <summary>
-		/// Get [Bool]Value From Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is Returned.</param>
-		/// <param name="value">A Pointer of [Bool] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus GetValue(GenApiNode node, [MarshalAs(UnmanagedType.I1)] out Boolean value)
-		{
-			value = false ;
-
-			// A null node cannot be passed to native code, so it is rejected before any handle is
-			// read.
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					// The log still gets an ENTER/EXIT pair on this early return, keeping entries
-					// balanced for anyone matching them up.
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
-					node.nodeHandle.ToString("X16"))) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_GetBoolValue(_parent._camHandle, node.nodeHandle, out value);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Get [Int64]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">A Pointer of [Int64] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Parameter Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus GetValue(String featureName, out Int64 value)
-		{
-			// Zero is the value the caller sees on any failure, including an empty name.
-			value = 0 ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-		/// <summary>
-		/// Get [Int64]Value From Camera Node.
-		/// </summary>
-		/// <param name="node">An Instance that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">A Pointer of [Int64] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus:InvalidParameter		IF node or value is NULL.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus GetValue(GenApiNode node, out Int64 value)
-		{
-			value = 0 ;
-
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
-					node.nodeHandle.ToString("X16"))) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_GetIntValue(_parent._camHandle, node.nodeHandle, out value);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-		
-		/// <summary>
-		/// Get [Float]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">A Pointer of [Float] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Parameter Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus GetValue(String featureName, out Double value)
-		{
-			// On failure the caller gets 0.0, so a zero result alone does not show whether the
-			// read worked.
-			value = 0.0 ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-
-		/// <summary>
-		/// Get [Double]Value From Camera Node.
-		/// </summary>
-		/// <param name="node">An Instance that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">A Pointer of [Double] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF node or value is NULL.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus GetValue(GenApiNode node, out Double value)
-		{
-			value = 0 ;
-
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
-					node.nodeHandle.ToString("X16"))) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_GetFloatValue(_parent._camHandle, node.nodeHandle, out value);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-
-		/// <summary>
-		/// Get [Bool]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <returns>
-		/// IF No Error Occured,Value is returned.
-		/// IF Error Occured, False is returned
-		/// 
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe Boolean GetBoolValue(String featureName)
-		{
-			// This method returns the value instead of a status, so false means either a false
-			// feature or an error; only the parent's last status tells them apart.
-			Boolean value = false ;
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetBoolean, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetBoolean")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return value ;
-
-		}
-
-		/// <summary>
-		/// Get [Int64]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Feature
-		/// </param>
-		/// <returns>
-		/// IF No Error Occured, Value is returned.
-		/// IF Error Occured, Zero(0) is returned.
-		/// 
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe Int64 GetIntValue(String featureName)
-		{
-			// A zero return can be a real value or an error; check the parent's last status to
-			// tell which.
-			Int64 value = 0 ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetInt, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetInt")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return value ;
-
-		}
-
-		/// <summary>
-		/// Get [Float]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node
-		/// </param>
-		/// <returns>
-		/// IF No Error Occured, Value is Returned.
-		/// IF Error Occured, 0.0 is Returned.
-		/// 
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe Double GetFloatValue(String featureName)
-		{
-			// A 0.0 return is ambiguous in the same way; the status is kept only on the parent.
-			Double value = 0.0 ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetFloat, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pValue, out value) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetFloat")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return value ;
-		}
-
-
-		/// <summary>
-		/// Gets a new Node Map Information for Parameter Access.
-		/// CalreviaCam API's Node Map provides faster access to Camera Parameter
-		/// than the ordinary method.<br/>
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <returns>
-		/// IF an error is occured, null is returned.
-		/// 
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		/// <remarks>
-		/// It dose not allocate but returns Node Map instance.<br/>
-		/// It should not be Garbage collected.</remarks>
-		public unsafe GenApiNode GetNode(String featureName)
-		{
-			GenApiNode node = new GenApiNode();
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetNode, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetNode(_parent._camHandle, pValue, out node.nodeHandle) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetNode")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-			
-			return (retVal == CamApiStatus.Success) ? node : null ;
-		}
-
-		/// <summary>
-		/// Set [Int64]Value to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetIntValue(String featureName, Int64 value)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetIntValue(_parent._camHandle, pValue, value, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetIntValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set [Int64]Value to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus SetIntValue(GenApiNode node, Int64 value)
-		{
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetIntValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				// The node-based setters log the value written, while the name-based setters log
-				// only the feature name.
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, nodeHandle=0x{0}, value={1}",
-					node.nodeHandle.ToString("X16"), value.ToString())) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_SetIntValue(_parent._camHandle, node.nodeHandle, value, true);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetIntValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-
-		/// <summary>
-		/// Set [Float]Value to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetFloatValue(String featureName, Double value)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetFloatValue(_parent._camHandle, pValue, value, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetFloatValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set [Float]Value to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus:InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus SetFloatValue(GenApiNode node, Double value)
-		{
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetFloatValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				// F9 logs nine decimal places so that small float changes show up in the log.
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, nodeHandle=0x{0}, value={1}",
-					node.nodeHandle.ToString("X16"), value.ToString("F9"))) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_SetFloatValue(_parent._camHandle, node.nodeHandle, value, true);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetFloatValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set Boolean Value to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetBoolValue(String featureName, [MarshalAs(UnmanagedType.U1)] Boolean value)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetBoolValue(_parent._camHandle, pValue, value, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetBoolValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set Boolean Value to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus SetBoolValue(GenApiNode node, [MarshalAs(UnmanagedType.U1)] Boolean value)
-		{
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetBoolValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, nodeHandle=0x{0}, value={1}",
-					node.nodeHandle.ToString("X16"), value.ToString())) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_SetBoolValue(_parent._camHandle, node.nodeHandle, value, true);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetBoolValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set Enumeration Value(Int64) to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetEnumIntValue(String featureName, Int64 value)
-		{
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetEnumIntValue(_parent._camHandle, pValue, value, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-		/// <summary>
-		/// Set Enumeration Value(Int64) to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="value">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus:InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus SetEnumIntValue(GenApiNode node, Int64 value)
-		{
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumIntValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, nodeHandle=0x{0}, value={1}",
-					node.nodeHandle.ToString("X16"), value.ToString())) ;
-			}
-
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_SetEnumIntValue(_parent._camHandle, node.nodeHandle, value, true);
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-		/// <summary>
-		/// Set Enumeration Value(String) to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node</param>
-		/// <param name="name">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetEnumStrValue(String featureName, String name)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				// Both strings are marshalled before the try block; if the second allocation
-				// throws, the first one is not freed.
-				IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
-				SByte* pValue_ = (SByte*)(void*)pValue;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetEnumStrValue(_parent._camHandle, pFeatureName_, pValue_, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						// Each unmanaged string is freed in its own block, and both are released
-						// after the call.
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set Enumeration Value(String) to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="name">Value To Set</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus:InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetEnumStrValue(GenApiNode node, String name)
-		{
-			// The node overloads that take a string do not check name for emptiness; only the node
-			// is validated.
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumStrValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, nodeHandle=0x{0}, name={1}",
-					node.nodeHandle.ToString("X16"), name)) ;
-			}
-
-			// Get a Pointer of Ansi String
-			IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-			SByte* pValue_ = (SByte*)(void*)pValue;
-			try
-			{
-				// Call to DLL's Native API
-				retVal = (CamApiStatus)Api.Nd_SetEnumStrValue(_parent._camHandle, node.nodeHandle, pValue_, true) ;
-			}
-			finally
-			{
-				// Free the Pointer of Ansi String
-				unsafe {
-					System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-					Marshal.FreeHGlobal(bvu);
-				};
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		///  Execute Command Node of Camera.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node.</param>
-		/// <returns>
-		///	CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus ExecuteCommand(String featureName)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_CmdExecute(_parent._camHandle, pValue, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Execute Command Node of Camera
-		/// </summary>
-		/// <param name="node">Node informaion that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus:InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public CamApiStatus ExecuteCommand(GenApiNode node)
-		{
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:ExecuteCommand")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, nodeHandle=0x{0}",
-					node.nodeHandle.ToString("X16"))) ;
-			}
-
-			//Call To DLL's Native Function
-			CamApiStatus retVal = (CamApiStatus)Api.Nd_CmdExecute(_parent._camHandle, node.nodeHandle, true);
-			
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set String Value to the Camera Node.
-		/// </summary>
-		/// <param name="featureName">Name of Camera Node.</param>
-		/// <param name="name">Value to Set.</param>
-		/// <returns>
-		///	CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetStrValue(String featureName, String name)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
-				SByte* pValue_ = (SByte*)(void*)pValue;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetStrValue(_parent._camHandle, pFeatureName_, pValue_, true) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetStrValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Set String Value to the Camera Node.
-		/// </summary>
-		/// <param name="node">Node information that is created by CameraDevice.GetNode().
-		///					If node is NULL, CamApiStatus::InvalidParameter is returned.</param>
-		/// <param name="name">Value to Set.</param>
-		/// <returns>
-		/// CamApiStatus::Success					IF No Error Occured.
-		///	CamApiStatus::InvalidParameter			IF node is NULL.
-		///	CamApiStatus::Error						IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus SetStrValue(GenApiNode node, String name)
-		{
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (node == null)
-			{
-				if (Api.g_bLogInit)
-				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetStrValue")) ;
-				}
-				_parent._lastStatus = CamApiStatus.InvalidParameter ;
-				return CamApiStatus.InvalidParameter;
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, nodeHandle=0x{0}, name={1}",
-					node.nodeHandle.ToString("X16"), name)) ;
-			}
-
-			// Get a Pointer of Ansi String
-			IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-			SByte* pValue_ = (SByte*)(void*)pValue;
-			try
-			{
-				// Call to DLL's Native API
-				retVal = (CamApiStatus)Api.Nd_SetStrValue(_parent._camHandle, node.nodeHandle, pValue_, true) ;
-			}
-			finally
-			{
-				// Free the Pointer of Ansi String
-				unsafe {
-					System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-					Marshal.FreeHGlobal(bvu);
-				};
-			}
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetStrValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-
-		}
-
-		/// <summary>
-		/// Get [String]Value From Camera Node.
-		/// </summary>
-		/// <param name="featureName">nName of Camera Feature</param>
-		/// <param name="value">[String] Value.</param>
-		/// <returns>
-		/// CamApiStatus::Success				IF No Error Occured.
-		///	CamApiStatus::InvalidParameter		IF Paramater Name Length is Zero.
-		///	CamApiStatus::Error					IF(other) Error Occured.
-		///
-		/// To see Error Code,
-		///		(C#)	GetLastStatus() CameraDevice Class
-		///		(C++)	GetLastStatus() CameraDevice Class
-		///		(C)	Cam_GetLastStatus()	
-		/// </returns>
-		public unsafe CamApiStatus GetStrValue(String featureName, out String value)
-		{
-			// The buffer holds at most 512 characters, and the same capacity is passed to the
-			// native call as its size limit.
-			StringBuilder buf = new StringBuilder(512) ;
-
-			CamApiStatus retVal = CamApiStatus.Success ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetStrValue, camHandle=0x{0}, featureName={1}",
-					_parent._camHandle.ToString("X16"), featureName)) ;
-			}
-
-			if (featureName == String.Empty)
-			{
-				retVal = CamApiStatus.InvalidParameter ;
-			}
-			else
-			{
-				// Get a Pointer of Ansi String
-				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
-				try
-				{
-					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetStrValue(_parent._camHandle, pValue, buf, (UIntPtr)512) ;
-				}
-				finally
-				{
-					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
-						Marshal.FreeHGlobal(bvu);
-					};
-				}
-			}
-
-			// The out string is always assigned, so on an empty name or a failure it gets whatever
-			// the buffer holds, which starts empty.
-			value = buf.ToString() ;
-
-			if (Api.g_bLogInit)
-			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetStrValue")) ;
-			}
-
-			_parent._lastStatus = retVal ;
-
-			return retVal ;
-		}
-
-		/// <summary>
-		/// Disposal only drops the reference to the device; this wrapper owns no native resources
-		/// of its own.
-		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
-		{
-			_parent = null ;
-		}
-
-		/// <summary>
-		/// Releases the reference to the parent device.
-		/// </summary>
-		public void Dispose()
-		{
-			Dispose(true) ;
-			// Once disposed explicitly, the finalizer has nothing left to do, so it is suppressed.
-			GC.SuppressFinalize(this) ;
-		}
-	}
-
-	/// <summary>
-	/// CameraStream: opening and closing of the native stream, and its callbacks.
-	/// </summary>
-	public partial class CameraStream
-	{
-		/// <summary>
-		/// Function pointers of the three callbacks, as the native registration takes them.
-		/// </summary>
-		internal UInt64 _funcAcquiredImage ;
-		internal UInt64 _funcErrorImage ;
-		internal UInt64 _funcBusyBuffer ;
-
-		internal unsafe CameraStream(CameraDevice sender)
-		{
-			_parent = sender ;
-			_acquiredAutoResetEvent = new AutoResetEvent(true) ;
-			_errorAutoResetEvent = new AutoResetEvent(true) ;
-			_busyAutoResetEvent = new AutoResetEvent(true) ;
-
-			_fpAcquiredImage = new CallbackImageAcquiredEventHandler(OnImageAcquired) ;
-			_ipAcquiredImage = Marshal.GetFunctionPointerForDelegate(_fpAcquiredImage) ;
-			_funcAcquiredImage = (UInt64)_ipAcquiredImage ;
-
-			_fpErrorImage = new CallbackImageErrorEventHandler(OnImageError) ;
-			_ipErrorImage = Marshal.GetFunctionPointerForDelegate(_fpErrorImage) ;
-			_funcErrorImage = (UInt64)_ipErrorImage ;
-
-			_fpBusyBuffer = new CallbackBufferBusyEventHandler(OnBufferBusy) ;
-			_ipBusyBuffer = Marshal.GetFunctionPointerForDelegate(_fpBusyBuffer) ;
-			_funcBusyBuffer = (UInt64)_ipBusyBuffer ;
-
-			lowLevelApi = new CameraStreamLowLevelAPI(this) ;
-		}
-
-		~CameraStream()
-		{
-			Dispose(false) ;
-		}
-
-		/// <summary>
-		/// Opens the stream and registers the callbacks.
-		/// </summary>
-		/// <param name="compEvent">Event set on each acquired image (null: none)</param>
-		/// <param name="apiBufferCount">Number of buffers managed by the API</param>
-		/// <param name="maxPacketSize">Maximum packet size (0: camera setting)</param>
-		/// <param name="maxPayloadSize">[OUT]Maximum payload size that can be transferred</param>
-		/// <returns>Success or ErrorCode</returns>
-		public CamApiStatus Open(AutoResetEvent compEvent, int apiBufferCount, int maxPacketSize, out int maxPayloadSize)
-		{
-			CamApiStatus status ;
-			maxPayloadSize = 0 ;
-
-			if (Module1.g_bLogInit)
-			{
-				Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Open, camHandle=0x" + _parent._camHandle.ToString("X16") + ", apiBufferCount=" + apiBufferCount.ToString() + ", maxPacketSize=" + maxPacketSize.ToString()) ;
-			}
-
-			UInt64 streamHandle ;
-			UInt32 payloadSize ;
-			status = (CamApiStatus)Module1._Strm_Open(_parent._camHandle, out streamHandle, (uint)apiBufferCount, (uint)maxPacketSize, out payloadSize) ;
-			if (status == CamApiStatus.Success)
-			{
-				_streamHandle = streamHandle ;
-				_compEvent = compEvent ;
-				// The delegates are kept from collection while the native stream may call them.
-				_gchAcquiredImage = GCHandle.Alloc(_fpAcquiredImage) ;
-				_gchErrorImage = GCHandle.Alloc(_fpErrorImage) ;
-				_gchBusyBuffer = GCHandle.Alloc(_fpBusyBuffer) ;
-				maxPayloadSize = (int)payloadSize ;
-				status = SetCallbackImageAcquired() ;
-				if (status == CamApiStatus.Success) { status = SetCallbackErrorImage() ; }
-				if (status == CamApiStatus.Success) { status = SetCallbackBusyBuffer() ; }
-			}
-
-			if (Module1.g_bLogInit)
-			{
-				Module1.LogCamApiResult(status, "EXIT:CameraStream.Open, streamHandle=0x" + _streamHandle.ToString("X16")) ;
-			}
-
-			_parent._lastStatus = status ;
-			return status ;
-		}
-
-		/// <summary>
-		/// Clears the callbacks and closes the stream.
-		/// </summary>
-		/// <returns>Success or ErrorCode</returns>
-		public CamApiStatus ReleaseStream()
-		{
-			CamApiStatus status = CamApiStatus.Success ;
-
-			if (Module1.g_bLogInit)
-			{
-				Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ReleaseStream, streamHandle=0x" + _streamHandle.ToString("X16")) ;
-			}
-
-			if (_streamHandle != 0)
-			{
-				ClearCallbackImageAcquired() ;
-				ClearCallbackErrorImage() ;
-				ClearCallbackBusyBuffer() ;
-				status = (CamApiStatus)Module1._Strm_Close(_streamHandle) ;
-				_streamHandle = 0 ;
-				_compEvent = null ;
-				_openedLowLevel = false ;
-				_parent._isStartedStrm = false ;
-				_gchAcquiredImage.Free() ;
-				_gchErrorImage.Free() ;
-				_gchBusyBuffer.Free() ;
-			}
-
-			if (Module1.g_bLogInit)
-			{
-				Module1.LogCamApiResult(status, "EXIT:CameraStream.ReleaseStream") ;
-			}
-
-			_parent._lastStatus = status ;
-			return status ;
-		}
-
-		private unsafe void OnImageAcquired(UInt64 hCam, UInt64 hStrm, _CAM_IMAGE_INFO* pImageInfo, UInt32 bufferIndex, void* pContext)
-		{
-			CameraImageInfo info = new CameraImageInfo() ;
-			info.timestamp = pImageInfo->timestamp ;
-			info.pixelFormat = (CameraPixelFormat)pImageInfo->pixelFormat ;
-			info.sizeX = pImageInfo->sizeX ;
-			info.sizeY = pImageInfo->sizeY ;
-			info.offsetX = pImageInfo->offsetX ;
-			info.offsetY = pImageInfo->offsetY ;
-			info.paddingX = pImageInfo->paddingX ;
-			info.blockID = pImageInfo->blockID ;
-			info.bufferPtr = (IntPtr)pImageInfo->bufferPtr ;
-			info.size = pImageInfo->size ;
-			info.imageID = pImageInfo->imageID ;
-			info.status = (CamApiStatus)pImageInfo->status ;
-
-			ImageAcquiredEventArgs e = new ImageAcquiredEventArgs() ;
-			e.imageInfo = info ;
-			e.bufferIndex = (int)bufferIndex ;
-			ImageAcquiredEventHandler handler = ImageAcquired ;
-			if (handler != null) { handler(this, e) ; }
-
-			AutoResetEvent compEvent = _compEvent ;
-			if (compEvent != null) { compEvent.Set() ; }
-		}
-
-		private unsafe void OnImageError(UInt64 hCam, UInt64 hStrm, UInt32 errorStatus, UInt32 bufferIndex, void* pContext)
-		{
-			ImageErrorReceivedEventArgs e = new ImageErrorReceivedEventArgs() ;
-			e.errorStatus = (CamApiStatus)errorStatus ;
-			e.bufferIndex = (int)bufferIndex ;
-			ImageErrorReceivedEventHandler handler = ImageErrorReceived ;
-			if (handler != null) { handler(this, e) ; }
-		}
-
-		private unsafe void OnBufferBusy(UInt64 hCam, UInt64 hStrm, UInt32 bufferIndex, void* pContext)
-		{
-			BufferBusyReceivedEventArgs e = new BufferBusyReceivedEventArgs() ;
-			e.bufferIndex = (int)bufferIndex ;
-			BufferBusyReceivedEventHandler handler = BufferBusyReceived ;
-			if (handler != null) { handler(this, e) ; }
-		}
-	}
+    /// <summary>
+    /// カメラ転送ストリーム操作クラス
+    /// </summary>
+    public partial class CameraStream : IDisposable
+    {
+        #region 定義
+
+        /// <summary>
+        /// 画像受信イベント
+        /// </summary>
+        public event ImageAcquiredEventHandler ImageAcquired;
+        /// <summary>
+        /// 転送エラー受信イベント
+        /// </summary>
+        public event ImageErrorReceivedEventHandler ImageErrorReceived;
+        /// <summary>
+        /// ビジー受信イベント
+        /// </summary>
+        public event BufferBusyReceivedEventHandler BufferBusyReceived;
+
+        #endregion
+        private void DestroyStream()
+        {
+            // The disposing flag is set before the release, so code running during the release can
+            // tell an explicit dispose from other paths.
+            _disposing = true;
+            ReleaseStream();
+        }
+
+        /// <summary>
+        /// リソース解放
+        /// </summary>
+        /// <param name="disposing">明示的な解放の場合true</param>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DestroyStream();
+            }
+            else
+            {
+                // The finalizer path releases native resources without setting the disposing flag.
+                ReleaseStream();
+            }
+        }
+
+        /// <summary>
+        /// リソース解放
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            // Finalization is suppressed only after the explicit release has run.
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// ストリームオープン
+        /// </summary>
+        /// <param name="apiBufferCount">ヒープ管理バッファ数</param>
+        /// <param name="maxPayloadSize">転送可能な最大ペイロードサイズ</param>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Open(int apiBufferCount, out int maxPayloadSize)
+        {
+            // A null first argument and a 0 third argument are passed unchanged to the full
+            // overload.
+            return Open(null, apiBufferCount, 0, out maxPayloadSize);
+        }
+
+        /// <summary>
+        /// ストリームオープン
+        /// </summary>
+        /// <param name="maxPayloadSize">転送可能な最大ペイロードサイズ</param>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Open(out int maxPayloadSize)
+        {
+            // The default is 8 API-managed buffers.
+            return Open(null, 8, 0, out maxPayloadSize);
+        }
+
+        /// <summary>
+        /// 画像取込動作開始
+        /// </summary>
+        /// <param name="mode">画像取込動作モード</param>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Start(CameraAcquisitionMode mode)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Start, streamHandle=0x" + _streamHandle.ToString("X16") + ", mode=" + mode.ToString());
+            }
+
+            CameraDevice cam = _parent;
+            // Start needs an attached parent with an access mode other than None; otherwise no
+            // native call is made and Unsuccessful is returned.
+            if ((cam != null) && (cam._accessMode != CameraAccessMode.None))
+            {
+
+                // The completion event is reset before starting, so a signal left over from an
+                // earlier run cannot be taken as completion of this one.
+                AutoResetEvent compEvent = this._compEvent;
+                if (compEvent != null)
+                {
+                    compEvent.Reset();
+                }
+
+                // The started flag is raised before the native start rather than after, so code
+                // that checks it while the start call is in progress already sees the stream as
+                // started. It is lowered again below if the start fails.
+                _parent._isStartedStrm = true;
+
+                status = (CamApiStatus)Module1._Strm_Start(_streamHandle, (CAM_ACQ_MODE_TYPE)mode);
+
+                if (status != CamApiStatus.Success)
+                {
+                    _parent._isStartedStrm = false;
+                }
+            }
+            else
+            {
+                status = CamApiStatus.Unsuccessful;
+            }
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult( status, "EXIT:CameraStream.Start");
+            }
+
+            // The stopping flag is cleared whatever the result, including when the start failed or
+            // was refused.
+            _strmStopping = false;
+            // Every public operation records its result in the parent's last status, when there is a
+            // parent, so that value always reflects the most recent call on any stream of that device.
+            if (cam != null) { cam._lastStatus = status; }
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// 画像取込動作開始
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Start()
+        {
+            // Start with no arguments always uses continuous acquisition.
+            return Start(CameraAcquisitionMode.Continuous);
+        }
+
+        /// <summary>
+        /// 画像取込動作停止
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Stop()
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Stop, streamHandle=0x" + _streamHandle.ToString("X16"));
+            }
+
+            CameraDevice cam = _parent;
+            if ((cam != null) && (cam._accessMode != CameraAccessMode.None))
+            {
+                // Stop needs the same attached, accessible parent as Start, and otherwise returns
+                // Unsuccessful.
+                status = (CamApiStatus)Module1._Strm_Stop(_streamHandle);
+                if (status == CamApiStatus.Success)
+                {
+                    _parent._isStartedStrm = false;
+                }
+                else
+                {
+                    // When the device has been removed, a failed stop is reported as Success and
+                    // the started flag is cleared anyway. This keeps the parent from staying
+                    // marked as streaming for a camera that is gone.
+                    cam = _parent;
+                    if (cam._isRemoved)
+                    {
+                        status = CamApiStatus.Success;
+                        cam._isStartedStrm = false;
+                    }
+                }
+            }
+            else
+            {
+                status = CamApiStatus.Unsuccessful;
+            }
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.Stop");
+            }
+
+            if (cam != null) { cam._lastStatus = status; }
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// 画像取込動作中断
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus Abort()
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Abort, streamHandle=0x" + _streamHandle.ToString("X16"));
+            }
+
+            CameraDevice cam = _parent;
+            if ((cam != null) && (cam._accessMode != CameraAccessMode.None))
+            {
+                // Abort handles results the same way as Stop: a failure on a removed device
+                // becomes Success and clears the started flag.
+                status = (CamApiStatus)Module1._Strm_Abort(_streamHandle);
+                if (status == CamApiStatus.Success)
+                {
+                    _parent._isStartedStrm = false;
+                }
+                else
+                {
+                    cam = _parent;
+                    if (cam._isRemoved)
+                    {
+                        status = CamApiStatus.Success;
+                        cam._isStartedStrm = false;
+                    }
+                }
+            }
+            else
+            {
+                status = CamApiStatus.Unsuccessful;
+            }
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.Abort");
+            }
+
+            if (cam != null) { cam._lastStatus = status; }
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// バッファのロック解除
+        /// </summary>
+        /// <param name="bufferIndex">バッファインデックス</param>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus UnlockBuffer(int bufferIndex)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UnlockBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+            }
+
+            // The int index is cast to uint without a check. A negative index wraps, so -1 is
+            // passed as 4294967295.
+            status = (CamApiStatus)Module1._Strm_UnlockBuffer(_streamHandle, (uint)bufferIndex);
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.UnlockBuffer");
+            }
+
+            _parent._lastStatus = status;
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// チャンクデータ用バッファ登録（1画像取込後登録解除必要）
+        /// </summary>
+        /// <param name="buffer">チャンクデータ用バッファ領域</param>
+        /// <param name="payloadSize">チャンクデータ用バッファ領域のサイズ</param>
+        /// <returns>エラー情報</returns>
+        public unsafe CamApiStatus ChunkAttachBuffer(IntPtr buffer, uint payloadSize)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkAttachBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+            }
+
+            // Only the raw address is passed to the native side. The caller must keep the memory
+            // valid and fixed in place for as long as it stays attached, and must release it after
+            // each acquired image.
+            status = (CamApiStatus)Module1._Chunk_AttachBuffer(_streamHandle, buffer.ToPointer(), payloadSize);
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.ChunkAttachBuffer");
+            }
+
+            _parent._lastStatus = status;
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// GenICamノード用バッファ再登録
+        /// </summary>
+        /// <param name="buffer">チャンクデータ用バッファ領域</param>
+        /// <returns>エラー情報</returns>
+        public unsafe CamApiStatus ChunkUpdateBuffer(IntPtr buffer)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkUpdateBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+            }
+
+            status = (CamApiStatus)Module1._GenApi_ChunkUpdateBuffer(_streamHandle, buffer.ToPointer());
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.ChunkUpdateBuffer");
+            }
+
+            _parent._lastStatus = status;
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// ペイロードサイズ、パケットサイズの再設定
+        /// </summary>
+        /// <param name="maxPayloadSize">最大ペイロードサイズ</param>
+        /// <param name="maxPacketSize">最大パケットサイズ</param>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus UpdatePayloadTransferSetting(int maxPayloadSize, int maxPacketSize)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UpdatePayloadTransferSetting, streamHandle=0x" + _streamHandle.ToString("X16") + ", maxPayloadSize=" + maxPayloadSize.ToString() + ", maxPacketSize=" + maxPacketSize.ToString());
+            }
+
+            // Both sizes are cast to uint unchecked, so negative arguments wrap to very large
+            // values.
+            status = (CamApiStatus)Module1._Strm_UpdatePayloadTransferSetting(_streamHandle, (uint)maxPayloadSize, (uint)maxPacketSize);
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:CameraStream.UpdatePayloadTransferSetting");
+            }
+
+            _parent._lastStatus = status;
+            return (CamApiStatus)status;
+        }
+
+        /// <summary>
+        /// ペイロードサイズ、パケットサイズの再設定
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        public CamApiStatus UpdatePayloadTransferSetting()
+        {
+            // Zero for both sizes is passed straight to the native call; this overload adds no
+            // handling of its own.
+            return UpdatePayloadTransferSetting(0, 0);
+        }
+
+        #region コールバック対応
+
+        /// <summary>
+        /// コールバック関数（バッファビジー）の委譲
+        /// </summary>
+        /// <param name="hCam">カメラのハンドル値</param>
+        /// <param name="hStrm">ストリームのハンドル値</param>
+        /// <param name="bufferIndex">バッファインデックス</param>
+        /// <param name="pContext">コンテキスト</param>
+        internal unsafe delegate void CallbackBufferBusyEventHandler
+        (UInt64 hCam, UInt64 hStrm, UInt32 bufferIndex, void* pContext);
+
+        /// <summary>
+        /// コールバック関数（画像受信完了）の委譲
+        /// </summary>
+        /// <param name="hCam">カメラのハンドル値</param>
+        /// <param name="hStrm">ストリームのハンドル値</param>
+        /// <param name="pImageInfo">取込画像情報</param>
+        /// <param name="bufferIndex">バッファインデックス</param>
+        /// <param name="pContext">コンテキスト</param>
+        internal unsafe delegate void CallbackImageAcquiredEventHandler
+        (UInt64 hCam, UInt64 hStrm, _CAM_IMAGE_INFO* pImageInfo, UInt32 bufferIndex, void* pContext);
+
+        /// <summary>
+        /// コールバック関数（ペイロード受信エラー）の委譲
+        /// </summary>
+        /// <param name="hCam">カメラのハンドル値</param>
+        /// <param name="hStrm">ストリームのハンドル値</param>
+        /// <param name="errorStatus">エラーステータス</param>
+        /// <param name="bufferIndex">バッファインデックス</param>
+        /// <param name="pContext">コンテキスト</param>
+        internal unsafe delegate void CallbackImageErrorEventHandler
+        (UInt64 hCam, UInt64 hStrm, UInt32 errorStatus, UInt32 bufferIndex, void* pContext);
+
+        #region 各種イベント
+        /// <summary>
+        /// 画像受信完了コールバック登録メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus SetCallbackImageAcquired()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // The AutoResetEvent is used as a lock around registration. It waits at most 100 ms
+            // and returns Busy instead of blocking when another register or clear call holds it.
+            bool waitResult = _acquiredAutoResetEvent.WaitOne(100);
+            if (!waitResult)
+            {
+                status = CamApiStatus.Busy;
+            }
+            else
+            {
+                try
+                {
+                    // The context argument is always 0, so the callback itself has to find its
+                    // stream from the handles it receives.
+                    status = (CamApiStatus)Module1._Strm_SetCallbackImageAcquired(_streamHandle, (UInt64)0, _funcAcquiredImage);
+                }
+                finally
+                {
+                    // The event is set in finally, so an exception from the native call cannot
+                    // leave it unsignalled; that would make every later register or clear return
+                    // Busy.
+                    _acquiredAutoResetEvent.Set();
+                }
+            }
+
+            _parent._lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// 画像受信完了コールバック解除メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus ClearCallbackImageAcquired()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // With no stream handle there is nothing to unregister, so Success is returned without
+            // waiting on the event or calling the native side.
+            if (_streamHandle == 0)
+            {
+                status = CamApiStatus.Success;
+            }
+            else
+            {
+                bool waitResult = _acquiredAutoResetEvent.WaitOne(100);
+                if (!waitResult)
+                {
+                    status = CamApiStatus.Busy;
+                }
+                else
+                {
+                    try
+                    {
+                        // Passing 0 as the function pointer unregisters the callback. It shares
+                        // the event with registration, so the two cannot run at the same time.
+                        status = (CamApiStatus)Module1._Strm_SetCallbackImageAcquired(this._streamHandle, (UInt64)0, (UInt64)0);
+                    }
+                    finally
+                    {
+                        _acquiredAutoResetEvent.Set();
+                    }
+                }
+            }
+
+            _parent._lastStatus = status;
+            return status;
+        }
+
+        /// <summary>
+        /// 転送エラーコールバック登録メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus SetCallbackErrorImage()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // This uses the same pattern as the image callback, but with its own event, so error
+            // registration never waits on image or busy registration.
+            bool waitResult = _errorAutoResetEvent.WaitOne(100);
+            if (waitResult != true)
+            {
+                status = CamApiStatus.Busy;
+            }
+            else
+            {
+                try
+                {
+                    status = (CamApiStatus)Module1._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, _funcErrorImage);
+                }
+                finally
+                {
+                    _errorAutoResetEvent.Set();
+                }
+            }
+
+            _parent._lastStatus = status;
+            return (status);
+        }
+
+        /// <summary>
+        /// 転送エラーコールバック解除メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus ClearCallbackErrorImage()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // With a zero handle the call succeeds at once and makes no native call.
+            if (this._streamHandle == 0)
+            {
+                status = CamApiStatus.Success;
+            }
+            else
+            {
+                bool waitResult = _errorAutoResetEvent.WaitOne(100);
+                if (!waitResult)
+                {
+                    status = CamApiStatus.Busy;
+                }
+                else
+                {
+                    try
+                    {
+                        status = (CamApiStatus)Module1._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, (UInt64)0);
+                    }
+                    finally
+                    {
+                        _errorAutoResetEvent.Set();
+                    }
+                }
+            }
+
+            _parent._lastStatus = status;
+            return (status);
+        }
+
+        /// <summary>
+        /// バッファビジーコールバック登録メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus SetCallbackBusyBuffer()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // Busy-buffer registration is serialised by its own event, with the same 100 ms limit
+            // and Busy result.
+            bool waitResult = _busyAutoResetEvent.WaitOne(100);
+            if (!waitResult)
+            {
+                status = CamApiStatus.Busy;
+            }
+            else
+            {
+                try
+                {
+                    status = (CamApiStatus)Module1._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, _funcBusyBuffer);
+                }
+                finally
+                {
+                    _busyAutoResetEvent.Set();
+                }
+            }
+
+            _parent._lastStatus = status;
+            return (status);
+        }
+
+        /// <summary>
+        /// バッファビジーコールバック解除メソッド
+        /// </summary>
+        /// <returns>エラー情報</returns>
+        internal unsafe CamApiStatus ClearCallbackBusyBuffer()
+        {
+            CamApiStatus status = CamApiStatus.Success;
+
+            // With a zero handle the call succeeds at once and makes no native call.
+            if (this._streamHandle == 0)
+            {
+                status = CamApiStatus.Success;
+            }
+            else
+            {
+                bool waitResult = _busyAutoResetEvent.WaitOne(100);
+                if (!waitResult)
+                {
+                    status = CamApiStatus.Busy;
+                }
+                else
+                {
+                    try
+                    {
+                        status = (CamApiStatus)Module1._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, (UInt64)0);
+                    }
+                    finally
+                    {
+                        _busyAutoResetEvent.Set();
+                    }
+                }
+            }
+
+            _parent._lastStatus = status;
+            return status;
+        }
+
+        #endregion
+
+        #endregion
+
+        #region 内部ハンドリング
+
+        /// <summary>
+        /// Each event guards one callback slot: it must start signalled, or the first register or
+        /// clear on that slot will return Busy.
+        /// </summary>
+        internal AutoResetEvent _acquiredAutoResetEvent;
+        internal AutoResetEvent _errorAutoResetEvent;
+        internal AutoResetEvent _busyAutoResetEvent;
+
+        /// <summary>
+        /// For each callback, the delegate, its GCHandle and its native pointer belong together.
+        /// The delegate must stay reachable for as long as the native side holds the pointer, or
+        /// the callback may be collected while still registered.
+        /// </summary>
+        internal CallbackImageAcquiredEventHandler _fpAcquiredImage;
+        internal GCHandle _gchAcquiredImage;
+        internal IntPtr _ipAcquiredImage;
+
+        internal CallbackImageErrorEventHandler _fpErrorImage;
+        internal GCHandle _gchErrorImage;
+        internal IntPtr _ipErrorImage;
+
+        internal CallbackBufferBusyEventHandler _fpBusyBuffer;
+        internal GCHandle _gchBusyBuffer;
+        internal IntPtr _ipBusyBuffer;
+
+        /// <summary>
+        /// 親インスタンス
+        /// </summary>
+        public CameraDevice Parent
+        {
+            get
+            {
+                return _parent;
+            }
+        }
+
+        private bool _disposing;
+        internal CameraDevice _parent;
+        private bool _strmStopping;
+
+        internal UInt64 _streamHandle;
+        internal AutoResetEvent _compEvent = null;
+        internal bool _openedLowLevel;
+
+        /// <summary>
+        /// ストリームの低レベル機能
+        /// </summary>
+        public CameraStreamLowLevelAPI lowLevelApi;
+
+        #endregion
+    }
+
+    /// <summary>
+    /// カメラストリーム補足クラス
+    /// </summary>
+    public class CameraStreamEx
+    {
+        /// <summary>
+        /// ストリームリングバッファ数設定
+        /// </summary>
+        /// <param name="count">ストリームリングバッファ数（有効範囲：4～512）</param>
+        /// <returns>エラー情報</returns>
+        public static CamApiStatus SetApiInternalStrmRingBufferCount(uint count)
+        {
+            CamApiStatus status;
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:SetApiInternalStrmRingBufferCount, count=" + count.ToString());
+            }
+
+            // The count is passed unchanged. The documented range is 4 to 512, and this wrapper
+            // does no range check itself.
+            status = (CamApiStatus)Module1._Strm_SetApiInternalRingBufferCountEx(count);
+
+            if (Module1.g_bLogInit)
+            {
+                Module1.LogCamApiResult(status, "EXIT:SetApiInternalStrmRingBufferCount");
+            }
+
+            return status;
+        }
+    }
 }
