@@ -67,9 +67,9 @@ namespace Calrevia.CalreviaCamAPI.NET
             CamApiStatus status;
             // The handle is reached through two parent references, so the control object and its
             // device must both still be in place.
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:RestartSensorClockForBG205, camHandle=0x{0}", _parent._parent._camHandle.ToString("X16"))); }
-            status = (CamApiStatus)Module1._RestartCamSensorClockForBG205(_parent._parent._camHandle);
-			if (Module1.g_bLogInit) {Module1.WriteLog(status, "EXIT:RestartSensorClockForBG205");}
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:RestartSensorClockForBG205, camHandle=0x{0}", _parent._parent._camHandle.ToString("X16"))); }
+            status = (CamApiStatus)Api._RestartCamSensorClockForBG205(_parent._parent._camHandle);
+			if (Api.g_bLogInit) {Api.WriteLog(status, "EXIT:RestartSensorClockForBG205");}
             // The result is stored on the device, so it shows up in the device's last status and
             // not in this object's.
             _parent._parent._lastStatus = status;

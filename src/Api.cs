@@ -9,7 +9,7 @@ namespace Calrevia.CalreviaCamAPI.NET
     /// Native calls of the camera SDK and of its image utility engine, and the state the wrapper
     /// shares between its classes. The other names of the log writer forward to WriteLog.
     /// </summary>
-    internal static unsafe class Module1
+    internal static unsafe class Api
     {
         internal const string DllName = "CalreviaCamApi64";
 
@@ -33,7 +33,7 @@ namespace Calrevia.CalreviaCamAPI.NET
         internal static int CalreviaCamApiDLL_Load()
         {
             IntPtr handle;
-            return NativeLibrary.TryLoad(DllName, typeof(Module1).Assembly, null, out handle) ? 0 : 1;
+            return NativeLibrary.TryLoad(DllName, typeof(Api).Assembly, null, out handle) ? 0 : 1;
         }
 
         internal static void memmove(void* destination, void* source, UInt64 length)

@@ -86,10 +86,10 @@ namespace Calrevia.CalreviaCamAPI.NET
         public unsafe CamApiStatus SetUserDefinedName(string name)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetUserDefinedName, camHandle=0x" + camHandle.ToString("X16") + ", name=" + name);
             }
             // The buffer belongs to this method and is freed in the finally block below, so the
@@ -103,7 +103,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 status =
                     (CamApiStatus)
-                        Module1._SetCamUserDefinedName(this._parent._camHandle, ptr);
+                        Api._SetCamUserDefinedName(this._parent._camHandle, ptr);
             }
             finally
             {
@@ -113,10 +113,10 @@ namespace Calrevia.CalreviaCamAPI.NET
                 var hglobal = new IntPtr(ptr);
                 Marshal.FreeHGlobal(hglobal);
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetUserDefinedName", args));
+                Api.APP(status, string.Format("EXIT:SetUserDefinedName", args));
             }
             // _lastStatus is written only after the native call returns, and it is overwritten on
             // every call, successful or not.
@@ -131,23 +131,23 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetImageFormatSelector(CameraImageFormat format)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // The handle is logged as 16 upper-case hex digits, padded with zeros; for
                 // example, 255 is logged as 0x00000000000000FF.
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetImageFormatSelector, camHandle=0x" + camHandle.ToString("X16") + ", format=" +
                             format);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamImageFormatSelector(this._parent._camHandle,
+                    Api._SetCamImageFormatSelector(this._parent._camHandle,
                                                        (CAM_IMAGE_FORMAT_SELECTOR_TYPE)format);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetImageFormatSelector", args));
+                Api.APP(status, string.Format("EXIT:SetImageFormatSelector", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -161,20 +161,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetRoi(int width, int height, int offsetX, int offsetY)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetRoi, camHandle=0x", camHandle.ToString("X16"), ", width=", width,
                                           ", height=", height, ", offsetX=", offsetX, ", offsetY=", offsetY));
             }
             // unchecked int-to-uint casts: negative inputs are not rejected here.
-            status = (CamApiStatus)Module1._SetCamRoi(this._parent._camHandle, (uint)width, (uint)height, (uint)offsetX,
+            status = (CamApiStatus)Api._SetCamRoi(this._parent._camHandle, (uint)width, (uint)height, (uint)offsetX,
                                                       (uint)offsetY);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetRoi", args));
+                Api.APP(status, string.Format("EXIT:SetRoi", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -187,19 +187,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetWidth(int width)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var width2 = width;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetWidth, camHandle=0x" + camHandle.ToString("X16") + ", width=" + width2);
             }
             // A negative width wraps to a large unsigned value; -2 becomes 4294967294.
-            status = (CamApiStatus)Module1._SetCamWidth(this._parent._camHandle, (uint)width);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamWidth(this._parent._camHandle, (uint)width);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetWidth", args));
+                Api.APP(status, string.Format("EXIT:SetWidth", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -211,17 +211,17 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetHeight(int height)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetHeight, camHandle=0x" + camHandle.ToString("X16") + ", height=" + height);
             }
-            status = (CamApiStatus)Module1._SetCamHeight(this._parent._camHandle, (uint)height);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamHeight(this._parent._camHandle, (uint)height);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetHeight", args));
+                Api.APP(status, string.Format("EXIT:SetHeight", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -234,18 +234,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetOffsetX(int offsetX)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var offsetX2 = offsetX;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetOffsetX, camHandle=0x" + camHandle.ToString("X16") + ", offsetX=" + offsetX2);
             }
-            status = (CamApiStatus)Module1._SetCamOffsetX(this._parent._camHandle, (uint)offsetX);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamOffsetX(this._parent._camHandle, (uint)offsetX);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetOffsetX", args));
+                Api.APP(status, string.Format("EXIT:SetOffsetX", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -257,18 +257,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetOffsetY(int offsetY)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var offsetY2 = offsetY;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetOffsetY, camHandle=0x" + camHandle.ToString("X16") + ", offsetY=" + offsetY2);
             }
-            status = (CamApiStatus)Module1._SetCamOffsetY(this._parent._camHandle, (uint)offsetY);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamOffsetY(this._parent._camHandle, (uint)offsetY);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetOffsetY", args));
+                Api.APP(status, string.Format("EXIT:SetOffsetY", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -281,18 +281,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBinningHorizontal(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetBinningHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamBinningHorizontal(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamBinningHorizontal(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBinningHorizontal", args));
+                Api.APP(status, string.Format("EXIT:SetBinningHorizontal", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -305,18 +305,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBinningVertical(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetBinningVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamBinningVertical(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamBinningVertical(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBinningVertical", args));
+                Api.APP(status, string.Format("EXIT:SetBinningVertical", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -329,18 +329,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetDecimationHorizontal(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetDecimationHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamDecimationHorizontal(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamDecimationHorizontal(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetDecimationHorizontal", args));
+                Api.APP(status, string.Format("EXIT:SetDecimationHorizontal", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -353,18 +353,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetDecimationVertical(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetDecimationVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamDecimationVertical(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamDecimationVertical(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetDecimationVertical", args));
+                Api.APP(status, string.Format("EXIT:SetDecimationVertical", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -376,18 +376,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetReverseX([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetReverseX, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamReverseX(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamReverseX(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetReverseX", args));
+                Api.APP(status, string.Format("EXIT:SetReverseX", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -396,18 +396,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetReverseY([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetReverseY, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamReverseY(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamReverseY(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetReverseY", args));
+                Api.APP(status, string.Format("EXIT:SetReverseY", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -421,20 +421,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetPixelFormat(CameraPixelFormat pixelFormat)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetPixelFormat, camHandle=0x" + camHandle.ToString("X16") + ", pixelFormat=" +
                             pixelFormat);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamPixelFormat(this._parent._camHandle, (uint)pixelFormat);
-            if (Module1.g_bLogInit)
+                    Api._SetCamPixelFormat(this._parent._camHandle, (uint)pixelFormat);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetPixelFormat", args));
+                Api.APP(status, string.Format("EXIT:SetPixelFormat", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -446,21 +446,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTestPattern(CameraTestPattern testPattern)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTestPattern, camHandle=0x" + camHandle.ToString("X16") + ", testPattern=" +
                             testPattern);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamTestPattern(this._parent._camHandle,
+                    Api._SetCamTestPattern(this._parent._camHandle,
                                                (CAM_TEST_PATTERN_TYPE)testPattern);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTestPattern", args));
+                Api.APP(status, string.Format("EXIT:SetTestPattern", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -472,19 +472,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetAcquisitionFrameCount(int frameCount)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var frameCount2 = frameCount;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetAcquisitionFrameCount, camHandle=0x" + camHandle.ToString("X16") + ", frameCount=" +
                             frameCount2);
             }
-            status = (CamApiStatus)Module1._SetCamAcquisitionFrameCount(this._parent._camHandle, (uint)frameCount);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamAcquisitionFrameCount(this._parent._camHandle, (uint)frameCount);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetAcquisitionFrameCount", args));
+                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameCount", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -496,21 +496,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetAcquisitionFrameRateControl(CameraAcqFrameRateCtrl value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetAcquisitionFrameRateControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamAcquisitionFrameRateControl(this._parent._camHandle,
+                    Api._SetCamAcquisitionFrameRateControl(this._parent._camHandle,
                                                                (CAM_ACQ_FRAME_RATE_CTRL_TYPE)value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetAcquisitionFrameRateControl", args));
+                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameRateControl", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -524,19 +524,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetAcquisitionFrameRate(double frameRate)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var frameRate2 = frameRate;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetAcquisitionFrameRate, camHandle=0x" + camHandle.ToString("X16") + ", frameRate=" +
                             frameRate2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamAcquisitionFrameRate(this._parent._camHandle, frameRate);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamAcquisitionFrameRate(this._parent._camHandle, frameRate);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetAcquisitionFrameRate", args));
+                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameRate", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -549,17 +549,17 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteAcquisitionStart()
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteAcquisitionStart, camHandle=0x" + camHandle.ToString("X16"));
             }
-            status = (CamApiStatus)Module1._ExecuteCamAcquisitionStart(this._parent._camHandle);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._ExecuteCamAcquisitionStart(this._parent._camHandle);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteAcquisitionStart", args));
+                Api.APP(status, string.Format("EXIT:ExecuteAcquisitionStart", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -571,21 +571,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetImageBufferMode(CameraImageBufferMode mode)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetImageBufferMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
                             mode);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamImageBufferMode(this._parent._camHandle,
+                    Api._SetCamImageBufferMode(this._parent._camHandle,
                                                    (CAM_IMAGE_BUFFER_MODE_TYPE)mode);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetImageBufferMode", args));
+                Api.APP(status, string.Format("EXIT:SetImageBufferMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -597,17 +597,17 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteImageBufferRead()
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteImageBufferRead, camHandle=0x" + camHandle.ToString("X16"));
             }
-            status = (CamApiStatus)Module1._ExecuteCamImageBufferRead(this._parent._camHandle);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._ExecuteCamImageBufferRead(this._parent._camHandle);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteImageBufferRead", args));
+                Api.APP(status, string.Format("EXIT:ExecuteImageBufferRead", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -619,18 +619,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerMode([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerMode, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamTriggerMode(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamTriggerMode(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerMode", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -642,21 +642,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerSequence(CameraTriggerSequence sequence)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerSequence, camHandle=0x" + camHandle.ToString("X16") + ", sequence=" +
                             sequence);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamTriggerSequence(this._parent._camHandle,
+                    Api._SetCamTriggerSequence(this._parent._camHandle,
                                                    (CAM_TRIGGER_SEQUENCE_TYPE)sequence);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerSequence", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerSequence", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -668,20 +668,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerSource(CameraTriggerSource source)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
                             source);
             }
             status =
-                (CamApiStatus)Module1._SetCamTriggerSource(this._parent._camHandle,
+                (CamApiStatus)Api._SetCamTriggerSource(this._parent._camHandle,
                                                            (CAM_TRIGGER_SOURCE_TYPE)source);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerSource", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -694,19 +694,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerAdditionalParameter(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerAdditionalParameter, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value2);
             }
-            status = (CamApiStatus)Module1._SetCamTriggerAdditionalParameter(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamTriggerAdditionalParameter(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerAdditionalParameter", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerAdditionalParameter", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -719,19 +719,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerDelay(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamTriggerDelay(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamTriggerDelay(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerDelay", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerDelay", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -743,17 +743,17 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteSoftwareTrigger()
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteSoftwareTrigger, camHandle=0x" + camHandle.ToString("X16"));
             }
-            status = (CamApiStatus)Module1._ExecuteCamSoftwareTrigger(this._parent._camHandle);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._ExecuteCamSoftwareTrigger(this._parent._camHandle);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteSoftwareTrigger", args));
+                Api.APP(status, string.Format("EXIT:ExecuteSoftwareTrigger", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -765,21 +765,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTriggerActivation(CameraTriggerActivation activation)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTriggerActivation, camHandle=0x" + camHandle.ToString("X16") + ", activation=" +
                             activation);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamTriggerActivation(this._parent._camHandle,
+                    Api._SetCamTriggerActivation(this._parent._camHandle,
                                                      (CAM_TRIGGER_ACTIVATION_TYPE)activation);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTriggerActivation", args));
+                Api.APP(status, string.Format("EXIT:SetTriggerActivation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -791,21 +791,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetExposureTimeControl(CameraExposureTimeCtrl value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetExposureTimeControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamExposureTimeControl(this._parent._camHandle,
+                    Api._SetCamExposureTimeControl(this._parent._camHandle,
                                                        (CAM_EXPOSURE_TIME_CONTROL_TYPE)value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetExposureTimeControl", args));
+                Api.APP(status, string.Format("EXIT:SetExposureTimeControl", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -817,19 +817,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetExposureTime(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetExposureTime, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamExposureTime(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamExposureTime(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetExposureTime", args));
+                Api.APP(status, string.Format("EXIT:SetExposureTime", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -842,18 +842,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLineModeAll(uint value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetLineModeAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamLineModeAll(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamLineModeAll(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLineModeAll", args));
+                Api.APP(status, string.Format("EXIT:SetLineModeAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -866,21 +866,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLineMode(CameraLineSelector selector, CameraLineMode mode)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetLineMode, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                           selector, ", mode=",
                                           mode));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamLineMode(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, (CAM_LINE_MODE_TYPE)mode);
-            if (Module1.g_bLogInit)
+                    Api._SetCamLineMode(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, (CAM_LINE_MODE_TYPE)mode);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLineMode", args));
+                Api.APP(status, string.Format("EXIT:SetLineMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -892,18 +892,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLineInverterAll(uint value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetLineInverterAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamLineInverterAll(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamLineInverterAll(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLineInverterAll", args));
+                Api.APP(status, string.Format("EXIT:SetLineInverterAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -916,22 +916,22 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLineInverter(CameraLineSelector selector, [MarshalAs(UnmanagedType.U1)] bool invert)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var invert2 = invert;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetLineInverter, camHandle=0x", camHandle.ToString("X16"),
                                           ", selector=", selector, ", invert=",
                                           invert2));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamLineInverter(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, invert);
-            if (Module1.g_bLogInit)
+                    Api._SetCamLineInverter(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, invert);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLineInverter", args));
+                Api.APP(status, string.Format("EXIT:SetLineInverter", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -943,18 +943,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetUserOutputValueAll(uint value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetUserOutputValueAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamUserOutputValueAll(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamUserOutputValueAll(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetUserOutputValueAll", args));
+                Api.APP(status, string.Format("EXIT:SetUserOutputValueAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -967,20 +967,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetUserOutputValue(CameraLineSelector selector, [MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetUserOutputValue, camHandle=0x", camHandle.ToString("X16"),
                                           ", selector=", selector, ", value=", value2));
             }
             status =
-                (CamApiStatus)Module1._SetCamUserOutputValue(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, value);
-            if (Module1.g_bLogInit)
+                (CamApiStatus)Api._SetCamUserOutputValue(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetUserOutputValue", args));
+                Api.APP(status, string.Format("EXIT:SetUserOutputValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -992,21 +992,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLineSource(CameraLineSelector selector, CameraLineSource source)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetLineSource, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                           selector, ", source=",
                                           source));
             }
             status =
-                (CamApiStatus)Module1._SetCamLineSource(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector,
+                (CamApiStatus)Api._SetCamLineSource(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector,
                                                         (CAM_LINE_SOURCE_TYPE)source);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLineSource", args));
+                Api.APP(status, string.Format("EXIT:SetLineSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1018,19 +1018,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetAntiGlitch(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetAntiGlitch, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamAntiGlitch(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamAntiGlitch(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetAntiGlitch", args));
+                Api.APP(status, string.Format("EXIT:SetAntiGlitch", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1042,19 +1042,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetAntiChattering(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetAntiChattering, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamAntiChattering(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamAntiChattering(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetAntiChattering", args));
+                Api.APP(status, string.Format("EXIT:SetAntiChattering", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1066,21 +1066,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBayerProcessingMode(CameraBayerProcessingMode mode)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetBayerProcessingMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
                             mode);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamBayerProcessingMode(this._parent._camHandle,
+                    Api._SetCamBayerProcessingMode(this._parent._camHandle,
                                                        (CAM_BAYER_PROCESSING_MODE_TYPE)mode);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBayerProcessingMode", args));
+                Api.APP(status, string.Format("EXIT:SetBayerProcessingMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1092,19 +1092,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTimerDuration(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTimerDuration, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamTimerDuration(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamTimerDuration(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTimerDuration", args));
+                Api.APP(status, string.Format("EXIT:SetTimerDuration", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1116,19 +1116,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTimerDelay(double microseconds)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTimerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
                             microseconds2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamTimerDelay(this._parent._camHandle, microseconds);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamTimerDelay(this._parent._camHandle, microseconds);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTimerDelay", args));
+                Api.APP(status, string.Format("EXIT:SetTimerDelay", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1140,21 +1140,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetTimerTriggerSource(CameraTimerTriggerSource source)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetTimerTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
                             source);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamTimerTriggerSource(this._parent._camHandle,
+                    Api._SetCamTimerTriggerSource(this._parent._camHandle,
                                                       (CAM_TIMER_TRIGGER_SOURCE_TYPE)source);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetTimerTriggerSource", args));
+                Api.APP(status, string.Format("EXIT:SetTimerTriggerSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1167,18 +1167,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetGain(double gain)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var gain2 = gain;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetGain, camHandle=0x" + camHandle.ToString("X16") + ", gain=" + gain2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamGain(this._parent._camHandle, gain);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamGain(this._parent._camHandle, gain);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetGain", args));
+                Api.APP(status, string.Format("EXIT:SetGain", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1190,21 +1190,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetGainAuto(CameraGainAuto value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetGainAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamGainAuto(this._parent._camHandle,
+                    Api._SetCamGainAuto(this._parent._camHandle,
                                             (CAM_GAIN_AUTO_TYPE)value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetGainAuto", args));
+                Api.APP(status, string.Format("EXIT:SetGainAuto", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1216,19 +1216,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBlackLevel(double blackLevel)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var blackLevel2 = blackLevel;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetBlackLevel, camHandle=0x" + camHandle.ToString("X16") + ", blackLevel=" +
                             blackLevel2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamBlackLevel(this._parent._camHandle, blackLevel);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamBlackLevel(this._parent._camHandle, blackLevel);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBlackLevel", args));
+                Api.APP(status, string.Format("EXIT:SetBlackLevel", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1240,18 +1240,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetGamma(double gamma)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var gamma2 = gamma;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetGamma, camHandle=0x" + camHandle.ToString("X16") + ", gamma=" + gamma2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamGamma(this._parent._camHandle, gamma);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamGamma(this._parent._camHandle, gamma);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetGamma", args));
+                Api.APP(status, string.Format("EXIT:SetGamma", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1264,23 +1264,23 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBalanceRatio(CameraBalanceRatioSelector selector, double value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetBalanceRatio, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                           selector, ", value=",
                                           value2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamBalanceRatio(this._parent._camHandle,
+                    Api._SetCamBalanceRatio(this._parent._camHandle,
                                                 (CAM_BALANCE_RATIO_SELECTOR_TYPE)selector, value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBalanceRatio", args));
+                Api.APP(status, string.Format("EXIT:SetBalanceRatio", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1292,21 +1292,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetBalanceWhiteAuto(CameraBalanceWhiteAuto value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetBalanceWhiteAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamBalanceWhiteAuto(this._parent._camHandle,
+                    Api._SetCamBalanceWhiteAuto(this._parent._camHandle,
                                                     (CAM_BALANCE_WHITE_AUTO_TYPE)value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetBalanceWhiteAuto", args));
+                Api.APP(status, string.Format("EXIT:SetBalanceWhiteAuto", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1318,18 +1318,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetHue(double hue)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var hue2 = hue;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetHue, camHandle=0x" + camHandle.ToString("X16") + ", hue=" + hue2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamHue(this._parent._camHandle, hue);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamHue(this._parent._camHandle, hue);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetHue", args));
+                Api.APP(status, string.Format("EXIT:SetHue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1342,19 +1342,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSaturation(double saturation)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetSaturation, camHandle=0x" + camHandle.ToString("X16") + ", saturation=" +
                             saturation2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamSaturation(this._parent._camHandle, saturation);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamSaturation(this._parent._camHandle, saturation);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSaturation", args));
+                Api.APP(status, string.Format("EXIT:SetSaturation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1367,30 +1367,30 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSaturation(CameraSaturationSelector selector, double saturation)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetSaturation, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                           selector, ", saturation=",
                                           saturation2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamSaturationSelector(this._parent._camHandle,
+                    Api._SetCamSaturationSelector(this._parent._camHandle,
                                                       (CAM_SATURATION_SELECTOR_TYPE)selector);
             // The value is written only if selecting succeeded. If selection fails, its status is
             // returned and the value is never sent. If only the value write fails, the selector
             // has already been changed on the device.
             if (status == CamApiStatus.Success)
             {
-                status = (CamApiStatus)Module1._SetCamSaturation(this._parent._camHandle, saturation);
+                status = (CamApiStatus)Api._SetCamSaturation(this._parent._camHandle, saturation);
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSaturation", args));
+                Api.APP(status, string.Format("EXIT:SetSaturation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1402,18 +1402,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSharpness(int sharpness)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var sharpness2 = sharpness;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetSharpness, camHandle=0x" + camHandle.ToString("X16") + ", sharpness=" + sharpness2);
             }
-            status = (CamApiStatus)Module1._SetCamSharpness(this._parent._camHandle, (uint)sharpness);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamSharpness(this._parent._camHandle, (uint)sharpness);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSharpness", args));
+                Api.APP(status, string.Format("EXIT:SetSharpness", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1426,19 +1426,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetALCPhotometricAreaSize(double percent)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var percent2 = percent;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetALCPhotometricAreaSize, camHandle=0x" + camHandle.ToString("X16") + ", percent=" +
                             percent2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamALCPhotometricAreaSize(this._parent._camHandle, percent);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamALCPhotometricAreaSize(this._parent._camHandle, percent);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetALCPhotometricAreaSize", args));
+                Api.APP(status, string.Format("EXIT:SetALCPhotometricAreaSize", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1450,19 +1450,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetALCExposureValue(double exposureValue)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var exposureValue2 = exposureValue;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetALCExposureValue, camHandle=0x" + camHandle.ToString("X16") + ", exposureValue=" +
                             exposureValue2.ToString("F9"));
             }
-            status = (CamApiStatus)Module1._SetCamALCExposureValue(this._parent._camHandle, exposureValue);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamALCExposureValue(this._parent._camHandle, exposureValue);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetALCExposureValue", args));
+                Api.APP(status, string.Format("EXIT:SetALCExposureValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1474,23 +1474,23 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetColorCorrectionMatrix(CameraColorCorrectionMatrixSelector selector, double matrix)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var matrix2 = matrix;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetColorCorrectionMatrix, camHandle=0x", camHandle.ToString("X16"),
                                           ", selector=", selector,
                                           ", matrix=", matrix2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamColorCorrectionMatrix(this._parent._camHandle,
+                    Api._SetCamColorCorrectionMatrix(this._parent._camHandle,
                                                          (CAM_COLOR_CORRECTION_MATRIX_TYPE)selector, matrix);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetColorCorrectionMatrix", args));
+                Api.APP(status, string.Format("EXIT:SetColorCorrectionMatrix", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1502,18 +1502,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLutEnable([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetLutEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamLutEnable(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamLutEnable(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLutEnable", args));
+                Api.APP(status, string.Format("EXIT:SetLutEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1526,20 +1526,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetLutValue(int index, int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var index2 = index;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetLutValue, camHandle=0x", camHandle.ToString("X16"), ", index=", index2,
                                           ", value=", value2));
             }
-            status = (CamApiStatus)Module1._SetCamLutValue(this._parent._camHandle, (uint)index, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamLutValue(this._parent._camHandle, (uint)index, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetLutValue", args));
+                Api.APP(status, string.Format("EXIT:SetLutValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1552,21 +1552,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteUserSetLoad(CameraUserSetSelector selector)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteUserSetLoad, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
                             selector);
             }
             status =
                 (CamApiStatus)
-                    Module1._ExecuteCamUserSetLoad(this._parent._camHandle,
+                    Api._ExecuteCamUserSetLoad(this._parent._camHandle,
                                                    (CAM_USER_SET_SELECTOR_TYPE)selector);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteUserSetLoad", args));
+                Api.APP(status, string.Format("EXIT:ExecuteUserSetLoad", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1578,21 +1578,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteUserSetSave(CameraUserSetSelector selector)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteUserSetSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
                             selector);
             }
             status =
                 (CamApiStatus)
-                    Module1._ExecuteCamUserSetSave(this._parent._camHandle,
+                    Api._ExecuteCamUserSetSave(this._parent._camHandle,
                                                    (CAM_USER_SET_SELECTOR_TYPE)selector);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteUserSetSave", args));
+                Api.APP(status, string.Format("EXIT:ExecuteUserSetSave", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1605,21 +1605,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteUserSetQuickSave(CameraUserSetSelector selector)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteUserSetQuickSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
                             selector);
             }
             status =
                 (CamApiStatus)
-                    Module1._ExecuteCamUserSetQuickSave(this._parent._camHandle,
+                    Api._ExecuteCamUserSetQuickSave(this._parent._camHandle,
                                                         (CAM_USER_SET_SELECTOR_TYPE)selector);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteUserSetQuickSave", args));
+                Api.APP(status, string.Format("EXIT:ExecuteUserSetQuickSave", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1632,21 +1632,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ExecuteUserSetSaveAndSetDefault(CameraUserSetSelector selector)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:ExecuteUserSetSaveAndSetDefault, camHandle=0x" + camHandle.ToString("X16") +
                             ", selector=" + selector);
             }
             status =
                 (CamApiStatus)
-                    Module1._ExecuteCamUserSetSaveAndSetDefault(this._parent._camHandle,
+                    Api._ExecuteCamUserSetSaveAndSetDefault(this._parent._camHandle,
                                                                 (CAM_USER_SET_SELECTOR_TYPE)selector);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:ExecuteUserSetSaveAndSetDefault", args));
+                Api.APP(status, string.Format("EXIT:ExecuteUserSetSaveAndSetDefault", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1658,20 +1658,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetUserSetDefault(CameraUserSetSelector selector)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetUserSetDefault, camHandle=0x" + camHandle.ToString("X16"));
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamUserSetDefault(this._parent._camHandle,
+                    Api._SetCamUserSetDefault(this._parent._camHandle,
                                                   (CAM_USER_SET_SELECTOR_TYPE)selector);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetUserSetDefault", args));
+                Api.APP(status, string.Format("EXIT:SetUserSetDefault", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1683,18 +1683,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSequentialShutterEnable([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetSequentialShutterEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamSequentialShutterEnable(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamSequentialShutterEnable(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSequentialShutterEnable", args));
+                Api.APP(status, string.Format("EXIT:SetSequentialShutterEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1706,19 +1706,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSequentialShutterTerminateAt(int value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetSequentialShutterTerminateAt, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value2);
             }
-            status = (CamApiStatus)Module1._SetCamSequentialShutterTerminateAt(this._parent._camHandle, (uint)value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamSequentialShutterTerminateAt(this._parent._camHandle, (uint)value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSequentialShutterTerminateAt", args));
+                Api.APP(status, string.Format("EXIT:SetSequentialShutterTerminateAt", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1730,20 +1730,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetSequentialShutterEntry(int index, int entry)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var entry2 = entry;
                 var index2 = index;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetSequentialShutterEntry, camHandle=0x", camHandle.ToString("X16"), ", index=",
                                           index2, ", entry=", entry2));
             }
-            status = (CamApiStatus)Module1._SetCamSequentialShutterEntry(this._parent._camHandle, (uint)index, (uint)entry);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamSequentialShutterEntry(this._parent._camHandle, (uint)index, (uint)entry);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetSequentialShutterEntry", args));
+                Api.APP(status, string.Format("EXIT:SetSequentialShutterEntry", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1755,18 +1755,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetChunkModeActive([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetChunkModeActive, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamChunkModeActive(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamChunkModeActive(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetChunkModeActive", args));
+                Api.APP(status, string.Format("EXIT:SetChunkModeActive", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1778,19 +1778,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetChunkEnable(CameraChunkSelector selector, [MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetChunkEnable, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                           selector, ", value=", value2));
             }
-            status = (CamApiStatus)Module1._SetCamChunkEnable(this._parent._camHandle, (CAM_CHUNK_SELECTOR_TYPE)selector, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamChunkEnable(this._parent._camHandle, (CAM_CHUNK_SELECTOR_TYPE)selector, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetChunkEnable", args));
+                Api.APP(status, string.Format("EXIT:SetChunkEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1802,21 +1802,21 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetFrameSynchronization(CameraFrameSynchronization value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetFrameSynchronization, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
                             value);
             }
             status =
                 (CamApiStatus)
-                    Module1._SetCamFrameSynchronization(this._parent._camHandle,
+                    Api._SetCamFrameSynchronization(this._parent._camHandle,
                                                         (CAM_FRAME_SYNCHRONIZATION_TYPE)value);
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetFrameSynchronization", args));
+                Api.APP(status, string.Format("EXIT:SetFrameSynchronization", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1828,18 +1828,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetDpcEnable([MarshalAs(UnmanagedType.U1)] bool value)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetDpcEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
-            status = (CamApiStatus)Module1._SetCamDpcEnable(this._parent._camHandle, value);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamDpcEnable(this._parent._camHandle, value);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetDpcEnable", args));
+                Api.APP(status, string.Format("EXIT:SetDpcEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1851,18 +1851,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetDpcNumber(int number)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var number2 = number;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             "ENTER:SetDpcNumber, camHandle=0x" + camHandle.ToString("X16") + ", number=" + number2);
             }
-            status = (CamApiStatus)Module1._SetCamDpcNumber(this._parent._camHandle, (uint)number);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamDpcNumber(this._parent._camHandle, (uint)number);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetDpcNumber", args));
+                Api.APP(status, string.Format("EXIT:SetDpcNumber", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1874,20 +1874,20 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus SetDpcEntry(int index, int entryX, int entryY)
         {
             var status = CamApiStatus.Success;
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 var entryY2 = entryY;
                 var entryX2 = entryX;
                 var camHandle = this._parent._camHandle;
-                Module1.APP(CamApiStatus.Success,
+                Api.APP(CamApiStatus.Success,
                             string.Concat("ENTER:SetDpcEntry, camHandle=0x", camHandle.ToString("X16"), ", index=", index,
                                           ", entryX=", entryX2, ", entryY=", entryY2));
             }
-            status = (CamApiStatus)Module1._SetCamDpcEntry(this._parent._camHandle, (uint)index, (uint)entryX, (uint)entryY);
-            if (Module1.g_bLogInit)
+            status = (CamApiStatus)Api._SetCamDpcEntry(this._parent._camHandle, (uint)index, (uint)entryX, (uint)entryY);
+            if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Module1.APP(status, string.Format("EXIT:SetDpcEntry", args));
+                Api.APP(status, string.Format("EXIT:SetDpcEntry", args));
             }
             this._parent._lastStatus = status;
             return status;

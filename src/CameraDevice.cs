@@ -184,11 +184,11 @@ namespace Calrevia.CalreviaCamAPI.NET
         public unsafe CamApiStatus Open(bool useGenICam, AutoResetEvent removedEvent, CameraAccessMode accessMode)
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Open, camIndex={0}, useGenICam={1}, accessMode={2}", _camIndex, useGenICam, accessMode)); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Open, camIndex={0}, useGenICam={1}, accessMode={2}", _camIndex, useGenICam, accessMode)); }
             UInt64 camHandle;
             CAM_TYPE camType;
             bool isSupportIIDC2;
-            status = (CamApiStatus)Module1._Cam_Open((uint)_camIndex, useGenICam, (int)accessMode, out camHandle, out camType, out isSupportIIDC2);
+            status = (CamApiStatus)Api._Cam_Open((uint)_camIndex, useGenICam, (int)accessMode, out camHandle, out camType, out isSupportIIDC2);
             if (status == CamApiStatus.Success)
             {
                 _camHandle = camHandle;
@@ -199,11 +199,11 @@ namespace Calrevia.CalreviaCamAPI.NET
                 _isRemoved = false;
                 _removedAutoResetEvent = removedEvent;
                 _fpRemoved = new CallbackRemovedEventHandler(OnCameraRemoved);
-                Module1._Cam_SetCallbackRemoved(_camHandle, 0, (UInt64)Marshal.GetFunctionPointerForDelegate(_fpRemoved));
+                Api._Cam_SetCallbackRemoved(_camHandle, 0, (UInt64)Marshal.GetFunctionPointerForDelegate(_fpRemoved));
                 _isOpen = true;
                 _parent.AnnounceOpenCamera(this);
             }
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, string.Format("EXIT:CameraDevice.Open, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            if (Api.g_bLogInit) { Api.WriteLog(status, string.Format("EXIT:CameraDevice.Open, camHandle=0x{0}", _camHandle.ToString("X16"))); }
             _lastStatus = status;
             return status;
         }
@@ -215,7 +215,7 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus Close()
         {
             CamApiStatus status = CamApiStatus.Success;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Close, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.Close, camHandle=0x{0}", _camHandle.ToString("X16"))); }
             _closeResetEvent.WaitOne();
             try
             {
@@ -223,7 +223,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     camStream.ReleaseStream();
                     camEvent.ara();
-                    status = (CamApiStatus)Module1._Cam_Close(_camHandle);
+                    status = (CamApiStatus)Api._Cam_Close(_camHandle);
                     _parent.AnnounceCloseCamera(this);
                     _isOpen = false;
                     _camHandle = 0;
@@ -238,7 +238,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 _closeResetEvent.Set();
             }
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.Close"); }
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.Close"); }
             _lastStatus = status;
             return status;
         }
@@ -265,11 +265,11 @@ namespace Calrevia.CalreviaCamAPI.NET
             CamApiStatus status;
             // Logging is skipped entirely until the log is initialised. The handle is printed as
             // 16 hex digits, e.g. handle 42 prints as 0x000000000000002A.
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetHeartbeat, camHandle=0x{0}, enable={1}, hbTimeout={2}", _camHandle.ToString("X16"), enable, hbTimeout)); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetHeartbeat, camHandle=0x{0}, enable={1}, hbTimeout={2}", _camHandle.ToString("X16"), enable, hbTimeout)); }
             // The timeout is reinterpreted as unsigned, so a negative value reaches the native
             // call as a large number, e.g. -1 becomes 4294967295.
-            status = (CamApiStatus)Module1._Cam_SetHeartbeat(_camHandle, enable, (uint)hbTimeout);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SetHeartbeat"); }
+            status = (CamApiStatus)Api._Cam_SetHeartbeat(_camHandle, enable, (uint)hbTimeout);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.SetHeartbeat"); }
             // Every wrapper records its result in _lastStatus, so the status of the most recent
             // call stays available after it returns.
             _lastStatus = status;
@@ -287,7 +287,7 @@ namespace Calrevia.CalreviaCamAPI.NET
         public unsafe CamApiStatus SaveParameter(string fileName)
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SaveParameter, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SaveParameter, camHandle=0x{0}", _camHandle.ToString("X16"))); }
             status = CamApiStatus.Success;
             IntPtr fileName_ptr;
             // The native call takes an 8-bit ANSI string, so characters outside the current code
@@ -297,7 +297,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             sbyte* fileName_ptr_ptr = (sbyte*)fileName_ptr.ToPointer();
             try
             {
-                status = (CamApiStatus)Module1._Cam_SaveParameter(_camHandle, fileName_ptr_ptr);
+                status = (CamApiStatus)Api._Cam_SaveParameter(_camHandle, fileName_ptr_ptr);
             }
             finally
             {
@@ -307,7 +307,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 Marshal.FreeHGlobal(use_link);
             }
             // The exit log runs only after the buffer is freed, so a log failure cannot leak it.
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SaveParameter"); }
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.SaveParameter"); }
             _lastStatus = status;
             return status;
         }
@@ -322,7 +322,7 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.LoadParameter, camHandle=0x{0}, enableParameterDPC={1}", _camHandle.ToString("X16"), enableParameterDPC)); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.LoadParameter, camHandle=0x{0}, enableParameterDPC={1}", _camHandle.ToString("X16"), enableParameterDPC)); }
             status = CamApiStatus.Success;
             IntPtr fileName_ptr;
             // Same ANSI marshalling and manual free as in SaveParameter.
@@ -330,14 +330,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             sbyte* fileName_ptr_ptr = (sbyte*)fileName_ptr.ToPointer();
             try
             {
-                status = (CamApiStatus)Module1._Cam_LoadParameter(_camHandle, fileName_ptr_ptr, enableParameterDPC);
+                status = (CamApiStatus)Api._Cam_LoadParameter(_camHandle, fileName_ptr_ptr, enableParameterDPC);
             }
             finally
             {
                 IntPtr use_link = new IntPtr(fileName_ptr_ptr);
                 Marshal.FreeHGlobal(use_link);
             }
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.LoadParameter"); }
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.LoadParameter"); }
             _lastStatus = status;
             return status;
         }
@@ -360,9 +360,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ResetPort()
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPort, camHandle=0x{0}", _camHandle.ToString("X16"))); }
-            status = (CamApiStatus)Module1._Cam_ResetPort(_camHandle);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.ResetPort"); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPort, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            status = (CamApiStatus)Api._Cam_ResetPort(_camHandle);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.ResetPort"); }
             _lastStatus = status;
             return status;
         }
@@ -375,11 +375,11 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus AbortPipe(U3vCameraPipe pipe)
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.AbortPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.AbortPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
             // The pipe value is cast straight to the native flag type, so each pipe, e.g.
             // DeviceEventInterface (2), goes through as one request.
-            status = (CamApiStatus)Module1._Cam_AbortPipe(_camHandle, (_CAM_IF_FLG)pipe);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.AbortPipe"); }
+            status = (CamApiStatus)Api._Cam_AbortPipe(_camHandle, (_CAM_IF_FLG)pipe);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.AbortPipe"); }
             _lastStatus = status;
             return status;
         }
@@ -392,10 +392,10 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus ResetPipe(U3vCameraPipe pipe)
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.ResetPipe, camHandle=0x{0}, pipe={1}", _camHandle.ToString("X16"), pipe)); }
             // As in AbortPipe, the enum value is passed unchanged to the native flag type.
-            status = (CamApiStatus)Module1._Cam_ResetPipe(_camHandle, (_CAM_IF_FLG)pipe);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.ResetPipe"); }
+            status = (CamApiStatus)Api._Cam_ResetPipe(_camHandle, (_CAM_IF_FLG)pipe);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.ResetPipe"); }
             _lastStatus = status;
             return status;
         }
@@ -460,9 +460,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus GetMulticast(out bool enable, out uint multicastIP, out ushort scp, out ushort mcp)
         {
             CamApiStatus status;
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.GetMulticast, camHandle=0x{0}", _camHandle.ToString("X16"))); }
-            status = (CamApiStatus)Module1._Cam_GetMulticast(_camHandle, out enable, out multicastIP, out scp, out mcp);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.GetMulticast"); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.GetMulticast, camHandle=0x{0}", _camHandle.ToString("X16"))); }
+            status = (CamApiStatus)Api._Cam_GetMulticast(_camHandle, out enable, out multicastIP, out scp, out mcp);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.GetMulticast"); }
             _lastStatus = status;
             return status;
         }
@@ -527,9 +527,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
             // The address is logged as a plain decimal 32-bit number, not in dotted form.
-            if (Module1.g_bLogInit) { Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetMulticast, camHandle=0x{0}, enable={1}, multicastIP={2}, scp={3}, mcp={4}", _camHandle.ToString("X16"), enable, multicastIP, scp, mcp)); }
-            status = (CamApiStatus)Module1._Cam_SetMulticast(_camHandle, enable, multicastIP, scp, mcp);
-            if (Module1.g_bLogInit) { Module1.WriteLog(status, "EXIT:CameraDevice.SetMulticast"); }
+            if (Api.g_bLogInit) { Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraDevice.SetMulticast, camHandle=0x{0}, enable={1}, multicastIP={2}, scp={3}, mcp={4}", _camHandle.ToString("X16"), enable, multicastIP, scp, mcp)); }
+            status = (CamApiStatus)Api._Cam_SetMulticast(_camHandle, enable, multicastIP, scp, mcp);
+            if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.SetMulticast"); }
             _lastStatus = status;
             return status;
         }

@@ -42,12 +42,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 		private CamApiStatus OpenEvent(int apiBufferCount, bool expertMode)
 		{
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Open, camHandle=0x{_parent._camHandle.ToString("X16")}, apiBufferCount={apiBufferCount}, expertMode={expertMode}");
+				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Open, camHandle=0x{_parent._camHandle.ToString("X16")}, apiBufferCount={apiBufferCount}, expertMode={expertMode}");
 			}
 			uint maxPayloadSize;
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_Open(_parent._camHandle, out _eventHandle, (uint)apiBufferCount, expertMode, out maxPayloadSize);
+			CamApiStatus camApiStatus = (CamApiStatus)Api._Evt_Open(_parent._camHandle, out _eventHandle, (uint)apiBufferCount, expertMode, out maxPayloadSize);
 			if (camApiStatus == CamApiStatus.Success)
 			{
 				_expertMode = expertMode;
@@ -59,9 +59,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 				_arrayIp = new IntPtr[_eventNum];
 				_arrayActivatedFlg = new bool[_eventNum];
 			}
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Open, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.ana(camApiStatus, $"EXIT:CameraEvent.Open, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			_parent._lastStatus = camApiStatus;
 			return camApiStatus;
@@ -98,7 +98,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// </summary>
 		private CamApiStatus SetEventRegisterById(CameraEventType eventType, uint eventId, AutoResetEvent receivedEvent, bool bSet)
 		{
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_SetNotification(_eventHandle, eventId, bSet);
+			CamApiStatus camApiStatus = (CamApiStatus)Api._Evt_SetNotification(_eventHandle, eventId, bSet);
 			if (camApiStatus != CamApiStatus.Success)
 			{
 				return camApiStatus;
@@ -109,12 +109,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 				_arrayFp[i] = delegate (ulong hCam, ulong hEvt, void* pContext) { OnCameraEvent(eventType, hEvt); };
 				_arrayGch[i] = GCHandle.Alloc(_arrayFp[i]);
 				_arrayIp[i] = Marshal.GetFunctionPointerForDelegate(_arrayFp[i]);
-				camApiStatus = (CamApiStatus)Module1._Evt_SetCallback(_eventHandle, eventId, 0, (ulong)_arrayIp[i]);
+				camApiStatus = (CamApiStatus)Api._Evt_SetCallback(_eventHandle, eventId, 0, (ulong)_arrayIp[i]);
 				EventSlot(eventType) = receivedEvent;
 			}
 			else
 			{
-				camApiStatus = (CamApiStatus)Module1._Evt_SetCallback(_eventHandle, eventId, 0, 0);
+				camApiStatus = (CamApiStatus)Api._Evt_SetCallback(_eventHandle, eventId, 0, 0);
 				if (_arrayGch[i].IsAllocated) { _arrayGch[i].Free(); }
 				_arrayFp[i] = null;
 				_arrayIp[i] = IntPtr.Zero;
@@ -148,7 +148,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			CameraEventAcquiredEventArgs e = new CameraEventAcquiredEventArgs();
 			e.eventType = eventType;
-			Module1._Evt_GetRequestData(_eventHandle, hEvtRequest, out e.requestId, out e.eventId, out e.timestamp, out e.bufferPtr);
+			Api._Evt_GetRequestData(_eventHandle, hEvtRequest, out e.requestId, out e.eventId, out e.timestamp, out e.bufferPtr);
 			switch (eventType)
 			{
 				case CameraEventType.FrameTrigger: raise_FrameTriggerReceived(this, EventArgs.Empty); break;
@@ -177,7 +177,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				return CamApiStatus.Success;
 			}
-			CamApiStatus camApiStatus = (CamApiStatus)Module1._Evt_Close(_eventHandle);
+			CamApiStatus camApiStatus = (CamApiStatus)Api._Evt_Close(_eventHandle);
 			_eventHandle = 0;
 			for (int i = 0; i < _eventNum; i++)
 			{

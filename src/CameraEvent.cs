@@ -151,14 +151,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			// Logging happens only once the log has been initialised; the handle is written as 16
 			// hex digits so entry and exit lines can be matched per instance.
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Activate, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Activate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			CamApiStatus camApiStatus = ActivateEvent(eventType, receivedEvent);
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Activate");
+				Api.ana(camApiStatus, $"EXIT:CameraEvent.Activate");
 			}
 			// The result is also stored on the parent device, so a later status query on the
 			// device reports the outcome of this call.
@@ -176,14 +176,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 		public CamApiStatus Deactivate(CameraEventType eventType)
 		{
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Deactivate, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Deactivate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			CamApiStatus camApiStatus = DeactivateEvent(eventType);
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.ana(camApiStatus, $"EXIT:CameraEvent.Deactivate");
+				Api.ana(camApiStatus, $"EXIT:CameraEvent.Deactivate");
 			}
 			// Deactivate records its status on the parent the same way Activate does, overwriting
 			// any earlier status.

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-using Api = Calrevia.CalreviaCamAPI.NET.Module1;
-
 namespace Calrevia.CalreviaCamAPI.NET
 {
 	/// <summary>
@@ -58,14 +56,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 			CamApiStatus status ;
 			maxPayloadSize = 0 ;
 
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Open, camHandle=0x" + _parent._camHandle.ToString("X16") + ", apiBufferCount=" + apiBufferCount.ToString() + ", maxPacketSize=" + maxPacketSize.ToString()) ;
+				Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Open, camHandle=0x" + _parent._camHandle.ToString("X16") + ", apiBufferCount=" + apiBufferCount.ToString() + ", maxPacketSize=" + maxPacketSize.ToString()) ;
 			}
 
 			UInt64 streamHandle ;
 			UInt32 payloadSize ;
-			status = (CamApiStatus)Module1._Strm_Open(_parent._camHandle, out streamHandle, (uint)apiBufferCount, (uint)maxPacketSize, out payloadSize) ;
+			status = (CamApiStatus)Api._Strm_Open(_parent._camHandle, out streamHandle, (uint)apiBufferCount, (uint)maxPacketSize, out payloadSize) ;
 			if (status == CamApiStatus.Success)
 			{
 				_streamHandle = streamHandle ;
@@ -80,9 +78,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 				if (status == CamApiStatus.Success) { status = SetCallbackBusyBuffer() ; }
 			}
 
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.LogCamApiResult(status, "EXIT:CameraStream.Open, streamHandle=0x" + _streamHandle.ToString("X16")) ;
+				Api.LogCamApiResult(status, "EXIT:CameraStream.Open, streamHandle=0x" + _streamHandle.ToString("X16")) ;
 			}
 
 			_parent._lastStatus = status ;
@@ -97,9 +95,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			CamApiStatus status = CamApiStatus.Success ;
 
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ReleaseStream, streamHandle=0x" + _streamHandle.ToString("X16")) ;
+				Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ReleaseStream, streamHandle=0x" + _streamHandle.ToString("X16")) ;
 			}
 
 			if (_streamHandle != 0)
@@ -107,7 +105,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				ClearCallbackImageAcquired() ;
 				ClearCallbackErrorImage() ;
 				ClearCallbackBusyBuffer() ;
-				status = (CamApiStatus)Module1._Strm_Close(_streamHandle) ;
+				status = (CamApiStatus)Api._Strm_Close(_streamHandle) ;
 				_streamHandle = 0 ;
 				_compEvent = null ;
 				_openedLowLevel = false ;
@@ -117,9 +115,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 				_gchBusyBuffer.Free() ;
 			}
 
-			if (Module1.g_bLogInit)
+			if (Api.g_bLogInit)
 			{
-				Module1.LogCamApiResult(status, "EXIT:CameraStream.ReleaseStream") ;
+				Api.LogCamApiResult(status, "EXIT:CameraStream.ReleaseStream") ;
 			}
 
 			_parent._lastStatus = status ;

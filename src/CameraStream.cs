@@ -94,9 +94,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Start, streamHandle=0x" + _streamHandle.ToString("X16") + ", mode=" + mode.ToString());
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Start, streamHandle=0x" + _streamHandle.ToString("X16") + ", mode=" + mode.ToString());
             }
 
             CameraDevice cam = _parent;
@@ -118,7 +118,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 // started. It is lowered again below if the start fails.
                 _parent._isStartedStrm = true;
 
-                status = (CamApiStatus)Module1._Strm_Start(_streamHandle, (CAM_ACQ_MODE_TYPE)mode);
+                status = (CamApiStatus)Api._Strm_Start(_streamHandle, (CAM_ACQ_MODE_TYPE)mode);
 
                 if (status != CamApiStatus.Success)
                 {
@@ -130,9 +130,9 @@ namespace Calrevia.CalreviaCamAPI.NET
                 status = CamApiStatus.Unsuccessful;
             }
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult( status, "EXIT:CameraStream.Start");
+                Api.LogCamApiResult( status, "EXIT:CameraStream.Start");
             }
 
             // The stopping flag is cleared whatever the result, including when the start failed or
@@ -162,9 +162,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Stop, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Stop, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             CameraDevice cam = _parent;
@@ -172,7 +172,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 // Stop needs the same attached, accessible parent as Start, and otherwise returns
                 // Unsuccessful.
-                status = (CamApiStatus)Module1._Strm_Stop(_streamHandle);
+                status = (CamApiStatus)Api._Strm_Stop(_streamHandle);
                 if (status == CamApiStatus.Success)
                 {
                     _parent._isStartedStrm = false;
@@ -195,9 +195,9 @@ namespace Calrevia.CalreviaCamAPI.NET
                 status = CamApiStatus.Unsuccessful;
             }
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.Stop");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.Stop");
             }
 
             if (cam != null) { cam._lastStatus = status; }
@@ -212,9 +212,9 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Abort, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Abort, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             CameraDevice cam = _parent;
@@ -222,7 +222,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 // Abort handles results the same way as Stop: a failure on a removed device
                 // becomes Success and clears the started flag.
-                status = (CamApiStatus)Module1._Strm_Abort(_streamHandle);
+                status = (CamApiStatus)Api._Strm_Abort(_streamHandle);
                 if (status == CamApiStatus.Success)
                 {
                     _parent._isStartedStrm = false;
@@ -242,9 +242,9 @@ namespace Calrevia.CalreviaCamAPI.NET
                 status = CamApiStatus.Unsuccessful;
             }
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.Abort");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.Abort");
             }
 
             if (cam != null) { cam._lastStatus = status; }
@@ -260,18 +260,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UnlockBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UnlockBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             // The int index is cast to uint without a check. A negative index wraps, so -1 is
             // passed as 4294967295.
-            status = (CamApiStatus)Module1._Strm_UnlockBuffer(_streamHandle, (uint)bufferIndex);
+            status = (CamApiStatus)Api._Strm_UnlockBuffer(_streamHandle, (uint)bufferIndex);
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.UnlockBuffer");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.UnlockBuffer");
             }
 
             _parent._lastStatus = status;
@@ -288,19 +288,19 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkAttachBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkAttachBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             // Only the raw address is passed to the native side. The caller must keep the memory
             // valid and fixed in place for as long as it stays attached, and must release it after
             // each acquired image.
-            status = (CamApiStatus)Module1._Chunk_AttachBuffer(_streamHandle, buffer.ToPointer(), payloadSize);
+            status = (CamApiStatus)Api._Chunk_AttachBuffer(_streamHandle, buffer.ToPointer(), payloadSize);
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.ChunkAttachBuffer");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.ChunkAttachBuffer");
             }
 
             _parent._lastStatus = status;
@@ -316,16 +316,16 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkUpdateBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkUpdateBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
-            status = (CamApiStatus)Module1._GenApi_ChunkUpdateBuffer(_streamHandle, buffer.ToPointer());
+            status = (CamApiStatus)Api._GenApi_ChunkUpdateBuffer(_streamHandle, buffer.ToPointer());
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.ChunkUpdateBuffer");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.ChunkUpdateBuffer");
             }
 
             _parent._lastStatus = status;
@@ -342,18 +342,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UpdatePayloadTransferSetting, streamHandle=0x" + _streamHandle.ToString("X16") + ", maxPayloadSize=" + maxPayloadSize.ToString() + ", maxPacketSize=" + maxPacketSize.ToString());
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UpdatePayloadTransferSetting, streamHandle=0x" + _streamHandle.ToString("X16") + ", maxPayloadSize=" + maxPayloadSize.ToString() + ", maxPacketSize=" + maxPacketSize.ToString());
             }
 
             // Both sizes are cast to uint unchecked, so negative arguments wrap to very large
             // values.
-            status = (CamApiStatus)Module1._Strm_UpdatePayloadTransferSetting(_streamHandle, (uint)maxPayloadSize, (uint)maxPacketSize);
+            status = (CamApiStatus)Api._Strm_UpdatePayloadTransferSetting(_streamHandle, (uint)maxPayloadSize, (uint)maxPacketSize);
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:CameraStream.UpdatePayloadTransferSetting");
+                Api.LogCamApiResult(status, "EXIT:CameraStream.UpdatePayloadTransferSetting");
             }
 
             _parent._lastStatus = status;
@@ -427,7 +427,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     // The context argument is always 0, so the callback itself has to find its
                     // stream from the handles it receives.
-                    status = (CamApiStatus)Module1._Strm_SetCallbackImageAcquired(_streamHandle, (UInt64)0, _funcAcquiredImage);
+                    status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(_streamHandle, (UInt64)0, _funcAcquiredImage);
                 }
                 finally
                 {
@@ -469,7 +469,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                     {
                         // Passing 0 as the function pointer unregisters the callback. It shares
                         // the event with registration, so the two cannot run at the same time.
-                        status = (CamApiStatus)Module1._Strm_SetCallbackImageAcquired(this._streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(this._streamHandle, (UInt64)0, (UInt64)0);
                     }
                     finally
                     {
@@ -501,7 +501,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 try
                 {
-                    status = (CamApiStatus)Module1._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, _funcErrorImage);
+                    status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, _funcErrorImage);
                 }
                 finally
                 {
@@ -537,7 +537,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     try
                     {
-                        status = (CamApiStatus)Module1._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, (UInt64)0);
                     }
                     finally
                     {
@@ -569,7 +569,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 try
                 {
-                    status = (CamApiStatus)Module1._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, _funcBusyBuffer);
+                    status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, _funcBusyBuffer);
                 }
                 finally
                 {
@@ -605,7 +605,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     try
                     {
-                        status = (CamApiStatus)Module1._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, (UInt64)0);
                     }
                     finally
                     {
@@ -690,18 +690,18 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
             CamApiStatus status;
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(CamApiStatus.Success, "ENTER:SetApiInternalStrmRingBufferCount, count=" + count.ToString());
+                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:SetApiInternalStrmRingBufferCount, count=" + count.ToString());
             }
 
             // The count is passed unchanged. The documented range is 4 to 512, and this wrapper
             // does no range check itself.
-            status = (CamApiStatus)Module1._Strm_SetApiInternalRingBufferCountEx(count);
+            status = (CamApiStatus)Api._Strm_SetApiInternalRingBufferCountEx(count);
 
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.LogCamApiResult(status, "EXIT:SetApiInternalStrmRingBufferCount");
+                Api.LogCamApiResult(status, "EXIT:SetApiInternalStrmRingBufferCount");
             }
 
             return status;

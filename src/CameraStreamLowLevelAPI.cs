@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Runtime.InteropServices;
 
-using Api = Calrevia.CalreviaCamAPI.NET.Module1;
-
 namespace Calrevia.CalreviaCamAPI.NET
 {
 	/// <summary>

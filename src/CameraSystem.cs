@@ -42,7 +42,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			// Instances are counted process-wide; the native system and the debug log are shared
 			// and torn down only when the count returns to zero. The increment is not atomic.
-			Module1.g_CameraSystemCount = Module1.g_CameraSystemCount + 1;
+			Api.g_CameraSystemCount = Api.g_CameraSystemCount + 1;
 			CalreviaLog.OpenDebugLog();
 		}
 
@@ -51,8 +51,8 @@ namespace Calrevia.CalreviaCamAPI.NET
         {
 			// Each instance must decrement only once, or the count reaches zero while other
 			// instances still use the shared system.
-			Module1.g_CameraSystemCount = Module1.g_CameraSystemCount -1;
-			if (Module1.g_CameraSystemCount == 0)
+			Api.g_CameraSystemCount = Api.g_CameraSystemCount -1;
+			if (Api.g_CameraSystemCount == 0)
 			{ 
 				// Terminate runs before the log closes, so its own logging still has somewhere to
 				// go.
@@ -62,8 +62,8 @@ namespace Calrevia.CalreviaCamAPI.NET
         }
         private void ReleaseOnDispose()
         {
-            Module1.g_CameraSystemCount = Module1.g_CameraSystemCount -1;
-            if (Module1.g_CameraSystemCount == 0)
+            Api.g_CameraSystemCount = Api.g_CameraSystemCount -1;
+            if (Api.g_CameraSystemCount == 0)
             { 
                 Terminate();
                 CalreviaLog.CloseDebugLog();
@@ -142,24 +142,24 @@ namespace Calrevia.CalreviaCamAPI.NET
         public CamApiStatus Initialize(CameraType cameraType)
 		{
             // Unlike the device wrappers, this log call is not guarded by g_bLogInit.
-            Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.Initialize, cameraType={0}", cameraType));
+            Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.Initialize, cameraType={0}", cameraType));
 
             CamApiStatus res;
 
 			// The native DLL is loaded on demand, and zero means it loaded. If loading fails, no
 			// native call is attempted.
-			if (Module1.CalreviaCamApiDLL_Load() == 0)
+			if (Api.CalreviaCamApiDLL_Load() == 0)
 			{
 				// The enum value is passed unchanged, so an ORed mask such as TypeU3v | TypeGev (3) reaches the
 				// native side as it stands.
-				res = (CamApiStatus)Module1._Sys_Initialize((CAM_TYPE)cameraType);
+				res = (CamApiStatus)Api._Sys_Initialize((CAM_TYPE)cameraType);
 			}
 			else
 			{
 				res = CamApiStatus.DLL_LoadError;
 			}
 
-			Module1.WriteLog(res, "EXIT:CameraSystem.Initialize");
+			Api.WriteLog(res, "EXIT:CameraSystem.Initialize");
 
 			_lastStatus = res;
 			return res;
@@ -234,12 +234,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// </returns>
 		public CamApiStatus CreateDeviceObjectFromInfo(String serialNo, String modelName, String userDefinedName, ref CameraDevice camera)
 		{
-            Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.CreateDeviceObjectFromInfo, serialNo={0}, modelName={1}, userDefinedName={2})", serialNo, modelName, userDefinedName));
+            Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.CreateDeviceObjectFromInfo, serialNo={0}, modelName={1}, userDefinedName={2})", serialNo, modelName, userDefinedName));
 
 			// At least one filter must be given; otherwise any camera would match.
 			if((null==serialNo) && (null==modelName) && (null==userDefinedName))
 			{
-                Module1.WriteLog(CamApiStatus.InvalidParameter, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo"));
+                Api.WriteLog(CamApiStatus.InvalidParameter, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo"));
                 return CamApiStatus.InvalidParameter;	// 条件指定無し
 			}
 
@@ -251,7 +251,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			// discarded.
 			if(CamApiStatus.Success != GetNumOfCameras(out camCount))
             {
-                Module1.WriteLog(CamApiStatus.Unsuccessful, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo"));
+                Api.WriteLog(CamApiStatus.Unsuccessful, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo"));
                 return CamApiStatus.Unsuccessful;
             }
 
@@ -292,14 +292,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 					}
 
 					// Target camera is found!
-					Module1.WriteLog(CamApiStatus.Success, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo, camIndex={0}", i.ToString()));
+					Api.WriteLog(CamApiStatus.Success, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo, camIndex={0}", i.ToString()));
 					// The first camera in index order that passes every given filter wins; later
 					// cameras that would also match are never examined.
 					return CreateDeviceObject(i, ref camera);
 				}
 			}
 			// Running through to all of the cameras, target is not found. 
-            Module1.WriteLog(CamApiStatus.InvalidParameter, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo(NotFound)"));
+            Api.WriteLog(CamApiStatus.InvalidParameter, string.Format("EXIT:CameraSystem.CreateDeviceObjectFromInfo(NotFound)"));
             // A failed search returns InvalidParameter rather than NotFound.
             return CamApiStatus.InvalidParameter;
         }
@@ -312,12 +312,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// <returns>Success or ErrorCode</returns>
 		public CamApiStatus GetNumOfCameras(out int count)
 		{
-			Module1.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.GetNumOfCameras");
+			Api.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.GetNumOfCameras");
 			UInt32 num;
-			CamApiStatus res = (CamApiStatus)Module1._Sys_GetNumOfCameras(out num);
+			CamApiStatus res = (CamApiStatus)Api._Sys_GetNumOfCameras(out num);
 			count = (res == CamApiStatus.Success) ? (int)num : 0;
 			_cameraCount = count;
-			Module1.WriteLog(res, string.Format("EXIT:CameraSystem.GetNumOfCameras, count={0}", count));
+			Api.WriteLog(res, string.Format("EXIT:CameraSystem.GetNumOfCameras, count={0}", count));
 			_lastStatus = res;
 			return res;
 		}
@@ -330,11 +330,11 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// <returns>Success or ErrorCode</returns>
 		public CamApiStatus GetCameraInformation(int camIndex, ref CameraInfo camInfo)
 		{
-			Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.GetCameraInformation, camIndex={0}", camIndex));
+			Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.GetCameraInformation, camIndex={0}", camIndex));
 			CAM_TYPE camType;
 			StringBuilder manufacturer = new StringBuilder(256), modelName = new StringBuilder(256);
 			StringBuilder serialNumber = new StringBuilder(256), userDefinedName = new StringBuilder(256);
-			CamApiStatus res = (CamApiStatus)Module1._Sys_GetCameraInfo((uint)camIndex, out camType, manufacturer, modelName, serialNumber, userDefinedName, (UIntPtr)256);
+			CamApiStatus res = (CamApiStatus)Api._Sys_GetCameraInfo((uint)camIndex, out camType, manufacturer, modelName, serialNumber, userDefinedName, (UIntPtr)256);
 			if (res == CamApiStatus.Success)
 			{
 				if (camInfo == null) { camInfo = new CameraInfo(); }
@@ -344,7 +344,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				camInfo.serialNumber	= serialNumber.ToString();
 				camInfo.userDefinedName	= userDefinedName.ToString();
 			}
-			Module1.WriteLog(res, "EXIT:CameraSystem.GetCameraInformation");
+			Api.WriteLog(res, "EXIT:CameraSystem.GetCameraInformation");
 			_lastStatus = res;
 			return res;
 		}
@@ -357,14 +357,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// <returns>Success or ErrorCode</returns>
 		public CamApiStatus CreateDeviceObject(int camIndex, ref CameraDevice camera)
 		{
-			Module1.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.CreateDeviceObject, camIndex={0}", camIndex));
+			Api.WriteLog(CamApiStatus.Success, string.Format("ENTER:CameraSystem.CreateDeviceObject, camIndex={0}", camIndex));
 			CameraInfo camInfo = null;
 			CamApiStatus res = GetCameraInformation(camIndex, ref camInfo);
 			if (res == CamApiStatus.Success)
 			{
 				camera = new CameraDevice(this, camIndex);
 			}
-			Module1.WriteLog(res, "EXIT:CameraSystem.CreateDeviceObject");
+			Api.WriteLog(res, "EXIT:CameraSystem.CreateDeviceObject");
 			_lastStatus = res;
 			return res;
 		}
@@ -374,13 +374,13 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// </summary>
 		private void Terminate()
 		{
-			Module1.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.Terminate");
+			Api.WriteLog(CamApiStatus.Success, "ENTER:CameraSystem.Terminate");
 			foreach (CameraDevice device in _createCamList.ToArray())
 			{
 				device.Close();
 			}
-			CamApiStatus res = (CamApiStatus)Module1._Sys_Terminate();
-			Module1.WriteLog(res, "EXIT:CameraSystem.Terminate");
+			CamApiStatus res = (CamApiStatus)Api._Sys_Terminate();
+			Api.WriteLog(res, "EXIT:CameraSystem.Terminate");
 			_lastStatus = res;
 		}
 

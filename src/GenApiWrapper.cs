@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
-using Api = Calrevia.CalreviaCamAPI.NET.Module1;
-
 namespace Calrevia.CalreviaCamAPI.NET
 {
 	/// <summary>

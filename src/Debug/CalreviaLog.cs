@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Api = Calrevia.CalreviaCamAPI.NET.Module1;
-
 namespace Calrevia.CalreviaCamAPI.NET.Debug
 {
 	/// <summary>

@@ -69,7 +69,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
         {
             // The int buffer size is cast to uint, so a negative value reaches the SDK as a very
             // large size; for example -1 becomes 4294967295.
-            return (CamApiStatus)Module1._Log_InitializeMemEx((CAM_TYPE)cameraType, (uint)bufferSize, (uint)level);
+            return (CamApiStatus)Api._Log_InitializeMemEx((CAM_TYPE)cameraType, (uint)bufferSize, (uint)level);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             sbyte* ptr = (sbyte*)((void*)intPtr);
             try
             {
-                camApiStatus = (CamApiStatus)Module1._Log_InitializeFileEx((CAM_TYPE)cameraType, ptr, bAppendMode, (uint)level);
+                camApiStatus = (CamApiStatus)Api._Log_InitializeFileEx((CAM_TYPE)cameraType, ptr, bAppendMode, (uint)level);
             }
             finally
             {
@@ -113,7 +113,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
         {
             // Ends both file and memory output for this camera type; the object keeps its camera
             // type and can be initialized again.
-            return (CamApiStatus)Module1._Log_TerminateEx((CAM_TYPE)cameraType);
+            return (CamApiStatus)Api._Log_TerminateEx((CAM_TYPE)cameraType);
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             {
                 // Level should hold exactly one category bit; to write to several categories, call
                 // this once per bit.
-                camApiStatus = (CamApiStatus)Module1._Log_WriteEx((CAM_TYPE)cameraType, (uint)level, ptr);
+                camApiStatus = (CamApiStatus)Api._Log_WriteEx((CAM_TYPE)cameraType, (uint)level, ptr);
             }
             finally
             {
@@ -159,7 +159,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
         {
             // Writes everything held in memory to the file set by InitializeFileEx or
             // MemOutFileEx, then clears the memory.
-            return (CamApiStatus)Module1._Log_MemFlushEx((CAM_TYPE)cameraType);
+            return (CamApiStatus)Api._Log_MemFlushEx((CAM_TYPE)cameraType);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             sbyte* ptr = (sbyte*)((void*)intPtr);
             try
             {
-                camApiStatus = (CamApiStatus)Module1._Log_OutMemToFileEx((CAM_TYPE)cameraType, ptr);
+                camApiStatus = (CamApiStatus)Api._Log_OutMemToFileEx((CAM_TYPE)cameraType, ptr);
             }
             finally
             {

@@ -22,27 +22,27 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         public static CamApiStatus PrepareLUT()
         {
             // The log flag is read once before and once after the native call, so if another
-            // thread changes Module1.g_bLogInit in between, only the ENTER line or only the EXIT
+            // thread changes Api.g_bLogInit in between, only the ENTER line or only the EXIT
             // line is written. ENTER lines always carry CamApiStatus.Success because no result
             // exists yet. If the native call throws, no EXIT line is written at all. The same
             // pattern repeats in every method below.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // With an empty argument array and no placeholders, String.Format returns the
                 // literal text unchanged.
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:PrepareLUT", objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:PrepareLUT", objArr));
             }
             // The cast to CamApiStatus does not validate the value. A native code with no matching
             // enum member is returned as that raw number, and its ToString in the EXIT line shows
             // digits instead of a name.
-            CamApiStatus ret = (CamApiStatus)Module1.PrepareLUT();
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.PrepareLUT();
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
                 // The EXIT line logs the native status itself, so a failing call is recorded with
                 // its error code rather than Success.
-                Module1.CamApiLog(ret, String.Format("EXIT:PrepareLUT", objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:PrepareLUT", objArr));
             }
             return ret;
         }
@@ -56,21 +56,21 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public static byte GetBitPerPixel(CameraPixelFormat pixelFormat)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // Enum ToString yields the member name, or the decimal value when the code is not
                 // a defined CameraPixelFormat member. Unlisted formats still appear in the log.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // The pixel format crosses to the engine only as its numeric enum value. Renumbering
             // CameraPixelFormat therefore changes which format the engine reports on.
-            byte ret = Module1.BitPerPixel((uint)pixelFormat);
-            if (Module1.g_bLogInit)
+            byte ret = Api.BitPerPixel((uint)pixelFormat);
+            if (Api.g_bLogInit)
             {
                 // The EXIT line is always logged with Success. This call returns a count rather
                 // than a status, so there is no native status to record, and any problem has to be
                 // judged from the returned number itself.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetBitPerPixel, bit={0}", ret));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetBitPerPixel, bit={0}", ret));
             }
             return ret;
         }
@@ -84,16 +84,16 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public static byte GetDataDepth(CameraPixelFormat pixelFormat)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // This is a byte count per pixel, reported by the engine separately from the bit count
             // of GetBitPerPixel. The two are not derived from each other here.
-            byte ret = Module1.DataDepth((uint)pixelFormat);
-            if (Module1.g_bLogInit)
+            byte ret = Api.DataDepth((uint)pixelFormat);
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetDataDepth, depth={0}", ret));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetDataDepth, depth={0}", ret));
             }
             return ret;
         }
@@ -107,16 +107,16 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public static Boolean IsMonochromic(CameraPixelFormat pixelFormat)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // The native Boolean is returned as is. The EXIT line logs it with Success because no
             // status exists for this query.
-            Boolean ret = Module1.IsMonochromic((uint)pixelFormat);
-            if (Module1.g_bLogInit)
+            Boolean ret = Api.IsMonochromic((uint)pixelFormat);
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsMonochromic, value={0}", ret));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsMonochromic, value={0}", ret));
             }
             return ret;
         }
@@ -130,16 +130,16 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public static Boolean IsPixelBayer(CameraPixelFormat pixelFormat)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",((CameraPixelFormat)pixelFormat).ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",((CameraPixelFormat)pixelFormat).ToString()));
             }
             // This is answered independently of IsMonochromic; neither result is derived from the
             // other here.
-            Boolean ret = Module1.IsPixelBayer((uint)pixelFormat);
-            if (Module1.g_bLogInit)
+            Boolean ret = Api.IsPixelBayer((uint)pixelFormat);
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsPixelBayer, value={0}", ret));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsPixelBayer, value={0}", ret));
             }
             return ret;
         }
@@ -157,12 +157,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             // Per the doc comment, target holds 32-bit ARGB pixels, four bytes each. A 640×480
             // image needs 640 × 480 × 4 = 1,228,800 bytes of pixel data.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // Only the dimensions are logged, never the path, so the log cannot show which
                 // file a failed save targeted.
                 object[] objArr = new object[] { width, height };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}",objArr));
             }
             // ret starts unassigned. The compiler accepts the later read because the try block
             // either assigns it or throws past the EXIT log.
@@ -182,7 +182,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     // IntPtr.Zero gives a null pointer. Neither value is checked in managed code,
                     // and no buffer length is passed, so target must already hold width×height
                     // pixels.
-                    ret = (CamApiStatus)Module1.SaveBmpARGB(target.ToPointer(), (uint)width, (uint)height, pchar);
+                    ret = (CamApiStatus)Api.SaveBmpARGB(target.ToPointer(), (uint)width, (uint)height, pchar);
                 }
                 finally
                 {
@@ -193,10 +193,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     Marshal.FreeHGlobal(pSbyte);
                 }
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:SaveBmpARGB",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpARGB",objArr));
             }
             return ret;
         }
@@ -215,10 +215,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // Per the doc comment, target holds 24-bit RGB pixels, three bytes each. A 640×480
             // image needs 640 × 480 × 3 = 921,600 bytes of pixel data. The path is marshalled and
             // freed exactly as in SaveBmpARGB.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -226,7 +226,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 sbyte* pchar = (sbyte*)Marshal.StringToHGlobalAnsi(path);
                 try
                 {
-                    ret = (CamApiStatus)Module1.SaveBmpRGB(target.ToPointer(), (uint)width, (uint)height, pchar);
+                    ret = (CamApiStatus)Api.SaveBmpRGB(target.ToPointer(), (uint)width, (uint)height, pchar);
                 }
                 finally
                 {
@@ -234,10 +234,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     Marshal.FreeHGlobal(pSbyte);
                 }
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:SaveBmpRGB",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpRGB",objArr));
             }
             return ret;
         }
@@ -255,10 +255,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             // Per the doc comment, target holds Mono8 pixels, one byte each. A 640×480 image needs
             // 640 × 480 = 307,200 bytes. The path is handled as in SaveBmpARGB.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -266,7 +266,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 sbyte* pchar = (sbyte*)Marshal.StringToHGlobalAnsi(path);
                 try
                 {
-                    ret = (CamApiStatus)Module1.SaveBmpMono(target.ToPointer(), (uint)width, (uint)height, pchar);
+                    ret = (CamApiStatus)Api.SaveBmpMono(target.ToPointer(), (uint)width, (uint)height, pchar);
                 }
                 finally
                 {
@@ -274,10 +274,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     Marshal.FreeHGlobal(pSbyte);
                 }
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:SaveBmpMono",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpMono",objArr));
             }
             return ret;
         }
@@ -296,10 +296,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // Unlike the SaveBmp methods, this one takes the pixel format of target and a file
             // type. Both are passed to the engine as their numeric enum values, and the path is
             // marshalled as in SaveBmpARGB.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height, saveFileType};
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -309,7 +309,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 {
                     // The last native argument is always 0 from this wrapper; callers cannot set
                     // it through SaveImage.
-                    ret = (CamApiStatus)Module1.SaveImage(target.ToPointer(), (uint)targetPixelFormat, (uint)width, (uint)height, (uint)saveFileType, pchar,0);
+                    ret = (CamApiStatus)Api.SaveImage(target.ToPointer(), (uint)targetPixelFormat, (uint)width, (uint)height, (uint)saveFileType, pchar,0);
                 }
                 finally
                 {
@@ -317,10 +317,10 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     Marshal.FreeHGlobal(pSbyte);
                 }
             }
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:SaveImage",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:SaveImage",objArr));
             }
             return ret;
         }
@@ -343,20 +343,20 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // Only one pixel format is passed, and it applies to both src and dst; no conversion
             // parameter exists. Whether the image is mirrored on X, on Y, or both depends only on
             // the two flags.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // Boxed enums and Booleans are formatted with ToString, so the flags appear as
                 // True or False and the format as its member name.
                 object[] objArr = new object[] { pixelFormat, width, height, reverseX, reverseY };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}",objArr));
             }
             // width and height are pixel counts, and negative values wrap in the (uint) cast as
             // elsewhere.
-            CamApiStatus ret = (CamApiStatus)Module1.ReverseImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)width, (uint)height, reverseX, reverseY);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ReverseImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)width, (uint)height, reverseX, reverseY);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ReverseImage",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ReverseImage",objArr));
             }
             return ret;
         }
@@ -377,18 +377,18 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             // No destination dimensions are passed. The output layout follows from srcWidth,
             // srcHeight and rotateType alone, and a single pixel format covers both buffers.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { pixelFormat, srcWidth, srcHeight, rotateType };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}",objArr));
             }
             // The rotation direction is passed as its numeric enum value, so the RotateType values
             // must match the engine's codes.
-            CamApiStatus ret = (CamApiStatus)Module1.RotateImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)srcWidth, (uint)srcHeight, (uint)rotateType);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.RotateImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)srcWidth, (uint)srcHeight, (uint)rotateType);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:RotateImage",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:RotateImage",objArr));
             }
             return ret;
         }
@@ -411,19 +411,19 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // The argument order differs from the per-format converters below. The two formats and
             // the Bayer flag come first, then dst before src. Swapping dst and src still compiles
             // because both are IntPtr.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { dstPixelFormat, srcPixelFormat, bayerConversion, width, height };
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}",objArr));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}",objArr));
             }
             // The destination format uses the separate DstPixelFormat enum, while the source uses
             // CameraPixelFormat. Both reach the engine only as their numeric values, and
             // bayerConversion is passed through unchanged.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvImage((uint)dstPixelFormat, (uint)srcPixelFormat, bayerConversion, dst.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvImage((uint)dstPixelFormat, (uint)srcPixelFormat, bayerConversion, dst.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertImage",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertImage",objArr));
             }
             return ret;
         }
@@ -444,19 +444,19 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // first, src second, then width and height in pixels. No buffer lengths cross the
             // boundary, so the caller must allocate both buffers for width×height pixels in their
             // own formats.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // width and height are turned into strings before formatting; the logged text
                 // matches what passing the ints would give.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // As in every converter, negative sizes are reinterpreted by the (uint) cast, so -1
             // becomes 4294967295, and nothing here checks the pointers.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGRA",objArr));
             }
             return ret;
         }
@@ -473,17 +473,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono10ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The source depth for Mono10 is whatever GetDataDepth reports for that format. Size
             // src from it rather than from the bit count.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGRA",objArr));
             }
             return ret;
         }
@@ -500,15 +500,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono12ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGRA",objArr));
             }
             return ret;
         }
@@ -525,16 +525,16 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono16ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // A Mono16 source holds two bytes per pixel, so a 640×480 source needs 614,400 bytes.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono16ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono16ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGRA",objArr));
             }
             return ret;
         }
@@ -553,15 +553,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             // The Bayer pattern is fixed by which method is called, not read from the data.
             // Nothing here checks that src really holds the GR arrangement.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRA",objArr));
             }
             return ret;
         }
@@ -578,15 +578,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG8ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRA",objArr));
             }
             return ret;
         }
@@ -603,15 +603,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB8ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRA",objArr));
             }
             return ret;
         }
@@ -628,15 +628,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG8ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRA",objArr));
             }
             return ret;
         }
@@ -653,20 +653,20 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR8ToBGRA_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // The log text drops the method's underscore. This variant writes
                 // ConvertByrGR8ToBGRAACPI, while its BGR counterpart writes
                 // ConvertByrGR8ToBGRACPI, one A shorter. Log searches must use the exact spelling.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // This is the saturation-improved variant named in the doc comment. It goes to its own
             // native function rather than to the plain GR8 one through a flag.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRAACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -683,15 +683,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG8ToBGRA_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRAACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -708,15 +708,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB8ToBGRA_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRAACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -733,15 +733,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG8ToBGRA_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRAACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -758,17 +758,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR10ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The 10-bit and 12-bit Bayer converters each call a separate native function. The bit
             // depth of src has to match the method chosen; it is not detected from the data.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGRA",objArr));
             }
             return ret;
         }
@@ -785,15 +785,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG10ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGRA",objArr));
             }
             return ret;
         }
@@ -810,15 +810,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB10ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGRA",objArr));
             }
             return ret;
         }
@@ -835,15 +835,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG10ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGRA",objArr));
             }
             return ret;
         }
@@ -860,15 +860,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR12ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGRA",objArr));
             }
             return ret;
         }
@@ -885,15 +885,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG12ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGRA",objArr));
             }
             return ret;
         }
@@ -910,15 +910,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB12ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGRA",objArr));
             }
             return ret;
         }
@@ -935,15 +935,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG12ToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGRA",objArr));
             }
             return ret;
         }
@@ -960,17 +960,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB8PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // RGB-ordered and BGR-ordered packed sources go to separate native functions. Picking
             // the wrong one is not detected here.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGRA",objArr));
             }
             return ret;
         }
@@ -987,15 +987,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR8PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGRA",objArr));
             }
             return ret;
         }
@@ -1012,15 +1012,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB10PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGRA",objArr));
             }
             return ret;
         }
@@ -1037,15 +1037,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR10PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGRA",objArr));
             }
             return ret;
         }
@@ -1062,15 +1062,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB12PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGRA",objArr));
             }
             return ret;
         }
@@ -1087,15 +1087,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR12PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGRA",objArr));
             }
             return ret;
         }
@@ -1112,17 +1112,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV411PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:1:1 shares one U and one V among four pixels, about 12 bits per pixel, so a
             // 640×480 source is 460,800 bytes.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV411PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV411PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGRA",objArr));
             }
             return ret;
         }
@@ -1139,17 +1139,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV422PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:2:2 shares chroma between two pixels, 16 bits per pixel, so a 640×480 source
             // is 614,400 bytes.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV422PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV422PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGRA",objArr));
             }
             return ret;
         }
@@ -1166,17 +1166,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV444PToBGRA(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:4:4 carries full chroma, 24 bits per pixel, so a 640×480 source is 921,600
             // bytes.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV444PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV444PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGRA",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGRA",objArr));
             }
             return ret;
         }
@@ -1195,15 +1195,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             // The BGR-output converters mirror the BGRA family: the same argument order and the
             // same unchecked casts, each with its own native function.
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGR",objArr));
             }
             return ret;
         }
@@ -1220,15 +1220,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono10ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGR",objArr));
             }
             return ret;
         }
@@ -1245,15 +1245,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono12ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGR",objArr));
             }
             return ret;
         }
@@ -1270,17 +1270,17 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertMono16ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // A Mono16 source holds two bytes per pixel here as well, so a 640×480 source needs
             // 614,400 bytes.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvMono16ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvMono16ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGR",objArr));
             }
             return ret;
         }
@@ -1297,15 +1297,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR8ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGR",objArr));
             }
             return ret;
         }
@@ -1322,15 +1322,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG8ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGR",objArr));
             }
             return ret;
         }
@@ -1347,15 +1347,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB8ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGR",objArr));
             }
             return ret;
         }
@@ -1372,15 +1372,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG8ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGR",objArr));
             }
             return ret;
         }
@@ -1397,18 +1397,18 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR8ToBGR_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // In the log this variant appears as ConvertByrGR8ToBGRACPI. It differs from the
                 // BGRA variant's ConvertByrGR8ToBGRAACPI by a single A, and the same holds for the
                 // RG, GB and BG variants that follow.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1425,15 +1425,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG8ToBGR_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1450,15 +1450,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB8ToBGR_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1475,15 +1475,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG8ToBGR_ACPI(IntPtr dstBGRA, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRACPI",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1500,15 +1500,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR10ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGR",objArr));
             }
             return ret;
         }
@@ -1525,15 +1525,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG10ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGR",objArr));
             }
             return ret;
         }
@@ -1550,15 +1550,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB10ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGR",objArr));
             }
             return ret;
         }
@@ -1575,15 +1575,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG10ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGR",objArr));
             }
             return ret;
         }
@@ -1600,15 +1600,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGR12ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGR12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGR",objArr));
             }
             return ret;
         }
@@ -1625,15 +1625,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrRG12ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrRG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGR",objArr));
             }
             return ret;
         }
@@ -1650,15 +1650,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrGB12ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrGB12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGR",objArr));
             }
             return ret;
         }
@@ -1675,15 +1675,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertByrBG12ToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvByrBG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGR",objArr));
             }
             return ret;
         }
@@ -1700,15 +1700,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB8PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGR",objArr));
             }
             return ret;
         }
@@ -1725,15 +1725,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR8PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGR",objArr));
             }
             return ret;
         }
@@ -1750,15 +1750,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB10PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGR",objArr));
             }
             return ret;
         }
@@ -1775,15 +1775,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR10PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGR",objArr));
             }
             return ret;
         }
@@ -1800,15 +1800,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertRGB12PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvRGB12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGR",objArr));
             }
             return ret;
         }
@@ -1825,15 +1825,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertBGR12PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvBGR12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGR",objArr));
             }
             return ret;
         }
@@ -1850,16 +1850,16 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV411PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The source sizing matches ConvertYUV411PToBGRA; only the destination format differs.
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV411PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV411PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGR",objArr));
             }
             return ret;
         }
@@ -1876,15 +1876,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV422PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV422PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV422PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGR",objArr));
             }
             return ret;
         }
@@ -1901,15 +1901,15 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         // <br>
         public unsafe static CamApiStatus ConvertYUV444PToBGR(IntPtr dstBGR, IntPtr src, int width, int height)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
-            CamApiStatus ret = (CamApiStatus)Module1.ConvYUV444PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.ConvYUV444PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGR",objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGR",objArr));
             }
             return ret;
         }
@@ -1926,18 +1926,18 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         //***************************************************************
         public static CamApiStatus SetBayerConvertMode(UInt32 BCMode)
         {
-            if (Module1.g_bLogInit)
+            if (Api.g_bLogInit)
             {
                 // The mode is logged as its decimal value.
-                Module1.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SetBayerConvertMode, BCMode={0}", BCMode.ToString()));
+                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SetBayerConvertMode, BCMode={0}", BCMode.ToString()));
             }
             // BCMode is passed unchanged with no range check in managed code. The returned status
             // is the only indication that a mode was rejected.
-            CamApiStatus ret = (CamApiStatus)Module1.SetBayerConvMode(BCMode);
-            if (Module1.g_bLogInit)
+            CamApiStatus ret = (CamApiStatus)Api.SetBayerConvMode(BCMode);
+            if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Module1.CamApiLog(ret, String.Format("EXIT:SetBayerConvertMode", objArr));
+                Api.CamApiLog(ret, String.Format("EXIT:SetBayerConvertMode", objArr));
             }
             return ret;
         }
@@ -1957,7 +1957,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // The int length is widened to UInt64 with sign extension, so a negative length such
             // as -1 arrives as 18446744073709551615. Callers must pass a non-negative size. A
             // length of 0 is passed through as 0.
-            Module1.memmove(destination.ToPointer(), source.ToPointer(), (UInt64)length);
+            Api.memmove(destination.ToPointer(), source.ToPointer(), (UInt64)length);
         }
     }
 }
