@@ -7,7 +7,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 {
     /// <summary>
     /// Native calls of the camera SDK and of its image utility engine, and the state the wrapper
-    /// shares between its classes. The other names of the log writer forward to WriteLog.
+    /// shares between its classes.
     /// </summary>
     internal static unsafe class Api
     {
@@ -21,11 +21,6 @@ namespace Calrevia.CalreviaCamAPI.NET
             CalreviaLog.Write(status == CamApiStatus.Success ? CalreviaLogLevel.Info : CalreviaLogLevel.Error,
                               status == CamApiStatus.Success ? text : text + ", status=" + status);
         }
-        internal static void APP(CamApiStatus status, string text) { WriteLog(status, text); }
-        internal static void CamApiLog(CamApiStatus status, string text) { WriteLog(status, text); }
-        internal static void ana(CamApiStatus status, string text) { WriteLog(status, text); }
-        internal static void LogCamApiResult(CamApiStatus status, string text) { WriteLog(status, text); }
-        internal static void WriteApiLog(CamApiStatus status, string text) { WriteLog(status, text); }
 
         /// <summary>
         /// Loads the native library; 0 when it is loaded.

@@ -89,8 +89,8 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetUserDefinedName, camHandle=0x" + camHandle.ToString("X16") + ", name=" + name);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetUserDefinedName, camHandle=0x" + camHandle.ToString("X16") + ", name=" + name);
             }
             // The buffer belongs to this method and is freed in the finally block below, so the
             // driver must not keep the pointer after the call returns. A null name gives
@@ -116,7 +116,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetUserDefinedName", args));
+                Api.WriteLog(status, string.Format("EXIT:SetUserDefinedName", args));
             }
             // _lastStatus is written only after the native call returns, and it is overwritten on
             // every call, successful or not.
@@ -136,18 +136,18 @@ namespace Calrevia.CalreviaCamAPI.NET
                 // The handle is logged as 16 upper-case hex digits, padded with zeros; for
                 // example, 255 is logged as 0x00000000000000FF.
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetImageFormatSelector, camHandle=0x" + camHandle.ToString("X16") + ", format=" +
-                            format);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetImageFormatSelector, camHandle=0x" + camHandle.ToString("X16") + ", format=" +
+                             format);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamImageFormatSelector(this._parent._camHandle,
-                                                       (CAM_IMAGE_FORMAT_SELECTOR_TYPE)format);
+                                                   (CAM_IMAGE_FORMAT_SELECTOR_TYPE)format);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetImageFormatSelector", args));
+                Api.WriteLog(status, string.Format("EXIT:SetImageFormatSelector", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -164,17 +164,17 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetRoi, camHandle=0x", camHandle.ToString("X16"), ", width=", width,
-                                          ", height=", height, ", offsetX=", offsetX, ", offsetY=", offsetY));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetRoi, camHandle=0x", camHandle.ToString("X16"), ", width=", width,
+                                           ", height=", height, ", offsetX=", offsetX, ", offsetY=", offsetY));
             }
             // unchecked int-to-uint casts: negative inputs are not rejected here.
             status = (CamApiStatus)Api._SetCamRoi(this._parent._camHandle, (uint)width, (uint)height, (uint)offsetX,
-                                                      (uint)offsetY);
+                                                  (uint)offsetY);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetRoi", args));
+                Api.WriteLog(status, string.Format("EXIT:SetRoi", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -191,15 +191,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var width2 = width;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetWidth, camHandle=0x" + camHandle.ToString("X16") + ", width=" + width2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetWidth, camHandle=0x" + camHandle.ToString("X16") + ", width=" + width2);
             }
             // A negative width wraps to a large unsigned value; -2 becomes 4294967294.
             status = (CamApiStatus)Api._SetCamWidth(this._parent._camHandle, (uint)width);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetWidth", args));
+                Api.WriteLog(status, string.Format("EXIT:SetWidth", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -214,14 +214,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetHeight, camHandle=0x" + camHandle.ToString("X16") + ", height=" + height);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetHeight, camHandle=0x" + camHandle.ToString("X16") + ", height=" + height);
             }
             status = (CamApiStatus)Api._SetCamHeight(this._parent._camHandle, (uint)height);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetHeight", args));
+                Api.WriteLog(status, string.Format("EXIT:SetHeight", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -238,14 +238,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var offsetX2 = offsetX;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetOffsetX, camHandle=0x" + camHandle.ToString("X16") + ", offsetX=" + offsetX2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetOffsetX, camHandle=0x" + camHandle.ToString("X16") + ", offsetX=" + offsetX2);
             }
             status = (CamApiStatus)Api._SetCamOffsetX(this._parent._camHandle, (uint)offsetX);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetOffsetX", args));
+                Api.WriteLog(status, string.Format("EXIT:SetOffsetX", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -261,14 +261,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var offsetY2 = offsetY;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetOffsetY, camHandle=0x" + camHandle.ToString("X16") + ", offsetY=" + offsetY2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetOffsetY, camHandle=0x" + camHandle.ToString("X16") + ", offsetY=" + offsetY2);
             }
             status = (CamApiStatus)Api._SetCamOffsetY(this._parent._camHandle, (uint)offsetY);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetOffsetY", args));
+                Api.WriteLog(status, string.Format("EXIT:SetOffsetY", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -285,14 +285,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetBinningHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetBinningHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamBinningHorizontal(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBinningHorizontal", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBinningHorizontal", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -309,14 +309,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetBinningVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetBinningVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamBinningVertical(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBinningVertical", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBinningVertical", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -333,14 +333,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetDecimationHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetDecimationHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamDecimationHorizontal(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetDecimationHorizontal", args));
+                Api.WriteLog(status, string.Format("EXIT:SetDecimationHorizontal", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -357,14 +357,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetDecimationVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetDecimationVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamDecimationVertical(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetDecimationVertical", args));
+                Api.WriteLog(status, string.Format("EXIT:SetDecimationVertical", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -380,14 +380,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetReverseX, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetReverseX, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamReverseX(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetReverseX", args));
+                Api.WriteLog(status, string.Format("EXIT:SetReverseX", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -400,14 +400,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetReverseY, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetReverseY, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamReverseY(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetReverseY", args));
+                Api.WriteLog(status, string.Format("EXIT:SetReverseY", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -424,9 +424,9 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetPixelFormat, camHandle=0x" + camHandle.ToString("X16") + ", pixelFormat=" +
-                            pixelFormat);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetPixelFormat, camHandle=0x" + camHandle.ToString("X16") + ", pixelFormat=" +
+                             pixelFormat);
             }
             status =
                 (CamApiStatus)
@@ -434,7 +434,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetPixelFormat", args));
+                Api.WriteLog(status, string.Format("EXIT:SetPixelFormat", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -449,18 +449,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTestPattern, camHandle=0x" + camHandle.ToString("X16") + ", testPattern=" +
-                            testPattern);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTestPattern, camHandle=0x" + camHandle.ToString("X16") + ", testPattern=" +
+                             testPattern);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamTestPattern(this._parent._camHandle,
-                                               (CAM_TEST_PATTERN_TYPE)testPattern);
+                                           (CAM_TEST_PATTERN_TYPE)testPattern);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTestPattern", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTestPattern", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -476,15 +476,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var frameCount2 = frameCount;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetAcquisitionFrameCount, camHandle=0x" + camHandle.ToString("X16") + ", frameCount=" +
-                            frameCount2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetAcquisitionFrameCount, camHandle=0x" + camHandle.ToString("X16") + ", frameCount=" +
+                             frameCount2);
             }
             status = (CamApiStatus)Api._SetCamAcquisitionFrameCount(this._parent._camHandle, (uint)frameCount);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameCount", args));
+                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameCount", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -499,18 +499,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetAcquisitionFrameRateControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetAcquisitionFrameRateControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamAcquisitionFrameRateControl(this._parent._camHandle,
-                                                               (CAM_ACQ_FRAME_RATE_CTRL_TYPE)value);
+                                                           (CAM_ACQ_FRAME_RATE_CTRL_TYPE)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameRateControl", args));
+                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameRateControl", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -528,15 +528,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var frameRate2 = frameRate;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetAcquisitionFrameRate, camHandle=0x" + camHandle.ToString("X16") + ", frameRate=" +
-                            frameRate2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetAcquisitionFrameRate, camHandle=0x" + camHandle.ToString("X16") + ", frameRate=" +
+                             frameRate2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAcquisitionFrameRate(this._parent._camHandle, frameRate);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetAcquisitionFrameRate", args));
+                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameRate", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -552,14 +552,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteAcquisitionStart, camHandle=0x" + camHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteAcquisitionStart, camHandle=0x" + camHandle.ToString("X16"));
             }
             status = (CamApiStatus)Api._ExecuteCamAcquisitionStart(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteAcquisitionStart", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteAcquisitionStart", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -574,18 +574,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetImageBufferMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
-                            mode);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetImageBufferMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
+                             mode);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamImageBufferMode(this._parent._camHandle,
-                                                   (CAM_IMAGE_BUFFER_MODE_TYPE)mode);
+                                               (CAM_IMAGE_BUFFER_MODE_TYPE)mode);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetImageBufferMode", args));
+                Api.WriteLog(status, string.Format("EXIT:SetImageBufferMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -600,14 +600,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteImageBufferRead, camHandle=0x" + camHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteImageBufferRead, camHandle=0x" + camHandle.ToString("X16"));
             }
             status = (CamApiStatus)Api._ExecuteCamImageBufferRead(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteImageBufferRead", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteImageBufferRead", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -623,14 +623,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerMode, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerMode, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamTriggerMode(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerMode", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -645,18 +645,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerSequence, camHandle=0x" + camHandle.ToString("X16") + ", sequence=" +
-                            sequence);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerSequence, camHandle=0x" + camHandle.ToString("X16") + ", sequence=" +
+                             sequence);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamTriggerSequence(this._parent._camHandle,
-                                                   (CAM_TRIGGER_SEQUENCE_TYPE)sequence);
+                                               (CAM_TRIGGER_SEQUENCE_TYPE)sequence);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerSequence", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerSequence", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -671,17 +671,17 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
-                            source);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
+                             source);
             }
             status =
                 (CamApiStatus)Api._SetCamTriggerSource(this._parent._camHandle,
-                                                           (CAM_TRIGGER_SOURCE_TYPE)source);
+                                                       (CAM_TRIGGER_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerSource", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -698,15 +698,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerAdditionalParameter, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerAdditionalParameter, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value2);
             }
             status = (CamApiStatus)Api._SetCamTriggerAdditionalParameter(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerAdditionalParameter", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerAdditionalParameter", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -723,15 +723,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTriggerDelay(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerDelay", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerDelay", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -746,14 +746,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteSoftwareTrigger, camHandle=0x" + camHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteSoftwareTrigger, camHandle=0x" + camHandle.ToString("X16"));
             }
             status = (CamApiStatus)Api._ExecuteCamSoftwareTrigger(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteSoftwareTrigger", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteSoftwareTrigger", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -768,18 +768,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTriggerActivation, camHandle=0x" + camHandle.ToString("X16") + ", activation=" +
-                            activation);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTriggerActivation, camHandle=0x" + camHandle.ToString("X16") + ", activation=" +
+                             activation);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamTriggerActivation(this._parent._camHandle,
-                                                     (CAM_TRIGGER_ACTIVATION_TYPE)activation);
+                                                 (CAM_TRIGGER_ACTIVATION_TYPE)activation);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTriggerActivation", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTriggerActivation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -794,18 +794,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetExposureTimeControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetExposureTimeControl, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamExposureTimeControl(this._parent._camHandle,
-                                                       (CAM_EXPOSURE_TIME_CONTROL_TYPE)value);
+                                                   (CAM_EXPOSURE_TIME_CONTROL_TYPE)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetExposureTimeControl", args));
+                Api.WriteLog(status, string.Format("EXIT:SetExposureTimeControl", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -821,15 +821,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetExposureTime, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetExposureTime, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamExposureTime(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetExposureTime", args));
+                Api.WriteLog(status, string.Format("EXIT:SetExposureTime", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -846,14 +846,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetLineModeAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetLineModeAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamLineModeAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLineModeAll", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLineModeAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -869,10 +869,10 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetLineMode, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                          selector, ", mode=",
-                                          mode));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetLineMode, camHandle=0x", camHandle.ToString("X16"), ", selector=",
+                                           selector, ", mode=",
+                                           mode));
             }
             status =
                 (CamApiStatus)
@@ -880,7 +880,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLineMode", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLineMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -896,14 +896,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetLineInverterAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetLineInverterAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamLineInverterAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLineInverterAll", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLineInverterAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -920,10 +920,10 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var invert2 = invert;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetLineInverter, camHandle=0x", camHandle.ToString("X16"),
-                                          ", selector=", selector, ", invert=",
-                                          invert2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetLineInverter, camHandle=0x", camHandle.ToString("X16"),
+                                           ", selector=", selector, ", invert=",
+                                           invert2));
             }
             status =
                 (CamApiStatus)
@@ -931,7 +931,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLineInverter", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLineInverter", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -947,14 +947,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetUserOutputValueAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetUserOutputValueAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamUserOutputValueAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetUserOutputValueAll", args));
+                Api.WriteLog(status, string.Format("EXIT:SetUserOutputValueAll", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -971,16 +971,16 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetUserOutputValue, camHandle=0x", camHandle.ToString("X16"),
-                                          ", selector=", selector, ", value=", value2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetUserOutputValue, camHandle=0x", camHandle.ToString("X16"),
+                                           ", selector=", selector, ", value=", value2));
             }
             status =
                 (CamApiStatus)Api._SetCamUserOutputValue(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetUserOutputValue", args));
+                Api.WriteLog(status, string.Format("EXIT:SetUserOutputValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -995,18 +995,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetLineSource, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                          selector, ", source=",
-                                          source));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetLineSource, camHandle=0x", camHandle.ToString("X16"), ", selector=",
+                                           selector, ", source=",
+                                           source));
             }
             status =
                 (CamApiStatus)Api._SetCamLineSource(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector,
-                                                        (CAM_LINE_SOURCE_TYPE)source);
+                                                    (CAM_LINE_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLineSource", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLineSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1022,15 +1022,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetAntiGlitch, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetAntiGlitch, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAntiGlitch(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetAntiGlitch", args));
+                Api.WriteLog(status, string.Format("EXIT:SetAntiGlitch", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1046,15 +1046,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetAntiChattering, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetAntiChattering, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAntiChattering(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetAntiChattering", args));
+                Api.WriteLog(status, string.Format("EXIT:SetAntiChattering", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1069,18 +1069,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetBayerProcessingMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
-                            mode);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetBayerProcessingMode, camHandle=0x" + camHandle.ToString("X16") + ", mode=" +
+                             mode);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamBayerProcessingMode(this._parent._camHandle,
-                                                       (CAM_BAYER_PROCESSING_MODE_TYPE)mode);
+                                                   (CAM_BAYER_PROCESSING_MODE_TYPE)mode);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBayerProcessingMode", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBayerProcessingMode", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1096,15 +1096,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTimerDuration, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTimerDuration, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTimerDuration(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTimerDuration", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTimerDuration", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1120,15 +1120,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTimerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                            microseconds2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTimerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
+                             microseconds2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTimerDelay(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTimerDelay", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTimerDelay", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1143,18 +1143,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetTimerTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
-                            source);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetTimerTriggerSource, camHandle=0x" + camHandle.ToString("X16") + ", source=" +
+                             source);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamTimerTriggerSource(this._parent._camHandle,
-                                                      (CAM_TIMER_TRIGGER_SOURCE_TYPE)source);
+                                                  (CAM_TIMER_TRIGGER_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetTimerTriggerSource", args));
+                Api.WriteLog(status, string.Format("EXIT:SetTimerTriggerSource", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1171,14 +1171,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var gain2 = gain;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetGain, camHandle=0x" + camHandle.ToString("X16") + ", gain=" + gain2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetGain, camHandle=0x" + camHandle.ToString("X16") + ", gain=" + gain2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamGain(this._parent._camHandle, gain);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetGain", args));
+                Api.WriteLog(status, string.Format("EXIT:SetGain", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1193,18 +1193,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetGainAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetGainAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamGainAuto(this._parent._camHandle,
-                                            (CAM_GAIN_AUTO_TYPE)value);
+                                        (CAM_GAIN_AUTO_TYPE)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetGainAuto", args));
+                Api.WriteLog(status, string.Format("EXIT:SetGainAuto", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1220,15 +1220,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var blackLevel2 = blackLevel;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetBlackLevel, camHandle=0x" + camHandle.ToString("X16") + ", blackLevel=" +
-                            blackLevel2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetBlackLevel, camHandle=0x" + camHandle.ToString("X16") + ", blackLevel=" +
+                             blackLevel2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamBlackLevel(this._parent._camHandle, blackLevel);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBlackLevel", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBlackLevel", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1244,14 +1244,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var gamma2 = gamma;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetGamma, camHandle=0x" + camHandle.ToString("X16") + ", gamma=" + gamma2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetGamma, camHandle=0x" + camHandle.ToString("X16") + ", gamma=" + gamma2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamGamma(this._parent._camHandle, gamma);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetGamma", args));
+                Api.WriteLog(status, string.Format("EXIT:SetGamma", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1268,19 +1268,19 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetBalanceRatio, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                          selector, ", value=",
-                                          value2.ToString("F9")));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetBalanceRatio, camHandle=0x", camHandle.ToString("X16"), ", selector=",
+                                           selector, ", value=",
+                                           value2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
                     Api._SetCamBalanceRatio(this._parent._camHandle,
-                                                (CAM_BALANCE_RATIO_SELECTOR_TYPE)selector, value);
+                                            (CAM_BALANCE_RATIO_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBalanceRatio", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBalanceRatio", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1295,18 +1295,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetBalanceWhiteAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetBalanceWhiteAuto, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamBalanceWhiteAuto(this._parent._camHandle,
-                                                    (CAM_BALANCE_WHITE_AUTO_TYPE)value);
+                                                (CAM_BALANCE_WHITE_AUTO_TYPE)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetBalanceWhiteAuto", args));
+                Api.WriteLog(status, string.Format("EXIT:SetBalanceWhiteAuto", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1322,14 +1322,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var hue2 = hue;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetHue, camHandle=0x" + camHandle.ToString("X16") + ", hue=" + hue2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetHue, camHandle=0x" + camHandle.ToString("X16") + ", hue=" + hue2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamHue(this._parent._camHandle, hue);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetHue", args));
+                Api.WriteLog(status, string.Format("EXIT:SetHue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1346,15 +1346,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetSaturation, camHandle=0x" + camHandle.ToString("X16") + ", saturation=" +
-                            saturation2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetSaturation, camHandle=0x" + camHandle.ToString("X16") + ", saturation=" +
+                             saturation2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamSaturation(this._parent._camHandle, saturation);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSaturation", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSaturation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1371,15 +1371,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetSaturation, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                          selector, ", saturation=",
-                                          saturation2.ToString("F9")));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetSaturation, camHandle=0x", camHandle.ToString("X16"), ", selector=",
+                                           selector, ", saturation=",
+                                           saturation2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
                     Api._SetCamSaturationSelector(this._parent._camHandle,
-                                                      (CAM_SATURATION_SELECTOR_TYPE)selector);
+                                                  (CAM_SATURATION_SELECTOR_TYPE)selector);
             // The value is written only if selecting succeeded. If selection fails, its status is
             // returned and the value is never sent. If only the value write fails, the selector
             // has already been changed on the device.
@@ -1390,7 +1390,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSaturation", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSaturation", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1406,14 +1406,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var sharpness2 = sharpness;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetSharpness, camHandle=0x" + camHandle.ToString("X16") + ", sharpness=" + sharpness2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetSharpness, camHandle=0x" + camHandle.ToString("X16") + ", sharpness=" + sharpness2);
             }
             status = (CamApiStatus)Api._SetCamSharpness(this._parent._camHandle, (uint)sharpness);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSharpness", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSharpness", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1430,15 +1430,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var percent2 = percent;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetALCPhotometricAreaSize, camHandle=0x" + camHandle.ToString("X16") + ", percent=" +
-                            percent2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetALCPhotometricAreaSize, camHandle=0x" + camHandle.ToString("X16") + ", percent=" +
+                             percent2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamALCPhotometricAreaSize(this._parent._camHandle, percent);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetALCPhotometricAreaSize", args));
+                Api.WriteLog(status, string.Format("EXIT:SetALCPhotometricAreaSize", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1454,15 +1454,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var exposureValue2 = exposureValue;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetALCExposureValue, camHandle=0x" + camHandle.ToString("X16") + ", exposureValue=" +
-                            exposureValue2.ToString("F9"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetALCExposureValue, camHandle=0x" + camHandle.ToString("X16") + ", exposureValue=" +
+                             exposureValue2.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamALCExposureValue(this._parent._camHandle, exposureValue);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetALCExposureValue", args));
+                Api.WriteLog(status, string.Format("EXIT:SetALCExposureValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1478,19 +1478,19 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var matrix2 = matrix;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetColorCorrectionMatrix, camHandle=0x", camHandle.ToString("X16"),
-                                          ", selector=", selector,
-                                          ", matrix=", matrix2.ToString("F9")));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetColorCorrectionMatrix, camHandle=0x", camHandle.ToString("X16"),
+                                           ", selector=", selector,
+                                           ", matrix=", matrix2.ToString("F9")));
             }
             status =
                 (CamApiStatus)
                     Api._SetCamColorCorrectionMatrix(this._parent._camHandle,
-                                                         (CAM_COLOR_CORRECTION_MATRIX_TYPE)selector, matrix);
+                                                     (CAM_COLOR_CORRECTION_MATRIX_TYPE)selector, matrix);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetColorCorrectionMatrix", args));
+                Api.WriteLog(status, string.Format("EXIT:SetColorCorrectionMatrix", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1506,14 +1506,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetLutEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetLutEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamLutEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLutEnable", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLutEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1531,15 +1531,15 @@ namespace Calrevia.CalreviaCamAPI.NET
                 var value2 = value;
                 var index2 = index;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetLutValue, camHandle=0x", camHandle.ToString("X16"), ", index=", index2,
-                                          ", value=", value2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetLutValue, camHandle=0x", camHandle.ToString("X16"), ", index=", index2,
+                                           ", value=", value2));
             }
             status = (CamApiStatus)Api._SetCamLutValue(this._parent._camHandle, (uint)index, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetLutValue", args));
+                Api.WriteLog(status, string.Format("EXIT:SetLutValue", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1555,18 +1555,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteUserSetLoad, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
-                            selector);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteUserSetLoad, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
+                             selector);
             }
             status =
                 (CamApiStatus)
                     Api._ExecuteCamUserSetLoad(this._parent._camHandle,
-                                                   (CAM_USER_SET_SELECTOR_TYPE)selector);
+                                               (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteUserSetLoad", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetLoad", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1581,18 +1581,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteUserSetSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
-                            selector);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteUserSetSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
+                             selector);
             }
             status =
                 (CamApiStatus)
                     Api._ExecuteCamUserSetSave(this._parent._camHandle,
-                                                   (CAM_USER_SET_SELECTOR_TYPE)selector);
+                                               (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteUserSetSave", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetSave", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1608,18 +1608,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteUserSetQuickSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
-                            selector);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteUserSetQuickSave, camHandle=0x" + camHandle.ToString("X16") + ", selector=" +
+                             selector);
             }
             status =
                 (CamApiStatus)
                     Api._ExecuteCamUserSetQuickSave(this._parent._camHandle,
-                                                        (CAM_USER_SET_SELECTOR_TYPE)selector);
+                                                    (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteUserSetQuickSave", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetQuickSave", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1635,18 +1635,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:ExecuteUserSetSaveAndSetDefault, camHandle=0x" + camHandle.ToString("X16") +
-                            ", selector=" + selector);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:ExecuteUserSetSaveAndSetDefault, camHandle=0x" + camHandle.ToString("X16") +
+                             ", selector=" + selector);
             }
             status =
                 (CamApiStatus)
                     Api._ExecuteCamUserSetSaveAndSetDefault(this._parent._camHandle,
-                                                                (CAM_USER_SET_SELECTOR_TYPE)selector);
+                                                            (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:ExecuteUserSetSaveAndSetDefault", args));
+                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetSaveAndSetDefault", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1661,17 +1661,17 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetUserSetDefault, camHandle=0x" + camHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetUserSetDefault, camHandle=0x" + camHandle.ToString("X16"));
             }
             status =
                 (CamApiStatus)
                     Api._SetCamUserSetDefault(this._parent._camHandle,
-                                                  (CAM_USER_SET_SELECTOR_TYPE)selector);
+                                              (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetUserSetDefault", args));
+                Api.WriteLog(status, string.Format("EXIT:SetUserSetDefault", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1687,14 +1687,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetSequentialShutterEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetSequentialShutterEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSequentialShutterEnable", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1710,15 +1710,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetSequentialShutterTerminateAt, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetSequentialShutterTerminateAt, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value2);
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterTerminateAt(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSequentialShutterTerminateAt", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterTerminateAt", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1735,15 +1735,15 @@ namespace Calrevia.CalreviaCamAPI.NET
                 var entry2 = entry;
                 var index2 = index;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetSequentialShutterEntry, camHandle=0x", camHandle.ToString("X16"), ", index=",
-                                          index2, ", entry=", entry2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetSequentialShutterEntry, camHandle=0x", camHandle.ToString("X16"), ", index=",
+                                           index2, ", entry=", entry2));
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterEntry(this._parent._camHandle, (uint)index, (uint)entry);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetSequentialShutterEntry", args));
+                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterEntry", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1759,14 +1759,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetChunkModeActive, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetChunkModeActive, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamChunkModeActive(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetChunkModeActive", args));
+                Api.WriteLog(status, string.Format("EXIT:SetChunkModeActive", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1782,15 +1782,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetChunkEnable, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                          selector, ", value=", value2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetChunkEnable, camHandle=0x", camHandle.ToString("X16"), ", selector=",
+                                           selector, ", value=", value2));
             }
             status = (CamApiStatus)Api._SetCamChunkEnable(this._parent._camHandle, (CAM_CHUNK_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetChunkEnable", args));
+                Api.WriteLog(status, string.Format("EXIT:SetChunkEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1805,18 +1805,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             if (Api.g_bLogInit)
             {
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetFrameSynchronization, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                            value);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetFrameSynchronization, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
+                             value);
             }
             status =
                 (CamApiStatus)
                     Api._SetCamFrameSynchronization(this._parent._camHandle,
-                                                        (CAM_FRAME_SYNCHRONIZATION_TYPE)value);
+                                                    (CAM_FRAME_SYNCHRONIZATION_TYPE)value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetFrameSynchronization", args));
+                Api.WriteLog(status, string.Format("EXIT:SetFrameSynchronization", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1832,14 +1832,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var value2 = value;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetDpcEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetDpcEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
             }
             status = (CamApiStatus)Api._SetCamDpcEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetDpcEnable", args));
+                Api.WriteLog(status, string.Format("EXIT:SetDpcEnable", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1855,14 +1855,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 var number2 = number;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            "ENTER:SetDpcNumber, camHandle=0x" + camHandle.ToString("X16") + ", number=" + number2);
+                Api.WriteLog(CamApiStatus.Success,
+                             "ENTER:SetDpcNumber, camHandle=0x" + camHandle.ToString("X16") + ", number=" + number2);
             }
             status = (CamApiStatus)Api._SetCamDpcNumber(this._parent._camHandle, (uint)number);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetDpcNumber", args));
+                Api.WriteLog(status, string.Format("EXIT:SetDpcNumber", args));
             }
             this._parent._lastStatus = status;
             return status;
@@ -1879,15 +1879,15 @@ namespace Calrevia.CalreviaCamAPI.NET
                 var entryY2 = entryY;
                 var entryX2 = entryX;
                 var camHandle = this._parent._camHandle;
-                Api.APP(CamApiStatus.Success,
-                            string.Concat("ENTER:SetDpcEntry, camHandle=0x", camHandle.ToString("X16"), ", index=", index,
-                                          ", entryX=", entryX2, ", entryY=", entryY2));
+                Api.WriteLog(CamApiStatus.Success,
+                             string.Concat("ENTER:SetDpcEntry, camHandle=0x", camHandle.ToString("X16"), ", index=", index,
+                                           ", entryX=", entryX2, ", entryY=", entryY2));
             }
             status = (CamApiStatus)Api._SetCamDpcEntry(this._parent._camHandle, (uint)index, (uint)entryX, (uint)entryY);
             if (Api.g_bLogInit)
             {
                 var args = new object[0];
-                Api.APP(status, string.Format("EXIT:SetDpcEntry", args));
+                Api.WriteLog(status, string.Format("EXIT:SetDpcEntry", args));
             }
             this._parent._lastStatus = status;
             return status;

@@ -44,7 +44,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Open, camHandle=0x{_parent._camHandle.ToString("X16")}, apiBufferCount={apiBufferCount}, expertMode={expertMode}");
+				Api.WriteLog(CamApiStatus.Success, $"ENTER:CameraEvent.Open, camHandle=0x{_parent._camHandle.ToString("X16")}, apiBufferCount={apiBufferCount}, expertMode={expertMode}");
 			}
 			uint maxPayloadSize;
 			CamApiStatus camApiStatus = (CamApiStatus)Api._Evt_Open(_parent._camHandle, out _eventHandle, (uint)apiBufferCount, expertMode, out maxPayloadSize);
@@ -61,7 +61,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			}
 			if (Api.g_bLogInit)
 			{
-				Api.ana(camApiStatus, $"EXIT:CameraEvent.Open, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.WriteLog(camApiStatus, $"EXIT:CameraEvent.Open, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			_parent._lastStatus = camApiStatus;
 			return camApiStatus;

@@ -153,12 +153,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 			// hex digits so entry and exit lines can be matched per instance.
 			if (Api.g_bLogInit)
 			{
-				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Activate, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.WriteLog(CamApiStatus.Success, $"ENTER:CameraEvent.Activate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			CamApiStatus camApiStatus = ActivateEvent(eventType, receivedEvent);
 			if (Api.g_bLogInit)
 			{
-				Api.ana(camApiStatus, $"EXIT:CameraEvent.Activate");
+				Api.WriteLog(camApiStatus, $"EXIT:CameraEvent.Activate");
 			}
 			// The result is also stored on the parent device, so a later status query on the
 			// device reports the outcome of this call.
@@ -178,12 +178,12 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.ana(CamApiStatus.Success, $"ENTER:CameraEvent.Deactivate, eventHandle=0x{_eventHandle.ToString("X16")}");
+				Api.WriteLog(CamApiStatus.Success, $"ENTER:CameraEvent.Deactivate, eventHandle=0x{_eventHandle.ToString("X16")}");
 			}
 			CamApiStatus camApiStatus = DeactivateEvent(eventType);
 			if (Api.g_bLogInit)
 			{
-				Api.ana(camApiStatus, $"EXIT:CameraEvent.Deactivate");
+				Api.WriteLog(camApiStatus, $"EXIT:CameraEvent.Deactivate");
 			}
 			// Deactivate records its status on the parent the same way Activate does, overwriting
 			// any earlier status.

@@ -58,7 +58,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Open, camHandle=0x" + _parent._camHandle.ToString("X16") + ", apiBufferCount=" + apiBufferCount.ToString() + ", maxPacketSize=" + maxPacketSize.ToString()) ;
+				Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.Open, camHandle=0x" + _parent._camHandle.ToString("X16") + ", apiBufferCount=" + apiBufferCount.ToString() + ", maxPacketSize=" + maxPacketSize.ToString()) ;
 			}
 
 			UInt64 streamHandle ;
@@ -80,7 +80,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.LogCamApiResult(status, "EXIT:CameraStream.Open, streamHandle=0x" + _streamHandle.ToString("X16")) ;
+				Api.WriteLog(status, "EXIT:CameraStream.Open, streamHandle=0x" + _streamHandle.ToString("X16")) ;
 			}
 
 			_parent._lastStatus = status ;
@@ -97,7 +97,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ReleaseStream, streamHandle=0x" + _streamHandle.ToString("X16")) ;
+				Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.ReleaseStream, streamHandle=0x" + _streamHandle.ToString("X16")) ;
 			}
 
 			if (_streamHandle != 0)
@@ -117,7 +117,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.LogCamApiResult(status, "EXIT:CameraStream.ReleaseStream") ;
+				Api.WriteLog(status, "EXIT:CameraStream.ReleaseStream") ;
 			}
 
 			_parent._lastStatus = status ;

@@ -96,7 +96,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Start, streamHandle=0x" + _streamHandle.ToString("X16") + ", mode=" + mode.ToString());
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.Start, streamHandle=0x" + _streamHandle.ToString("X16") + ", mode=" + mode.ToString());
             }
 
             CameraDevice cam = _parent;
@@ -132,7 +132,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult( status, "EXIT:CameraStream.Start");
+                Api.WriteLog( status, "EXIT:CameraStream.Start");
             }
 
             // The stopping flag is cleared whatever the result, including when the start failed or
@@ -164,7 +164,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Stop, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.Stop, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             CameraDevice cam = _parent;
@@ -197,7 +197,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.Stop");
+                Api.WriteLog(status, "EXIT:CameraStream.Stop");
             }
 
             if (cam != null) { cam._lastStatus = status; }
@@ -214,7 +214,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.Abort, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.Abort, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             CameraDevice cam = _parent;
@@ -244,7 +244,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.Abort");
+                Api.WriteLog(status, "EXIT:CameraStream.Abort");
             }
 
             if (cam != null) { cam._lastStatus = status; }
@@ -262,7 +262,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UnlockBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.UnlockBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             // The int index is cast to uint without a check. A negative index wraps, so -1 is
@@ -271,7 +271,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.UnlockBuffer");
+                Api.WriteLog(status, "EXIT:CameraStream.UnlockBuffer");
             }
 
             _parent._lastStatus = status;
@@ -290,7 +290,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkAttachBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.ChunkAttachBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             // Only the raw address is passed to the native side. The caller must keep the memory
@@ -300,7 +300,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.ChunkAttachBuffer");
+                Api.WriteLog(status, "EXIT:CameraStream.ChunkAttachBuffer");
             }
 
             _parent._lastStatus = status;
@@ -318,14 +318,14 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.ChunkUpdateBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.ChunkUpdateBuffer, streamHandle=0x" + _streamHandle.ToString("X16"));
             }
 
             status = (CamApiStatus)Api._GenApi_ChunkUpdateBuffer(_streamHandle, buffer.ToPointer());
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.ChunkUpdateBuffer");
+                Api.WriteLog(status, "EXIT:CameraStream.ChunkUpdateBuffer");
             }
 
             _parent._lastStatus = status;
@@ -344,7 +344,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:CameraStream.UpdatePayloadTransferSetting, streamHandle=0x" + _streamHandle.ToString("X16") + ", maxPayloadSize=" + maxPayloadSize.ToString() + ", maxPacketSize=" + maxPacketSize.ToString());
+                Api.WriteLog(CamApiStatus.Success, "ENTER:CameraStream.UpdatePayloadTransferSetting, streamHandle=0x" + _streamHandle.ToString("X16") + ", maxPayloadSize=" + maxPayloadSize.ToString() + ", maxPacketSize=" + maxPacketSize.ToString());
             }
 
             // Both sizes are cast to uint unchecked, so negative arguments wrap to very large
@@ -353,7 +353,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:CameraStream.UpdatePayloadTransferSetting");
+                Api.WriteLog(status, "EXIT:CameraStream.UpdatePayloadTransferSetting");
             }
 
             _parent._lastStatus = status;
@@ -692,7 +692,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(CamApiStatus.Success, "ENTER:SetApiInternalStrmRingBufferCount, count=" + count.ToString());
+                Api.WriteLog(CamApiStatus.Success, "ENTER:SetApiInternalStrmRingBufferCount, count=" + count.ToString());
             }
 
             // The count is passed unchanged. The documented range is 4 to 512, and this wrapper
@@ -701,7 +701,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
             if (Api.g_bLogInit)
             {
-                Api.LogCamApiResult(status, "EXIT:SetApiInternalStrmRingBufferCount");
+                Api.WriteLog(status, "EXIT:SetApiInternalStrmRingBufferCount");
             }
 
             return status;

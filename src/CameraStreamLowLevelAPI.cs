@@ -241,7 +241,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.Open, maxPacketSize={0}", maxPacketSize)) ;
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.Open, maxPacketSize={0}", maxPacketSize)) ;
 			}
 
 			// Zero API buffers: the stream uses its internal ring buffers.
@@ -250,7 +250,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.Open, maxPayloadSize={0}", maxPayloadSize)) ;
+				Api.WriteLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.Open, maxPayloadSize={0}", maxPayloadSize)) ;
 			}
 
 			_camDevice._lastStatus = retVal ;
@@ -272,7 +272,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.ReleaseRequest, _streamHandle=0x{0}, requestHandle=0x{1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.ReleaseRequest, _streamHandle=0x{0}, requestHandle=0x{1}",
 					_parent._streamHandle.ToString("X16"), requestHandle.ToString("X16"))) ;
 			}
 
@@ -283,7 +283,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.ReleaseRequest")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.ReleaseRequest")) ;
 			}
 
 			// The status goes to the cached device rather than through the parent stream, which
@@ -302,7 +302,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.EnqueueRequest, _streamHandle=0x{0}, requestHandle=0x{1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.EnqueueRequest, _streamHandle=0x{0}, requestHandle=0x{1}",
 					_parent._streamHandle.ToString("X16"), requestHandle.ToString("X16"))) ;
 			}
 
@@ -313,7 +313,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.EnqueueRequest")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.EnqueueRequest")) ;
 			}
 
 			_camDevice._lastStatus = retVal ;
@@ -333,7 +333,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.FlushWaitQueue, _streamHandle=0x{0}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:CameraStreamLowLevelAPI.FlushWaitQueue, _streamHandle=0x{0}",
 					_parent._streamHandle.ToString("X16"))) ;
 			}
 
@@ -344,7 +344,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.FlushWaitQueue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:CameraStreamLowLevelAPI.FlushWaitQueue")) ;
 			}
 
 			_camDevice._lastStatus = retVal ;

@@ -67,7 +67,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -105,7 +105,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			// Every path stores its status on the parent, so CameraDevice's last-status accessor
@@ -144,8 +144,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 				{
 					// The log still gets an ENTER/EXIT pair on this early return, keeping entries
 					// balanced for anyone matching them up.
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -153,7 +153,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
 					node.nodeHandle.ToString("X16"))) ;
 			}
 
@@ -163,7 +163,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -195,7 +195,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -225,7 +225,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -258,8 +258,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -267,7 +267,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
 					node.nodeHandle.ToString("X16"))) ;
 			}
 
@@ -277,7 +277,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -311,7 +311,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -341,7 +341,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -374,8 +374,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:GetValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -383,7 +383,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetValue, nodeHandle=0x{0}",
 					node.nodeHandle.ToString("X16"))) ;
 			}
 
@@ -393,7 +393,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -424,7 +424,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetBoolean, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetBoolean, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -454,7 +454,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetBoolean")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetBoolean")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -487,7 +487,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetInt, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetInt, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -517,7 +517,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetInt")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetInt")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -549,7 +549,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetFloat, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetFloat, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -579,7 +579,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetFloat")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetFloat")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -613,7 +613,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetNode, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetNode, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -643,7 +643,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetNode")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetNode")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -672,7 +672,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -702,7 +702,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetIntValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetIntValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -732,8 +732,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetIntValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetIntValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -743,7 +743,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// The node-based setters log the value written, while the name-based setters log
 				// only the feature name.
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, nodeHandle=0x{0}, value={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetIntValue, nodeHandle=0x{0}, value={1}",
 					node.nodeHandle.ToString("X16"), value.ToString())) ;
 			}
 
@@ -753,7 +753,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetIntValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetIntValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -784,7 +784,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -814,7 +814,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetFloatValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetFloatValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -844,8 +844,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetFloatValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetFloatValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -854,7 +854,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			if (Api.g_bLogInit)
 			{
 				// F9 logs nine decimal places so that small float changes show up in the log.
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, nodeHandle=0x{0}, value={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetFloatValue, nodeHandle=0x{0}, value={1}",
 					node.nodeHandle.ToString("X16"), value.ToString("F9"))) ;
 			}
 
@@ -864,7 +864,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetFloatValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetFloatValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -893,7 +893,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -923,7 +923,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetBoolValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetBoolValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -953,8 +953,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetBoolValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetBoolValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -962,7 +962,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, nodeHandle=0x{0}, value={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetBoolValue, nodeHandle=0x{0}, value={1}",
 					node.nodeHandle.ToString("X16"), value.ToString())) ;
 			}
 
@@ -972,7 +972,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetBoolValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetBoolValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1002,7 +1002,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -1032,7 +1032,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1063,8 +1063,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumIntValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumIntValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -1072,7 +1072,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, nodeHandle=0x{0}, value={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumIntValue, nodeHandle=0x{0}, value={1}",
 					node.nodeHandle.ToString("X16"), value.ToString())) ;
 			}
 
@@ -1082,7 +1082,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetEnumIntValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1112,7 +1112,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -1152,7 +1152,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1186,8 +1186,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumStrValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetEnumStrValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -1195,7 +1195,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, nodeHandle=0x{0}, name={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetEnumStrValue, nodeHandle=0x{0}, name={1}",
 					node.nodeHandle.ToString("X16"), name)) ;
 			}
 
@@ -1218,7 +1218,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetEnumStrValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1246,7 +1246,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -1276,7 +1276,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1305,8 +1305,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:ExecuteCommand")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:ExecuteCommand")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -1314,7 +1314,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, nodeHandle=0x{0}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ExecuteCommand, nodeHandle=0x{0}",
 					node.nodeHandle.ToString("X16"))) ;
 			}
 
@@ -1323,7 +1323,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:ExecuteCommand")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1352,7 +1352,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -1388,7 +1388,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetStrValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetStrValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1420,8 +1420,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				if (Api.g_bLogInit)
 				{
-					Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue")) ;
-					Api.WriteApiLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetStrValue")) ;
+					Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue")) ;
+					Api.WriteLog(CamApiStatus.InvalidParameter, String.Format("EXIT:SetStrValue")) ;
 				}
 				_parent._lastStatus = CamApiStatus.InvalidParameter ;
 				return CamApiStatus.InvalidParameter;
@@ -1429,7 +1429,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, nodeHandle=0x{0}, name={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetStrValue, nodeHandle=0x{0}, name={1}",
 					node.nodeHandle.ToString("X16"), name)) ;
 			}
 
@@ -1452,7 +1452,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:SetStrValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:SetStrValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;
@@ -1486,7 +1486,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(CamApiStatus.Success, String.Format("ENTER:GetStrValue, camHandle=0x{0}, featureName={1}",
+				Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetStrValue, camHandle=0x{0}, featureName={1}",
 					_parent._camHandle.ToString("X16"), featureName)) ;
 			}
 
@@ -1520,7 +1520,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			if (Api.g_bLogInit)
 			{
-				Api.WriteApiLog(retVal, String.Format("EXIT:GetStrValue")) ;
+				Api.WriteLog(retVal, String.Format("EXIT:GetStrValue")) ;
 			}
 
 			_parent._lastStatus = retVal ;

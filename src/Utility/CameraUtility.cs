@@ -31,7 +31,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // With an empty argument array and no placeholders, String.Format returns the
                 // literal text unchanged.
                 object[] objArr = new object[] { };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:PrepareLUT", objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:PrepareLUT", objArr));
             }
             // The cast to CamApiStatus does not validate the value. A native code with no matching
             // enum member is returned as that raw number, and its ToString in the EXIT line shows
@@ -42,7 +42,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 object[] objArr = new object[] { };
                 // The EXIT line logs the native status itself, so a failing call is recorded with
                 // its error code rather than Success.
-                Api.CamApiLog(ret, String.Format("EXIT:PrepareLUT", objArr));
+                Api.WriteLog(ret, String.Format("EXIT:PrepareLUT", objArr));
             }
             return ret;
         }
@@ -60,7 +60,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             {
                 // Enum ToString yields the member name, or the decimal value when the code is not
                 // a defined CameraPixelFormat member. Unlisted formats still appear in the log.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // The pixel format crosses to the engine only as its numeric enum value. Renumbering
             // CameraPixelFormat therefore changes which format the engine reports on.
@@ -70,7 +70,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // The EXIT line is always logged with Success. This call returns a count rather
                 // than a status, so there is no native status to record, and any problem has to be
                 // judged from the returned number itself.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetBitPerPixel, bit={0}", ret));
+                Api.WriteLog(CamApiStatus.Success, String.Format("EXIT:GetBitPerPixel, bit={0}", ret));
             }
             return ret;
         }
@@ -86,14 +86,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // This is a byte count per pixel, reported by the engine separately from the bit count
             // of GetBitPerPixel. The two are not derived from each other here.
             byte ret = Api.DataDepth((uint)pixelFormat);
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:GetDataDepth, depth={0}", ret));
+                Api.WriteLog(CamApiStatus.Success, String.Format("EXIT:GetDataDepth, depth={0}", ret));
             }
             return ret;
         }
@@ -109,14 +109,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
             }
             // The native Boolean is returned as is. The EXIT line logs it with Success because no
             // status exists for this query.
             Boolean ret = Api.IsMonochromic((uint)pixelFormat);
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsMonochromic, value={0}", ret));
+                Api.WriteLog(CamApiStatus.Success, String.Format("EXIT:IsMonochromic, value={0}", ret));
             }
             return ret;
         }
@@ -132,14 +132,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",((CameraPixelFormat)pixelFormat).ToString()));
             }
             // This is answered independently of IsMonochromic; neither result is derived from the
             // other here.
             Boolean ret = Api.IsPixelBayer((uint)pixelFormat);
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("EXIT:IsPixelBayer, value={0}", ret));
+                Api.WriteLog(CamApiStatus.Success, String.Format("EXIT:IsPixelBayer, value={0}", ret));
             }
             return ret;
         }
@@ -162,7 +162,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // Only the dimensions are logged, never the path, so the log cannot show which
                 // file a failed save targeted.
                 object[] objArr = new object[] { width, height };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}",objArr));
             }
             // ret starts unassigned. The compiler accepts the later read because the try block
             // either assigns it or throws past the EXIT log.
@@ -196,7 +196,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpARGB",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:SaveBmpARGB",objArr));
             }
             return ret;
         }
@@ -218,7 +218,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -237,7 +237,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpRGB",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:SaveBmpRGB",objArr));
             }
             return ret;
         }
@@ -258,7 +258,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -277,7 +277,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:SaveBmpMono",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:SaveBmpMono",objArr));
             }
             return ret;
         }
@@ -299,7 +299,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { width, height, saveFileType};
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}",objArr));
             }
             CamApiStatus ret;
             unsafe
@@ -320,7 +320,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:SaveImage",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:SaveImage",objArr));
             }
             return ret;
         }
@@ -348,7 +348,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // Boxed enums and Booleans are formatted with ToString, so the flags appear as
                 // True or False and the format as its member name.
                 object[] objArr = new object[] { pixelFormat, width, height, reverseX, reverseY };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}",objArr));
             }
             // width and height are pixel counts, and negative values wrap in the (uint) cast as
             // elsewhere.
@@ -356,7 +356,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ReverseImage",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ReverseImage",objArr));
             }
             return ret;
         }
@@ -380,7 +380,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { pixelFormat, srcWidth, srcHeight, rotateType };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}",objArr));
             }
             // The rotation direction is passed as its numeric enum value, so the RotateType values
             // must match the engine's codes.
@@ -388,7 +388,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:RotateImage",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:RotateImage",objArr));
             }
             return ret;
         }
@@ -414,7 +414,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { dstPixelFormat, srcPixelFormat, bayerConversion, width, height };
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}",objArr));
             }
             // The destination format uses the separate DstPixelFormat enum, while the source uses
             // CameraPixelFormat. Both reach the engine only as their numeric values, and
@@ -423,7 +423,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertImage",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertImage",objArr));
             }
             return ret;
         }
@@ -448,7 +448,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             {
                 // width and height are turned into strings before formatting; the logged text
                 // matches what passing the ints would give.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // As in every converter, negative sizes are reinterpreted by the (uint) cast, so -1
             // becomes 4294967295, and nothing here checks the pointers.
@@ -456,7 +456,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono8ToBGRA",objArr));
             }
             return ret;
         }
@@ -475,7 +475,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The source depth for Mono10 is whatever GetDataDepth reports for that format. Size
             // src from it rather than from the bit count.
@@ -483,7 +483,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono10ToBGRA",objArr));
             }
             return ret;
         }
@@ -502,13 +502,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono12ToBGRA",objArr));
             }
             return ret;
         }
@@ -527,14 +527,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // A Mono16 source holds two bytes per pixel, so a 640×480 source needs 614,400 bytes.
             CamApiStatus ret = (CamApiStatus)Api.ConvMono16ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono16ToBGRA",objArr));
             }
             return ret;
         }
@@ -555,13 +555,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // Nothing here checks that src really holds the GR arrangement.
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRA",objArr));
             }
             return ret;
         }
@@ -580,13 +580,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRA",objArr));
             }
             return ret;
         }
@@ -605,13 +605,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRA",objArr));
             }
             return ret;
         }
@@ -630,13 +630,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRA",objArr));
             }
             return ret;
         }
@@ -658,7 +658,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // The log text drops the method's underscore. This variant writes
                 // ConvertByrGR8ToBGRAACPI, while its BGR counterpart writes
                 // ConvertByrGR8ToBGRACPI, one A shorter. Log searches must use the exact spelling.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // This is the saturation-improved variant named in the doc comment. It goes to its own
             // native function rather than to the plain GR8 one through a flag.
@@ -666,7 +666,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -685,13 +685,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -710,13 +710,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -735,13 +735,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRAACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRAACPI",objArr));
             }
             return ret;
         }
@@ -760,7 +760,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The 10-bit and 12-bit Bayer converters each call a separate native function. The bit
             // depth of src has to match the method chosen; it is not detected from the data.
@@ -768,7 +768,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR10ToBGRA",objArr));
             }
             return ret;
         }
@@ -787,13 +787,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG10ToBGRA",objArr));
             }
             return ret;
         }
@@ -812,13 +812,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB10ToBGRA",objArr));
             }
             return ret;
         }
@@ -837,13 +837,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG10ToBGRA",objArr));
             }
             return ret;
         }
@@ -862,13 +862,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR12ToBGRA",objArr));
             }
             return ret;
         }
@@ -887,13 +887,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG12ToBGRA",objArr));
             }
             return ret;
         }
@@ -912,13 +912,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB12ToBGRA",objArr));
             }
             return ret;
         }
@@ -937,13 +937,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG12ToBGRA",objArr));
             }
             return ret;
         }
@@ -962,7 +962,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // RGB-ordered and BGR-ordered packed sources go to separate native functions. Picking
             // the wrong one is not detected here.
@@ -970,7 +970,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB8PToBGRA",objArr));
             }
             return ret;
         }
@@ -989,13 +989,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR8PToBGRA",objArr));
             }
             return ret;
         }
@@ -1014,13 +1014,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB10PToBGRA",objArr));
             }
             return ret;
         }
@@ -1039,13 +1039,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR10PToBGRA",objArr));
             }
             return ret;
         }
@@ -1064,13 +1064,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB12PToBGRA",objArr));
             }
             return ret;
         }
@@ -1089,13 +1089,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR12PToBGRA",objArr));
             }
             return ret;
         }
@@ -1114,7 +1114,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:1:1 shares one U and one V among four pixels, about 12 bits per pixel, so a
             // 640×480 source is 460,800 bytes.
@@ -1122,7 +1122,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV411PToBGRA",objArr));
             }
             return ret;
         }
@@ -1141,7 +1141,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:2:2 shares chroma between two pixels, 16 bits per pixel, so a 640×480 source
             // is 614,400 bytes.
@@ -1149,7 +1149,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV422PToBGRA",objArr));
             }
             return ret;
         }
@@ -1168,7 +1168,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGRA, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // YUV 4:4:4 carries full chroma, 24 bits per pixel, so a 640×480 source is 921,600
             // bytes.
@@ -1176,7 +1176,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGRA",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV444PToBGRA",objArr));
             }
             return ret;
         }
@@ -1197,13 +1197,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // same unchecked casts, each with its own native function.
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvMono8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono8ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono8ToBGR",objArr));
             }
             return ret;
         }
@@ -1222,13 +1222,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvMono10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono10ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono10ToBGR",objArr));
             }
             return ret;
         }
@@ -1247,13 +1247,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono12ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono12ToBGR",objArr));
             }
             return ret;
         }
@@ -1272,7 +1272,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertMono16ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // A Mono16 source holds two bytes per pixel here as well, so a 640×480 source needs
             // 614,400 bytes.
@@ -1280,7 +1280,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertMono16ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertMono16ToBGR",objArr));
             }
             return ret;
         }
@@ -1299,13 +1299,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGR",objArr));
             }
             return ret;
         }
@@ -1324,13 +1324,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGR",objArr));
             }
             return ret;
         }
@@ -1349,13 +1349,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGR",objArr));
             }
             return ret;
         }
@@ -1374,13 +1374,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGR",objArr));
             }
             return ret;
         }
@@ -1402,13 +1402,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 // In the log this variant appears as ConvertByrGR8ToBGRACPI. It differs from the
                 // BGRA variant's ConvertByrGR8ToBGRAACPI by a single A, and the same holds for the
                 // RG, GB and BG variants that follow.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1427,13 +1427,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1452,13 +1452,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1477,13 +1477,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG8ToBGRACPI, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRACPI",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRACPI",objArr));
             }
             return ret;
         }
@@ -1502,13 +1502,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR10ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR10ToBGR",objArr));
             }
             return ret;
         }
@@ -1527,13 +1527,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG10ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG10ToBGR",objArr));
             }
             return ret;
         }
@@ -1552,13 +1552,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB10ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB10ToBGR",objArr));
             }
             return ret;
         }
@@ -1577,13 +1577,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG10ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG10ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG10ToBGR",objArr));
             }
             return ret;
         }
@@ -1602,13 +1602,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGR12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGR12ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR12ToBGR",objArr));
             }
             return ret;
         }
@@ -1627,13 +1627,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrRG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrRG12ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG12ToBGR",objArr));
             }
             return ret;
         }
@@ -1652,13 +1652,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrGB12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrGB12ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB12ToBGR",objArr));
             }
             return ret;
         }
@@ -1677,13 +1677,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertByrBG12ToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertByrBG12ToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG12ToBGR",objArr));
             }
             return ret;
         }
@@ -1702,13 +1702,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB8PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB8PToBGR",objArr));
             }
             return ret;
         }
@@ -1727,13 +1727,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR8PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR8PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR8PToBGR",objArr));
             }
             return ret;
         }
@@ -1752,13 +1752,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB10PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB10PToBGR",objArr));
             }
             return ret;
         }
@@ -1777,13 +1777,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR10PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR10PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR10PToBGR",objArr));
             }
             return ret;
         }
@@ -1802,13 +1802,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertRGB12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertRGB12PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB12PToBGR",objArr));
             }
             return ret;
         }
@@ -1827,13 +1827,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertBGR12PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertBGR12PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR12PToBGR",objArr));
             }
             return ret;
         }
@@ -1852,14 +1852,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV411PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             // The source sizing matches ConvertYUV411PToBGRA; only the destination format differs.
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV411PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV411PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV411PToBGR",objArr));
             }
             return ret;
         }
@@ -1878,13 +1878,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV422PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV422PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV422PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV422PToBGR",objArr));
             }
             return ret;
         }
@@ -1903,13 +1903,13 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertYUV444PToBGR, width={0}, height={1}", width.ToString(), height.ToString()));
             }
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV444PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:ConvertYUV444PToBGR",objArr));
+                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV444PToBGR",objArr));
             }
             return ret;
         }
@@ -1929,7 +1929,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 // The mode is logged as its decimal value.
-                Api.CamApiLog(CamApiStatus.Success, String.Format("ENTER:SetBayerConvertMode, BCMode={0}", BCMode.ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SetBayerConvertMode, BCMode={0}", BCMode.ToString()));
             }
             // BCMode is passed unchanged with no range check in managed code. The returned status
             // is the only indication that a mode was rejected.
@@ -1937,7 +1937,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             if (Api.g_bLogInit)
             {
                 object[] objArr = new object[] { };
-                Api.CamApiLog(ret, String.Format("EXIT:SetBayerConvertMode", objArr));
+                Api.WriteLog(ret, String.Format("EXIT:SetBayerConvertMode", objArr));
             }
             return ret;
         }
