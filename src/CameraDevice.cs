@@ -109,14 +109,14 @@ namespace Calrevia.CalreviaCamAPI.NET
         /// <summary>
         /// The Removed event handle (for inheritance)
         /// </summary>
-        protected void raise_Removed(CameraDevice value0, System.EventArgs value1)
+        protected void raise_Removed(CameraDevice sender, System.EventArgs e)
         {
             // Copy the field to a local first, so a handler removed on another thread between the
             // null check and the call cannot cause a NullReferenceException.
-            RemovedEventHandler e = this._removedHandler;
-            if ((null != e))
+            RemovedEventHandler handler = this._removedHandler;
+            if ((null != handler))
             {
-                e(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -222,7 +222,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 if (_isOpen)
                 {
                     camStream.ReleaseStream();
-                    camEvent.ara();
+                    camEvent.CloseEvent();
                     status = (CamApiStatus)Api._Cam_Close(_camHandle);
                     _parent.AnnounceCloseCamera(this);
                     _isOpen = false;

@@ -171,7 +171,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// <summary>
 		/// Closes the event channel, which ends every activation, and releases the callbacks.
 		/// </summary>
-		internal CamApiStatus ara()
+		internal CamApiStatus CloseEvent()
 		{
 			if (_eventHandle == 0)
 			{

@@ -117,7 +117,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		public event CameraEventReceivedExEventHandler CameraEventReceived;
 
 		/// <summary>
-		/// Runs only when Dispose() was never called, and releases resources through the same ara()
+		/// Runs only when Dispose() was never called, and releases resources through the same CloseEvent()
 		/// path as Dispose(true).
 		/// </summary>
 		~CameraEvent()
@@ -127,7 +127,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 		private void ReleaseResources()
 		{
-			ara();
+			CloseEvent();
 		}
 
 		/// <summary>
@@ -192,7 +192,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 		}
 
 		/// <summary>
-		/// Both branches call ara() alike, so a finalizer run and an explicit Dispose release the
+		/// Both branches call CloseEvent() alike, so a finalizer run and an explicit Dispose release the
 		/// same resources; the flag only decides whether the finalizer is suppressed afterwards.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
@@ -200,17 +200,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 		{
 			if (disposing)
 			{
-				ara();
+				CloseEvent();
 				return;
 			}
-			ara();
+			CloseEvent();
 		}
 
 		public void Dispose()
 		{
 			Dispose(true);
 			// Suppressing finalization after the explicit release keeps the finalizer from calling
-			// ara() a second time for the same instance.
+			// CloseEvent() a second time for the same instance.
 			GC.SuppressFinalize(this);
 		}
 
@@ -219,69 +219,69 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// does not cause a null reference.
 		/// </summary>
 		[SpecialName]
-		protected void raise_FrameTriggerReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_FrameTriggerReceived(CameraEvent sender, EventArgs e)
 		{
-			FrameTriggerReceived?.Invoke(value0, value1);
+			FrameTriggerReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_FrameTriggerErrorReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_FrameTriggerErrorReceived(CameraEvent sender, EventArgs e)
 		{
-			FrameTriggerErrorReceived?.Invoke(value0, value1);
+			FrameTriggerErrorReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_FrameTriggerWaitReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_FrameTriggerWaitReceived(CameraEvent sender, EventArgs e)
 		{
-			FrameTriggerWaitReceived?.Invoke(value0, value1);
+			FrameTriggerWaitReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_FrameTransferStartReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_FrameTransferStartReceived(CameraEvent sender, EventArgs e)
 		{
-			FrameTransferStartReceived?.Invoke(value0, value1);
+			FrameTransferStartReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_FrameTransferEndReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_FrameTransferEndReceived(CameraEvent sender, EventArgs e)
 		{
-			FrameTransferEndReceived?.Invoke(value0, value1);
+			FrameTransferEndReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_ExposureStartReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_ExposureStartReceived(CameraEvent sender, EventArgs e)
 		{
-			ExposureStartReceived?.Invoke(value0, value1);
+			ExposureStartReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_ExposureEndReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_ExposureEndReceived(CameraEvent sender, EventArgs e)
 		{
-			ExposureEndReceived?.Invoke(value0, value1);
+			ExposureEndReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_Timer0StartReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_Timer0StartReceived(CameraEvent sender, EventArgs e)
 		{
-			Timer0StartReceived?.Invoke(value0, value1);
+			Timer0StartReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_Timer0EndReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_Timer0EndReceived(CameraEvent sender, EventArgs e)
 		{
-			Timer0EndReceived?.Invoke(value0, value1);
+			Timer0EndReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_ALCLatestInformationReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_ALCLatestInformationReceived(CameraEvent sender, EventArgs e)
 		{
-			ALCLatestInformationReceived?.Invoke(value0, value1);
+			ALCLatestInformationReceived?.Invoke(sender, e);
 		}
 
 		[SpecialName]
-		protected void raise_ALCConvergedReceived(CameraEvent value0, EventArgs value1)
+		protected void raise_ALCConvergedReceived(CameraEvent sender, EventArgs e)
 		{
-			ALCConvergedReceived?.Invoke(value0, value1);
+			ALCConvergedReceived?.Invoke(sender, e);
 		}
 
 		/// <summary>
@@ -289,9 +289,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 		/// EventArgs.
 		/// </summary>
 		[SpecialName]
-		protected void raise_CameraEventReceived(CameraEvent value0, CameraEventAcquiredEventArgs value1)
+		protected void raise_CameraEventReceived(CameraEvent sender, CameraEventAcquiredEventArgs e)
 		{
-			CameraEventReceived?.Invoke(value0, value1);
+			CameraEventReceived?.Invoke(sender, e);
 		}
 	}
 }

@@ -83,13 +83,13 @@ namespace Calrevia.CalreviaCamAPI.NET
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
 				// The native entry point takes a null-terminated ANSI name, so the HGlobal block
 				// is viewed as a signed byte pointer for the call.
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				// The try/finally frees the unmanaged copy of the name even if the native call
 				// throws, so no HGlobal block is leaked per call.
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
@@ -97,7 +97,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 					unsafe {
 						// This wraps the same address that StringToHGlobalAnsi returned, so
 						// FreeHGlobal releases exactly the block allocated above.
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -207,17 +207,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -323,17 +323,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -436,17 +436,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetBoolValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -499,17 +499,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetIntValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -561,17 +561,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pValue, out value) ;
+					retVal = (CamApiStatus)Api.GenApi_GetFloatValue(_parent._camHandle, pFeatureName_, out value) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -625,17 +625,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetNode(_parent._camHandle, pValue, out node.nodeHandle) ;
+					retVal = (CamApiStatus)Api.GenApi_GetNode(_parent._camHandle, pFeatureName_, out node.nodeHandle) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -684,17 +684,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetIntValue(_parent._camHandle, pValue, value, true) ;
+					retVal = (CamApiStatus)Api.GenApi_SetIntValue(_parent._camHandle, pFeatureName_, value, true) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -796,17 +796,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetFloatValue(_parent._camHandle, pValue, value, true) ;
+					retVal = (CamApiStatus)Api.GenApi_SetFloatValue(_parent._camHandle, pFeatureName_, value, true) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -905,17 +905,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetBoolValue(_parent._camHandle, pValue, value, true) ;
+					retVal = (CamApiStatus)Api.GenApi_SetBoolValue(_parent._camHandle, pFeatureName_, value, true) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -1014,17 +1014,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_SetEnumIntValue(_parent._camHandle, pValue, value, true) ;
+					retVal = (CamApiStatus)Api.GenApi_SetEnumIntValue(_parent._camHandle, pFeatureName_, value, true) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -1258,17 +1258,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_CmdExecute(_parent._camHandle, pValue, true) ;
+					retVal = (CamApiStatus)Api.GenApi_CmdExecute(_parent._camHandle, pFeatureName_, true) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}
@@ -1498,17 +1498,17 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pValue = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
-					retVal = (CamApiStatus)Api.GenApi_GetStrValue(_parent._camHandle, pValue, buf, (UIntPtr)512) ;
+					retVal = (CamApiStatus)Api.GenApi_GetStrValue(_parent._camHandle, pFeatureName_, buf, (UIntPtr)512) ;
 				}
 				finally
 				{
 					// Free the Pointer of Ansi String
 					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue);
+						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
 						Marshal.FreeHGlobal(bvu);
 					};
 				}

@@ -25,12 +25,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
         ///Dispose()
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool e)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // True means an explicit Dispose call, false means the finalizer; both paths only
             // reset the camera type and never call TerminateEx, so native logging stays active
             // until TerminateEx is called.
-            if (e)
+            if (disposing)
             {
                 ReleaseOnDispose();
             }
