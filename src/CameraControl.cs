@@ -110,13 +110,11 @@ namespace Calrevia.CalreviaCamAPI.NET
                 // The pointer is converted back to an IntPtr for FreeHGlobal; it is the same
                 // address StringToHGlobalAnsi returned. FreeHGlobal on IntPtr.Zero does nothing,
                 // so a null name is released without error.
-                var hglobal = new IntPtr(ptr);
-                Marshal.FreeHGlobal(hglobal);
+                Marshal.FreeHGlobal(new IntPtr(ptr));
             }
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetUserDefinedName", args));
+                Api.WriteLog(status, "EXIT:SetUserDefinedName");
             }
             // _lastStatus is written only after the native call returns, and it is overwritten on
             // every call, successful or not.
@@ -146,8 +144,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                    (CAM_IMAGE_FORMAT_SELECTOR_TYPE)format);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetImageFormatSelector", args));
+                Api.WriteLog(status, "EXIT:SetImageFormatSelector");
             }
             this._parent._lastStatus = status;
             return status;
@@ -173,8 +170,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                   (uint)offsetY);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetRoi", args));
+                Api.WriteLog(status, "EXIT:SetRoi");
             }
             this._parent._lastStatus = status;
             return status;
@@ -189,17 +185,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var width2 = width;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetWidth, camHandle=0x" + camHandle.ToString("X16") + ", width=" + width2);
+                             "ENTER:SetWidth, camHandle=0x" + camHandle.ToString("X16") + ", width=" + width);
             }
             // A negative width wraps to a large unsigned value; -2 becomes 4294967294.
             status = (CamApiStatus)Api._SetCamWidth(this._parent._camHandle, (uint)width);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetWidth", args));
+                Api.WriteLog(status, "EXIT:SetWidth");
             }
             this._parent._lastStatus = status;
             return status;
@@ -220,8 +214,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             status = (CamApiStatus)Api._SetCamHeight(this._parent._camHandle, (uint)height);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetHeight", args));
+                Api.WriteLog(status, "EXIT:SetHeight");
             }
             this._parent._lastStatus = status;
             return status;
@@ -236,16 +229,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var offsetX2 = offsetX;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetOffsetX, camHandle=0x" + camHandle.ToString("X16") + ", offsetX=" + offsetX2);
+                             "ENTER:SetOffsetX, camHandle=0x" + camHandle.ToString("X16") + ", offsetX=" + offsetX);
             }
             status = (CamApiStatus)Api._SetCamOffsetX(this._parent._camHandle, (uint)offsetX);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetOffsetX", args));
+                Api.WriteLog(status, "EXIT:SetOffsetX");
             }
             this._parent._lastStatus = status;
             return status;
@@ -259,16 +250,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var offsetY2 = offsetY;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetOffsetY, camHandle=0x" + camHandle.ToString("X16") + ", offsetY=" + offsetY2);
+                             "ENTER:SetOffsetY, camHandle=0x" + camHandle.ToString("X16") + ", offsetY=" + offsetY);
             }
             status = (CamApiStatus)Api._SetCamOffsetY(this._parent._camHandle, (uint)offsetY);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetOffsetY", args));
+                Api.WriteLog(status, "EXIT:SetOffsetY");
             }
             this._parent._lastStatus = status;
             return status;
@@ -283,16 +272,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetBinningHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetBinningHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamBinningHorizontal(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBinningHorizontal", args));
+                Api.WriteLog(status, "EXIT:SetBinningHorizontal");
             }
             this._parent._lastStatus = status;
             return status;
@@ -307,16 +294,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetBinningVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetBinningVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamBinningVertical(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBinningVertical", args));
+                Api.WriteLog(status, "EXIT:SetBinningVertical");
             }
             this._parent._lastStatus = status;
             return status;
@@ -331,16 +316,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetDecimationHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetDecimationHorizontal, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamDecimationHorizontal(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetDecimationHorizontal", args));
+                Api.WriteLog(status, "EXIT:SetDecimationHorizontal");
             }
             this._parent._lastStatus = status;
             return status;
@@ -355,16 +338,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetDecimationVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetDecimationVertical, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamDecimationVertical(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetDecimationVertical", args));
+                Api.WriteLog(status, "EXIT:SetDecimationVertical");
             }
             this._parent._lastStatus = status;
             return status;
@@ -378,16 +359,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetReverseX, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetReverseX, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamReverseX(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetReverseX", args));
+                Api.WriteLog(status, "EXIT:SetReverseX");
             }
             this._parent._lastStatus = status;
             return status;
@@ -398,16 +377,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetReverseY, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetReverseY, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamReverseY(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetReverseY", args));
+                Api.WriteLog(status, "EXIT:SetReverseY");
             }
             this._parent._lastStatus = status;
             return status;
@@ -433,8 +410,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                     Api._SetCamPixelFormat(this._parent._camHandle, (uint)pixelFormat);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetPixelFormat", args));
+                Api.WriteLog(status, "EXIT:SetPixelFormat");
             }
             this._parent._lastStatus = status;
             return status;
@@ -459,8 +435,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                            (CAM_TEST_PATTERN_TYPE)testPattern);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTestPattern", args));
+                Api.WriteLog(status, "EXIT:SetTestPattern");
             }
             this._parent._lastStatus = status;
             return status;
@@ -474,17 +449,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var frameCount2 = frameCount;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetAcquisitionFrameCount, camHandle=0x" + camHandle.ToString("X16") + ", frameCount=" +
-                             frameCount2);
+                             frameCount);
             }
             status = (CamApiStatus)Api._SetCamAcquisitionFrameCount(this._parent._camHandle, (uint)frameCount);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameCount", args));
+                Api.WriteLog(status, "EXIT:SetAcquisitionFrameCount");
             }
             this._parent._lastStatus = status;
             return status;
@@ -509,8 +482,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                            (CAM_ACQ_FRAME_RATE_CTRL_TYPE)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameRateControl", args));
+                Api.WriteLog(status, "EXIT:SetAcquisitionFrameRateControl");
             }
             this._parent._lastStatus = status;
             return status;
@@ -526,17 +498,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var frameRate2 = frameRate;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetAcquisitionFrameRate, camHandle=0x" + camHandle.ToString("X16") + ", frameRate=" +
-                             frameRate2.ToString("F9"));
+                             frameRate.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAcquisitionFrameRate(this._parent._camHandle, frameRate);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetAcquisitionFrameRate", args));
+                Api.WriteLog(status, "EXIT:SetAcquisitionFrameRate");
             }
             this._parent._lastStatus = status;
             return status;
@@ -558,8 +528,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             status = (CamApiStatus)Api._ExecuteCamAcquisitionStart(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteAcquisitionStart", args));
+                Api.WriteLog(status, "EXIT:ExecuteAcquisitionStart");
             }
             this._parent._lastStatus = status;
             return status;
@@ -584,8 +553,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                (CAM_IMAGE_BUFFER_MODE_TYPE)mode);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetImageBufferMode", args));
+                Api.WriteLog(status, "EXIT:SetImageBufferMode");
             }
             this._parent._lastStatus = status;
             return status;
@@ -606,8 +574,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             status = (CamApiStatus)Api._ExecuteCamImageBufferRead(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteImageBufferRead", args));
+                Api.WriteLog(status, "EXIT:ExecuteImageBufferRead");
             }
             this._parent._lastStatus = status;
             return status;
@@ -621,16 +588,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetTriggerMode, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetTriggerMode, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamTriggerMode(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerMode", args));
+                Api.WriteLog(status, "EXIT:SetTriggerMode");
             }
             this._parent._lastStatus = status;
             return status;
@@ -655,8 +620,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                (CAM_TRIGGER_SEQUENCE_TYPE)sequence);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerSequence", args));
+                Api.WriteLog(status, "EXIT:SetTriggerSequence");
             }
             this._parent._lastStatus = status;
             return status;
@@ -680,8 +644,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                        (CAM_TRIGGER_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerSource", args));
+                Api.WriteLog(status, "EXIT:SetTriggerSource");
             }
             this._parent._lastStatus = status;
             return status;
@@ -696,17 +659,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetTriggerAdditionalParameter, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                             value2);
+                             value);
             }
             status = (CamApiStatus)Api._SetCamTriggerAdditionalParameter(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerAdditionalParameter", args));
+                Api.WriteLog(status, "EXIT:SetTriggerAdditionalParameter");
             }
             this._parent._lastStatus = status;
             return status;
@@ -721,17 +682,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetTriggerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTriggerDelay(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerDelay", args));
+                Api.WriteLog(status, "EXIT:SetTriggerDelay");
             }
             this._parent._lastStatus = status;
             return status;
@@ -752,8 +711,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             status = (CamApiStatus)Api._ExecuteCamSoftwareTrigger(this._parent._camHandle);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteSoftwareTrigger", args));
+                Api.WriteLog(status, "EXIT:ExecuteSoftwareTrigger");
             }
             this._parent._lastStatus = status;
             return status;
@@ -778,8 +736,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                  (CAM_TRIGGER_ACTIVATION_TYPE)activation);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTriggerActivation", args));
+                Api.WriteLog(status, "EXIT:SetTriggerActivation");
             }
             this._parent._lastStatus = status;
             return status;
@@ -804,8 +761,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                    (CAM_EXPOSURE_TIME_CONTROL_TYPE)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetExposureTimeControl", args));
+                Api.WriteLog(status, "EXIT:SetExposureTimeControl");
             }
             this._parent._lastStatus = status;
             return status;
@@ -819,17 +775,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetExposureTime, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamExposureTime(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetExposureTime", args));
+                Api.WriteLog(status, "EXIT:SetExposureTime");
             }
             this._parent._lastStatus = status;
             return status;
@@ -844,16 +798,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetLineModeAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetLineModeAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamLineModeAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLineModeAll", args));
+                Api.WriteLog(status, "EXIT:SetLineModeAll");
             }
             this._parent._lastStatus = status;
             return status;
@@ -879,8 +831,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                     Api._SetCamLineMode(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, (CAM_LINE_MODE_TYPE)mode);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLineMode", args));
+                Api.WriteLog(status, "EXIT:SetLineMode");
             }
             this._parent._lastStatus = status;
             return status;
@@ -894,16 +845,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetLineInverterAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetLineInverterAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamLineInverterAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLineInverterAll", args));
+                Api.WriteLog(status, "EXIT:SetLineInverterAll");
             }
             this._parent._lastStatus = status;
             return status;
@@ -918,20 +867,18 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var invert2 = invert;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetLineInverter, camHandle=0x", camHandle.ToString("X16"),
                                            ", selector=", selector, ", invert=",
-                                           invert2));
+                                           invert));
             }
             status =
                 (CamApiStatus)
                     Api._SetCamLineInverter(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, invert);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLineInverter", args));
+                Api.WriteLog(status, "EXIT:SetLineInverter");
             }
             this._parent._lastStatus = status;
             return status;
@@ -945,16 +892,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetUserOutputValueAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetUserOutputValueAll, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamUserOutputValueAll(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetUserOutputValueAll", args));
+                Api.WriteLog(status, "EXIT:SetUserOutputValueAll");
             }
             this._parent._lastStatus = status;
             return status;
@@ -969,18 +914,16 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetUserOutputValue, camHandle=0x", camHandle.ToString("X16"),
-                                           ", selector=", selector, ", value=", value2));
+                                           ", selector=", selector, ", value=", value));
             }
             status =
                 (CamApiStatus)Api._SetCamUserOutputValue(this._parent._camHandle, (CAM_LINE_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetUserOutputValue", args));
+                Api.WriteLog(status, "EXIT:SetUserOutputValue");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1005,8 +948,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                     (CAM_LINE_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLineSource", args));
+                Api.WriteLog(status, "EXIT:SetLineSource");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1020,17 +962,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetAntiGlitch, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAntiGlitch(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetAntiGlitch", args));
+                Api.WriteLog(status, "EXIT:SetAntiGlitch");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1044,17 +984,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetAntiChattering, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamAntiChattering(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetAntiChattering", args));
+                Api.WriteLog(status, "EXIT:SetAntiChattering");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1079,8 +1017,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                    (CAM_BAYER_PROCESSING_MODE_TYPE)mode);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBayerProcessingMode", args));
+                Api.WriteLog(status, "EXIT:SetBayerProcessingMode");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1094,17 +1031,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetTimerDuration, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTimerDuration(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTimerDuration", args));
+                Api.WriteLog(status, "EXIT:SetTimerDuration");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1118,17 +1053,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var microseconds2 = microseconds;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetTimerDelay, camHandle=0x" + camHandle.ToString("X16") + ", microseconds=" +
-                             microseconds2.ToString("F9"));
+                             microseconds.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamTimerDelay(this._parent._camHandle, microseconds);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTimerDelay", args));
+                Api.WriteLog(status, "EXIT:SetTimerDelay");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1153,8 +1086,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                   (CAM_TIMER_TRIGGER_SOURCE_TYPE)source);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetTimerTriggerSource", args));
+                Api.WriteLog(status, "EXIT:SetTimerTriggerSource");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1169,16 +1101,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var gain2 = gain;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetGain, camHandle=0x" + camHandle.ToString("X16") + ", gain=" + gain2.ToString("F9"));
+                             "ENTER:SetGain, camHandle=0x" + camHandle.ToString("X16") + ", gain=" + gain.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamGain(this._parent._camHandle, gain);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetGain", args));
+                Api.WriteLog(status, "EXIT:SetGain");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1203,8 +1133,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                         (CAM_GAIN_AUTO_TYPE)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetGainAuto", args));
+                Api.WriteLog(status, "EXIT:SetGainAuto");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1218,17 +1147,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var blackLevel2 = blackLevel;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetBlackLevel, camHandle=0x" + camHandle.ToString("X16") + ", blackLevel=" +
-                             blackLevel2.ToString("F9"));
+                             blackLevel.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamBlackLevel(this._parent._camHandle, blackLevel);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBlackLevel", args));
+                Api.WriteLog(status, "EXIT:SetBlackLevel");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1242,16 +1169,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var gamma2 = gamma;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetGamma, camHandle=0x" + camHandle.ToString("X16") + ", gamma=" + gamma2.ToString("F9"));
+                             "ENTER:SetGamma, camHandle=0x" + camHandle.ToString("X16") + ", gamma=" + gamma.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamGamma(this._parent._camHandle, gamma);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetGamma", args));
+                Api.WriteLog(status, "EXIT:SetGamma");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1266,12 +1191,11 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetBalanceRatio, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                            selector, ", value=",
-                                           value2.ToString("F9")));
+                                           value.ToString("F9")));
             }
             status =
                 (CamApiStatus)
@@ -1279,8 +1203,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                             (CAM_BALANCE_RATIO_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBalanceRatio", args));
+                Api.WriteLog(status, "EXIT:SetBalanceRatio");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1305,8 +1228,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                 (CAM_BALANCE_WHITE_AUTO_TYPE)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetBalanceWhiteAuto", args));
+                Api.WriteLog(status, "EXIT:SetBalanceWhiteAuto");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1320,16 +1242,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var hue2 = hue;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetHue, camHandle=0x" + camHandle.ToString("X16") + ", hue=" + hue2.ToString("F9"));
+                             "ENTER:SetHue, camHandle=0x" + camHandle.ToString("X16") + ", hue=" + hue.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamHue(this._parent._camHandle, hue);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetHue", args));
+                Api.WriteLog(status, "EXIT:SetHue");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1344,17 +1264,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetSaturation, camHandle=0x" + camHandle.ToString("X16") + ", saturation=" +
-                             saturation2.ToString("F9"));
+                             saturation.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamSaturation(this._parent._camHandle, saturation);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSaturation", args));
+                Api.WriteLog(status, "EXIT:SetSaturation");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1369,12 +1287,11 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var saturation2 = saturation;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetSaturation, camHandle=0x", camHandle.ToString("X16"), ", selector=",
                                            selector, ", saturation=",
-                                           saturation2.ToString("F9")));
+                                           saturation.ToString("F9")));
             }
             status =
                 (CamApiStatus)
@@ -1389,8 +1306,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSaturation", args));
+                Api.WriteLog(status, "EXIT:SetSaturation");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1404,16 +1320,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var sharpness2 = sharpness;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetSharpness, camHandle=0x" + camHandle.ToString("X16") + ", sharpness=" + sharpness2);
+                             "ENTER:SetSharpness, camHandle=0x" + camHandle.ToString("X16") + ", sharpness=" + sharpness);
             }
             status = (CamApiStatus)Api._SetCamSharpness(this._parent._camHandle, (uint)sharpness);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSharpness", args));
+                Api.WriteLog(status, "EXIT:SetSharpness");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1428,17 +1342,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var percent2 = percent;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetALCPhotometricAreaSize, camHandle=0x" + camHandle.ToString("X16") + ", percent=" +
-                             percent2.ToString("F9"));
+                             percent.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamALCPhotometricAreaSize(this._parent._camHandle, percent);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetALCPhotometricAreaSize", args));
+                Api.WriteLog(status, "EXIT:SetALCPhotometricAreaSize");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1452,17 +1364,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var exposureValue2 = exposureValue;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetALCExposureValue, camHandle=0x" + camHandle.ToString("X16") + ", exposureValue=" +
-                             exposureValue2.ToString("F9"));
+                             exposureValue.ToString("F9"));
             }
             status = (CamApiStatus)Api._SetCamALCExposureValue(this._parent._camHandle, exposureValue);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetALCExposureValue", args));
+                Api.WriteLog(status, "EXIT:SetALCExposureValue");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1476,12 +1386,11 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var matrix2 = matrix;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetColorCorrectionMatrix, camHandle=0x", camHandle.ToString("X16"),
                                            ", selector=", selector,
-                                           ", matrix=", matrix2.ToString("F9")));
+                                           ", matrix=", matrix.ToString("F9")));
             }
             status =
                 (CamApiStatus)
@@ -1489,8 +1398,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                      (CAM_COLOR_CORRECTION_MATRIX_TYPE)selector, matrix);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetColorCorrectionMatrix", args));
+                Api.WriteLog(status, "EXIT:SetColorCorrectionMatrix");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1504,16 +1412,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetLutEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetLutEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamLutEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLutEnable", args));
+                Api.WriteLog(status, "EXIT:SetLutEnable");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1528,18 +1434,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
-                var index2 = index;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             string.Concat("ENTER:SetLutValue, camHandle=0x", camHandle.ToString("X16"), ", index=", index2,
-                                           ", value=", value2));
+                             string.Concat("ENTER:SetLutValue, camHandle=0x", camHandle.ToString("X16"), ", index=", index,
+                                           ", value=", value));
             }
             status = (CamApiStatus)Api._SetCamLutValue(this._parent._camHandle, (uint)index, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetLutValue", args));
+                Api.WriteLog(status, "EXIT:SetLutValue");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1565,8 +1468,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetLoad", args));
+                Api.WriteLog(status, "EXIT:ExecuteUserSetLoad");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1591,8 +1493,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetSave", args));
+                Api.WriteLog(status, "EXIT:ExecuteUserSetSave");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1618,8 +1519,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                     (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetQuickSave", args));
+                Api.WriteLog(status, "EXIT:ExecuteUserSetQuickSave");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1645,8 +1545,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                             (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:ExecuteUserSetSaveAndSetDefault", args));
+                Api.WriteLog(status, "EXIT:ExecuteUserSetSaveAndSetDefault");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1670,8 +1569,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                               (CAM_USER_SET_SELECTOR_TYPE)selector);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetUserSetDefault", args));
+                Api.WriteLog(status, "EXIT:SetUserSetDefault");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1685,16 +1583,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetSequentialShutterEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetSequentialShutterEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterEnable", args));
+                Api.WriteLog(status, "EXIT:SetSequentialShutterEnable");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1708,17 +1604,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              "ENTER:SetSequentialShutterTerminateAt, camHandle=0x" + camHandle.ToString("X16") + ", value=" +
-                             value2);
+                             value);
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterTerminateAt(this._parent._camHandle, (uint)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterTerminateAt", args));
+                Api.WriteLog(status, "EXIT:SetSequentialShutterTerminateAt");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1732,18 +1626,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var entry2 = entry;
-                var index2 = index;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetSequentialShutterEntry, camHandle=0x", camHandle.ToString("X16"), ", index=",
-                                           index2, ", entry=", entry2));
+                                           index, ", entry=", entry));
             }
             status = (CamApiStatus)Api._SetCamSequentialShutterEntry(this._parent._camHandle, (uint)index, (uint)entry);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetSequentialShutterEntry", args));
+                Api.WriteLog(status, "EXIT:SetSequentialShutterEntry");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1757,16 +1648,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetChunkModeActive, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetChunkModeActive, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamChunkModeActive(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetChunkModeActive", args));
+                Api.WriteLog(status, "EXIT:SetChunkModeActive");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1780,17 +1669,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetChunkEnable, camHandle=0x", camHandle.ToString("X16"), ", selector=",
-                                           selector, ", value=", value2));
+                                           selector, ", value=", value));
             }
             status = (CamApiStatus)Api._SetCamChunkEnable(this._parent._camHandle, (CAM_CHUNK_SELECTOR_TYPE)selector, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetChunkEnable", args));
+                Api.WriteLog(status, "EXIT:SetChunkEnable");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1815,8 +1702,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                                                     (CAM_FRAME_SYNCHRONIZATION_TYPE)value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetFrameSynchronization", args));
+                Api.WriteLog(status, "EXIT:SetFrameSynchronization");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1830,16 +1716,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var value2 = value;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetDpcEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value2);
+                             "ENTER:SetDpcEnable, camHandle=0x" + camHandle.ToString("X16") + ", value=" + value);
             }
             status = (CamApiStatus)Api._SetCamDpcEnable(this._parent._camHandle, value);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetDpcEnable", args));
+                Api.WriteLog(status, "EXIT:SetDpcEnable");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1853,16 +1737,14 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var number2 = number;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
-                             "ENTER:SetDpcNumber, camHandle=0x" + camHandle.ToString("X16") + ", number=" + number2);
+                             "ENTER:SetDpcNumber, camHandle=0x" + camHandle.ToString("X16") + ", number=" + number);
             }
             status = (CamApiStatus)Api._SetCamDpcNumber(this._parent._camHandle, (uint)number);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetDpcNumber", args));
+                Api.WriteLog(status, "EXIT:SetDpcNumber");
             }
             this._parent._lastStatus = status;
             return status;
@@ -1876,18 +1758,15 @@ namespace Calrevia.CalreviaCamAPI.NET
             var status = CamApiStatus.Success;
             if (Api.g_bLogInit)
             {
-                var entryY2 = entryY;
-                var entryX2 = entryX;
                 var camHandle = this._parent._camHandle;
                 Api.WriteLog(CamApiStatus.Success,
                              string.Concat("ENTER:SetDpcEntry, camHandle=0x", camHandle.ToString("X16"), ", index=", index,
-                                           ", entryX=", entryX2, ", entryY=", entryY2));
+                                           ", entryX=", entryX, ", entryY=", entryY));
             }
             status = (CamApiStatus)Api._SetCamDpcEntry(this._parent._camHandle, (uint)index, (uint)entryX, (uint)entryY);
             if (Api.g_bLogInit)
             {
-                var args = new object[0];
-                Api.WriteLog(status, string.Format("EXIT:SetDpcEntry", args));
+                Api.WriteLog(status, "EXIT:SetDpcEntry");
             }
             this._parent._lastStatus = status;
             return status;

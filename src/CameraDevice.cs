@@ -303,8 +303,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 // Rebuilds the IntPtr from the same address, so the buffer from
                 // StringToHGlobalAnsi is freed even when the native call throws.
-                IntPtr use_link = new IntPtr(fileName_ptr_ptr);
-                Marshal.FreeHGlobal(use_link);
+                Marshal.FreeHGlobal(new IntPtr(fileName_ptr_ptr));
             }
             // The exit log runs only after the buffer is freed, so a log failure cannot leak it.
             if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.SaveParameter"); }
@@ -334,8 +333,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
             finally
             {
-                IntPtr use_link = new IntPtr(fileName_ptr_ptr);
-                Marshal.FreeHGlobal(use_link);
+                Marshal.FreeHGlobal(new IntPtr(fileName_ptr_ptr));
             }
             if (Api.g_bLogInit) { Api.WriteLog(status, "EXIT:CameraDevice.LoadParameter"); }
             _lastStatus = status;

@@ -94,12 +94,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						// This wraps the same address that StringToHGlobalAnsi returned, so
-						// FreeHGlobal releases exactly the block allocated above.
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					// This wraps the same address that StringToHGlobalAnsi returned, so
+					// FreeHGlobal releases exactly the block allocated above.
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -216,10 +213,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -332,10 +326,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -445,10 +436,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -508,10 +496,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -570,10 +555,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -634,10 +616,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -693,10 +672,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -805,10 +781,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -914,10 +887,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -1023,10 +993,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -1137,16 +1104,9 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						// Each unmanaged string is freed in its own block, and both are released
-						// after the call.
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					// Both unmanaged strings are released after the call.
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
+					Marshal.FreeHGlobal(new IntPtr(pValue_));
 				}
 			}
 
@@ -1210,10 +1170,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			finally
 			{
 				// Free the Pointer of Ansi String
-				unsafe {
-					System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-					Marshal.FreeHGlobal(bvu);
-				};
+				Marshal.FreeHGlobal(new IntPtr(pValue_));
 			}
 
 			if (Api.g_bLogInit)
@@ -1267,10 +1224,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 
@@ -1375,14 +1329,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
+					Marshal.FreeHGlobal(new IntPtr(pValue_));
 				}
 			}
 
@@ -1444,10 +1392,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			finally
 			{
 				// Free the Pointer of Ansi String
-				unsafe {
-					System.IntPtr bvu = new System.IntPtr((void*)pValue_);
-					Marshal.FreeHGlobal(bvu);
-				};
+				Marshal.FreeHGlobal(new IntPtr(pValue_));
 			}
 
 			if (Api.g_bLogInit)
@@ -1507,10 +1452,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				finally
 				{
 					// Free the Pointer of Ansi String
-					unsafe {
-						System.IntPtr bvu = new System.IntPtr((void*)pFeatureName_);
-						Marshal.FreeHGlobal(bvu);
-					};
+					Marshal.FreeHGlobal(new IntPtr(pFeatureName_));
 				}
 			}
 

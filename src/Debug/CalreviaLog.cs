@@ -47,10 +47,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
 			}
 			finally
 			{
-				unsafe {
-					System.IntPtr bvu = new System.IntPtr((void*)pText);
-					Marshal.FreeHGlobal(bvu);
-				};
+				Marshal.FreeHGlobal(new IntPtr(pText));
 			}
 			return retCode ;
 		}

@@ -97,8 +97,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             {
                 // The buffer is freed in finally so it is released even if the native call throws;
                 // the native side must not keep the pointer after the call returns.
-                IntPtr intPtr2 = new IntPtr((void*)ptr);
-                Marshal.FreeHGlobal(intPtr2);
+                Marshal.FreeHGlobal(new IntPtr(ptr));
             }
             return camApiStatus;
         }
@@ -142,8 +141,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             }
             finally
             {
-                IntPtr intPtr2 = new IntPtr((void*)ptr);
-                Marshal.FreeHGlobal(intPtr2);
+                Marshal.FreeHGlobal(new IntPtr(ptr));
             }
             return camApiStatus;
         }
@@ -189,8 +187,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             }
             finally
             {
-                IntPtr intPtr2 = new IntPtr((void*)ptr);
-                Marshal.FreeHGlobal(intPtr2);
+                Marshal.FreeHGlobal(new IntPtr(ptr));
             }
             return camApiStatus;
         }

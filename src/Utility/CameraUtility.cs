@@ -28,10 +28,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // pattern repeats in every method below.
             if (Api.g_bLogInit)
             {
-                // With an empty argument array and no placeholders, String.Format returns the
-                // literal text unchanged.
-                object[] objArr = new object[] { };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:PrepareLUT", objArr));
+                Api.WriteLog(CamApiStatus.Success, "ENTER:PrepareLUT");
             }
             // The cast to CamApiStatus does not validate the value. A native code with no matching
             // enum member is returned as that raw number, and its ToString in the EXIT line shows
@@ -39,10 +36,9 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.PrepareLUT();
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
                 // The EXIT line logs the native status itself, so a failing call is recorded with
                 // its error code rather than Success.
-                Api.WriteLog(ret, String.Format("EXIT:PrepareLUT", objArr));
+                Api.WriteLog(ret, "EXIT:PrepareLUT");
             }
             return ret;
         }
@@ -161,8 +157,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             {
                 // Only the dimensions are logged, never the path, so the log cannot show which
                 // file a failed save targeted.
-                object[] objArr = new object[] { width, height };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpARGB, width={0}, height={1}", width, height));
             }
             // ret starts unassigned. The compiler accepts the later read because the try block
             // either assigns it or throws past the EXIT log.
@@ -189,14 +184,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                     // The buffer came from StringToHGlobalAnsi, so it must be released with
                     // FreeHGlobal and not with any other allocator's free. Because this sits in
                     // finally, the copy is released even when the native call throws.
-                    IntPtr pSbyte = (IntPtr)pchar;
-                    Marshal.FreeHGlobal(pSbyte);
+                    Marshal.FreeHGlobal((IntPtr)pchar);
                 }
             }
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:SaveBmpARGB",objArr));
+                Api.WriteLog(ret, "EXIT:SaveBmpARGB");
             }
             return ret;
         }
@@ -217,8 +210,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // freed exactly as in SaveBmpARGB.
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { width, height };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpRGB, width={0}, height={1}", width, height));
             }
             CamApiStatus ret;
             unsafe
@@ -230,14 +222,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 }
                 finally
                 {
-                    IntPtr pSbyte = (IntPtr)pchar;
-                    Marshal.FreeHGlobal(pSbyte);
+                    Marshal.FreeHGlobal((IntPtr)pchar);
                 }
             }
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:SaveBmpRGB",objArr));
+                Api.WriteLog(ret, "EXIT:SaveBmpRGB");
             }
             return ret;
         }
@@ -257,8 +247,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // 640 × 480 = 307,200 bytes. The path is handled as in SaveBmpARGB.
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { width, height };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveBmpMono, width={0}, height={1}", width, height));
             }
             CamApiStatus ret;
             unsafe
@@ -270,14 +259,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 }
                 finally
                 {
-                    IntPtr pSbyte = (IntPtr)pchar;
-                    Marshal.FreeHGlobal(pSbyte);
+                    Marshal.FreeHGlobal((IntPtr)pchar);
                 }
             }
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:SaveBmpMono",objArr));
+                Api.WriteLog(ret, "EXIT:SaveBmpMono");
             }
             return ret;
         }
@@ -298,8 +285,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // marshalled as in SaveBmpARGB.
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { width, height, saveFileType};
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:SaveImage, width={0}, height={1}, saveFileType|{2}", width, height, saveFileType));
             }
             CamApiStatus ret;
             unsafe
@@ -313,14 +299,12 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
                 }
                 finally
                 {
-                    IntPtr pSbyte = (IntPtr)pchar;
-                    Marshal.FreeHGlobal(pSbyte);
+                    Marshal.FreeHGlobal((IntPtr)pchar);
                 }
             }
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:SaveImage",objArr));
+                Api.WriteLog(ret, "EXIT:SaveImage");
             }
             return ret;
         }
@@ -347,16 +331,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             {
                 // Boxed enums and Booleans are formatted with ToString, so the flags appear as
                 // True or False and the format as its member name.
-                object[] objArr = new object[] { pixelFormat, width, height, reverseX, reverseY };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ReverseImage, pixelFormat={0}, width={1}, height={2}, reverseX={3}, reverseY={4}", pixelFormat, width, height, reverseX, reverseY));
             }
             // width and height are pixel counts, and negative values wrap in the (uint) cast as
             // elsewhere.
             CamApiStatus ret = (CamApiStatus)Api.ReverseImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)width, (uint)height, reverseX, reverseY);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ReverseImage",objArr));
+                Api.WriteLog(ret, "EXIT:ReverseImage");
             }
             return ret;
         }
@@ -379,16 +361,14 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // srcHeight and rotateType alone, and a single pixel format covers both buffers.
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { pixelFormat, srcWidth, srcHeight, rotateType };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:RotateImage, RotateImage={0}, srcWidth={1}, srcHeight={2}, rotateType={3}", pixelFormat, srcWidth, srcHeight, rotateType));
             }
             // The rotation direction is passed as its numeric enum value, so the RotateType values
             // must match the engine's codes.
             CamApiStatus ret = (CamApiStatus)Api.RotateImg(dst.ToPointer(), src.ToPointer(), (uint)pixelFormat, (uint)srcWidth, (uint)srcHeight, (uint)rotateType);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:RotateImage",objArr));
+                Api.WriteLog(ret, "EXIT:RotateImage");
             }
             return ret;
         }
@@ -413,8 +393,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             // because both are IntPtr.
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { dstPixelFormat, srcPixelFormat, bayerConversion, width, height };
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}",objArr));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:ConvertImage, dstPixelFormat={0}, srcPixelFormat={1}, bayerConversion={2}, width={3}, height={4}", dstPixelFormat, srcPixelFormat, bayerConversion, width, height));
             }
             // The destination format uses the separate DstPixelFormat enum, while the source uses
             // CameraPixelFormat. Both reach the engine only as their numeric values, and
@@ -422,8 +401,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvImage((uint)dstPixelFormat, (uint)srcPixelFormat, bayerConversion, dst.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertImage",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertImage");
             }
             return ret;
         }
@@ -455,8 +433,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono8ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono8ToBGRA");
             }
             return ret;
         }
@@ -482,8 +459,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono10ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono10ToBGRA");
             }
             return ret;
         }
@@ -507,8 +483,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono12ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono12ToBGRA");
             }
             return ret;
         }
@@ -533,8 +508,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono16ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono16ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono16ToBGRA");
             }
             return ret;
         }
@@ -560,8 +534,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR8ToBGRA");
             }
             return ret;
         }
@@ -585,8 +558,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG8ToBGRA");
             }
             return ret;
         }
@@ -610,8 +582,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB8ToBGRA");
             }
             return ret;
         }
@@ -635,8 +606,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG8ToBGRA");
             }
             return ret;
         }
@@ -665,8 +635,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR8ToBGRAACPI");
             }
             return ret;
         }
@@ -690,8 +659,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG8ToBGRAACPI");
             }
             return ret;
         }
@@ -715,8 +683,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB8ToBGRAACPI");
             }
             return ret;
         }
@@ -740,8 +707,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRAACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRAACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG8ToBGRAACPI");
             }
             return ret;
         }
@@ -767,8 +733,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR10ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR10ToBGRA");
             }
             return ret;
         }
@@ -792,8 +757,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG10ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG10ToBGRA");
             }
             return ret;
         }
@@ -817,8 +781,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB10ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB10ToBGRA");
             }
             return ret;
         }
@@ -842,8 +805,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG10ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG10ToBGRA");
             }
             return ret;
         }
@@ -867,8 +829,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR12ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR12ToBGRA");
             }
             return ret;
         }
@@ -892,8 +853,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG12ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG12ToBGRA");
             }
             return ret;
         }
@@ -917,8 +877,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB12ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB12ToBGRA");
             }
             return ret;
         }
@@ -942,8 +901,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG12ToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG12ToBGRA");
             }
             return ret;
         }
@@ -969,8 +927,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB8PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB8PToBGRA");
             }
             return ret;
         }
@@ -994,8 +951,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR8PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR8PToBGRA");
             }
             return ret;
         }
@@ -1019,8 +975,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB10PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB10PToBGRA");
             }
             return ret;
         }
@@ -1044,8 +999,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR10PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR10PToBGRA");
             }
             return ret;
         }
@@ -1069,8 +1023,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB12PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB12PToBGRA");
             }
             return ret;
         }
@@ -1094,8 +1047,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR12PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR12PToBGRA");
             }
             return ret;
         }
@@ -1121,8 +1073,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV411PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV411PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV411PToBGRA");
             }
             return ret;
         }
@@ -1148,8 +1099,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV422PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV422PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV422PToBGRA");
             }
             return ret;
         }
@@ -1175,8 +1125,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV444PToBGRA(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV444PToBGRA",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV444PToBGRA");
             }
             return ret;
         }
@@ -1202,8 +1151,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono8ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono8ToBGR");
             }
             return ret;
         }
@@ -1227,8 +1175,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono10ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono10ToBGR");
             }
             return ret;
         }
@@ -1252,8 +1199,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono12ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono12ToBGR");
             }
             return ret;
         }
@@ -1279,8 +1225,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvMono16ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertMono16ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertMono16ToBGR");
             }
             return ret;
         }
@@ -1304,8 +1249,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR8ToBGR");
             }
             return ret;
         }
@@ -1329,8 +1273,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG8ToBGR");
             }
             return ret;
         }
@@ -1354,8 +1297,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB8ToBGR");
             }
             return ret;
         }
@@ -1379,8 +1321,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG8ToBGR");
             }
             return ret;
         }
@@ -1407,8 +1348,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR8ToBGRACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR8ToBGRACPI");
             }
             return ret;
         }
@@ -1432,8 +1372,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG8ToBGRACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG8ToBGRACPI");
             }
             return ret;
         }
@@ -1457,8 +1396,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB8ToBGRACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB8ToBGRACPI");
             }
             return ret;
         }
@@ -1482,8 +1420,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG8ToBGRACPI(dstBGRA.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG8ToBGRACPI",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG8ToBGRACPI");
             }
             return ret;
         }
@@ -1507,8 +1444,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR10ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR10ToBGR");
             }
             return ret;
         }
@@ -1532,8 +1468,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG10ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG10ToBGR");
             }
             return ret;
         }
@@ -1557,8 +1492,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB10ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB10ToBGR");
             }
             return ret;
         }
@@ -1582,8 +1516,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG10ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG10ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG10ToBGR");
             }
             return ret;
         }
@@ -1607,8 +1540,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGR12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGR12ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGR12ToBGR");
             }
             return ret;
         }
@@ -1632,8 +1564,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrRG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrRG12ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrRG12ToBGR");
             }
             return ret;
         }
@@ -1657,8 +1588,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrGB12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrGB12ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrGB12ToBGR");
             }
             return ret;
         }
@@ -1682,8 +1612,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvByrBG12ToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertByrBG12ToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertByrBG12ToBGR");
             }
             return ret;
         }
@@ -1707,8 +1636,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB8PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB8PToBGR");
             }
             return ret;
         }
@@ -1732,8 +1660,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR8PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR8PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR8PToBGR");
             }
             return ret;
         }
@@ -1757,8 +1684,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB10PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB10PToBGR");
             }
             return ret;
         }
@@ -1782,8 +1708,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR10PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR10PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR10PToBGR");
             }
             return ret;
         }
@@ -1807,8 +1732,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvRGB12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertRGB12PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertRGB12PToBGR");
             }
             return ret;
         }
@@ -1832,8 +1756,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvBGR12PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertBGR12PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertBGR12PToBGR");
             }
             return ret;
         }
@@ -1858,8 +1781,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV411PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV411PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV411PToBGR");
             }
             return ret;
         }
@@ -1883,8 +1805,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV422PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV422PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV422PToBGR");
             }
             return ret;
         }
@@ -1908,8 +1829,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.ConvYUV444PToBGR(dstBGR.ToPointer(), src.ToPointer(), (uint)width, (uint)height);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:ConvertYUV444PToBGR",objArr));
+                Api.WriteLog(ret, "EXIT:ConvertYUV444PToBGR");
             }
             return ret;
         }
@@ -1936,8 +1856,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             CamApiStatus ret = (CamApiStatus)Api.SetBayerConvMode(BCMode);
             if (Api.g_bLogInit)
             {
-                object[] objArr = new object[] { };
-                Api.WriteLog(ret, String.Format("EXIT:SetBayerConvertMode", objArr));
+                Api.WriteLog(ret, "EXIT:SetBayerConvertMode");
             }
             return ret;
         }
