@@ -141,7 +141,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             // Every public operation records its result in the parent's last status, when there is a
             // parent, so that value always reflects the most recent call on any stream of that device.
             if (cam != null) { cam._lastStatus = status; }
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             if (cam != null) { cam._lastStatus = status; }
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             if (cam != null) { cam._lastStatus = status; }
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             _parent._lastStatus = status;
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             _parent._lastStatus = status;
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -329,7 +329,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             _parent._lastStatus = status;
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             }
 
             _parent._lastStatus = status;
-            return (CamApiStatus)status;
+            return status;
         }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     // The context argument is always 0, so the callback itself has to find its
                     // stream from the handles it receives.
-                    status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(_streamHandle, (UInt64)0, _funcAcquiredImage);
+                    status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(_streamHandle, 0, _funcAcquiredImage);
                 }
                 finally
                 {
@@ -469,7 +469,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                     {
                         // Passing 0 as the function pointer unregisters the callback. It shares
                         // the event with registration, so the two cannot run at the same time.
-                        status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(this._streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackImageAcquired(this._streamHandle, 0, 0);
                     }
                     finally
                     {
@@ -501,7 +501,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 try
                 {
-                    status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, _funcErrorImage);
+                    status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, 0, _funcErrorImage);
                 }
                 finally
                 {
@@ -537,7 +537,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     try
                     {
-                        status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackImageError(_streamHandle, 0, 0);
                     }
                     finally
                     {
@@ -569,7 +569,7 @@ namespace Calrevia.CalreviaCamAPI.NET
             {
                 try
                 {
-                    status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, _funcBusyBuffer);
+                    status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, 0, _funcBusyBuffer);
                 }
                 finally
                 {
@@ -605,7 +605,7 @@ namespace Calrevia.CalreviaCamAPI.NET
                 {
                     try
                     {
-                        status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, (UInt64)0, (UInt64)0);
+                        status = (CamApiStatus)Api._Strm_SetCallbackBufferBusy(_streamHandle, 0, 0);
                     }
                     finally
                     {

@@ -83,7 +83,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
 				// The native entry point takes a null-terminated ANSI name, so the HGlobal block
 				// is viewed as a signed byte pointer for the call.
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				// The try/finally frees the unmanaged copy of the name even if the native call
 				// throws, so no HGlobal block is leaked per call.
 				try
@@ -204,7 +204,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -317,7 +317,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -427,7 +427,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -487,7 +487,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -546,7 +546,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -607,7 +607,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -663,7 +663,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -772,7 +772,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -878,7 +878,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -984,7 +984,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -1094,8 +1094,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 				// Both strings are marshalled before the try block; if the second allocation
 				// throws, the first one is not freed.
 				IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
-				SByte* pValue_ = (SByte*)(void*)pValue;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
+				SByte* pValue_ = (SByte*)pValue;
 				try
 				{
 					// Call to DLL's Native API
@@ -1161,7 +1161,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			// Get a Pointer of Ansi String
 			IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-			SByte* pValue_ = (SByte*)(void*)pValue;
+			SByte* pValue_ = (SByte*)pValue;
 			try
 			{
 				// Call to DLL's Native API
@@ -1215,7 +1215,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API
@@ -1319,8 +1319,8 @@ namespace Calrevia.CalreviaCamAPI.NET
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
 				IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
-				SByte* pValue_ = (SByte*)(void*)pValue;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
+				SByte* pValue_ = (SByte*)pValue;
 				try
 				{
 					// Call to DLL's Native API
@@ -1383,7 +1383,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 
 			// Get a Pointer of Ansi String
 			IntPtr pValue = Marshal.StringToHGlobalAnsi(name) ;
-			SByte* pValue_ = (SByte*)(void*)pValue;
+			SByte* pValue_ = (SByte*)pValue;
 			try
 			{
 				// Call to DLL's Native API
@@ -1443,7 +1443,7 @@ namespace Calrevia.CalreviaCamAPI.NET
 			{
 				// Get a Pointer of Ansi String
 				IntPtr pFeatureName = Marshal.StringToHGlobalAnsi(featureName) ;
-				SByte* pFeatureName_ = (SByte*)(void*)pFeatureName;
+				SByte* pFeatureName_ = (SByte*)pFeatureName;
 				try
 				{
 					// Call to DLL's Native API

@@ -38,7 +38,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
 		{
 			// The text is marshalled to an unmanaged ANSI copy, which the finally block below
 			// frees even if the native log call throws.
-			SByte* pText = (SByte*)(void*)Marshal.StringToHGlobalAnsi(text) ;
+			SByte* pText = (SByte*)Marshal.StringToHGlobalAnsi(text) ;
 			CamApiStatus retCode ;
 
 			try

@@ -88,7 +88,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             // system code page are not kept as given. A null filename yields a zero pointer, which
             // is passed on unchanged.
             IntPtr intPtr = Marshal.StringToHGlobalAnsi(filename);
-            sbyte* ptr = (sbyte*)((void*)intPtr);
+            sbyte* ptr = (sbyte*)intPtr;
             try
             {
                 camApiStatus = (CamApiStatus)Api._Log_InitializeFileEx((CAM_TYPE)cameraType, ptr, bAppendMode, (uint)level);
@@ -132,7 +132,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
         {
             CamApiStatus camApiStatus;
             IntPtr intPtr = Marshal.StringToHGlobalAnsi(text);
-            sbyte* ptr = (sbyte*)((void*)intPtr);
+            sbyte* ptr = (sbyte*)intPtr;
             try
             {
                 // Level should hold exactly one category bit; to write to several categories, call
@@ -180,7 +180,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Debug
             // switching to a file once memory is full; freeing a zero pointer afterwards does
             // nothing.
             IntPtr intPtr = Marshal.StringToHGlobalAnsi(filename);
-            sbyte* ptr = (sbyte*)((void*)intPtr);
+            sbyte* ptr = (sbyte*)intPtr;
             try
             {
                 camApiStatus = (CamApiStatus)Api._Log_OutMemToFileEx((CAM_TYPE)cameraType, ptr);

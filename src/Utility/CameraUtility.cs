@@ -56,7 +56,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
             {
                 // Enum ToString yields the member name, or the decimal value when the code is not
                 // a defined CameraPixelFormat member. Unlisted formats still appear in the log.
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetBitPerPixel, pixelFormat={0}", pixelFormat.ToString()));
             }
             // The pixel format crosses to the engine only as its numeric enum value. Renumbering
             // CameraPixelFormat therefore changes which format the engine reports on.
@@ -82,7 +82,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:GetDataDepth, pixelFormat={0}", pixelFormat.ToString()));
             }
             // This is a byte count per pixel, reported by the engine separately from the bit count
             // of GetBitPerPixel. The two are not derived from each other here.
@@ -105,7 +105,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", ((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsMonochromic, pixelFormat={0}", pixelFormat.ToString()));
             }
             // The native Boolean is returned as is. The EXIT line logs it with Success because no
             // status exists for this query.
@@ -128,7 +128,7 @@ namespace Calrevia.CalreviaCamAPI.NET.Utility
         {
             if (Api.g_bLogInit)
             {
-                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",((CameraPixelFormat)pixelFormat).ToString()));
+                Api.WriteLog(CamApiStatus.Success, String.Format("ENTER:IsPixelBayer, pixelFormat={0}",pixelFormat.ToString()));
             }
             // This is answered independently of IsMonochromic; neither result is derived from the
             // other here.
